@@ -1,0 +1,30 @@
+using ZALVETIX.Common.Persistence;
+using Zenject;
+using UnityEngine;
+
+namespace ZALVETIX.Common.GameObjects.Factories
+{
+  public class PortableMenuFactory : GameObjectFactory
+  {
+    private Anchor RootAnchor { get; set; }
+
+
+    [Inject]
+    public void InstallDependencies(Anchor rootAnchor)
+    {
+      RootAnchor = rootAnchor;
+    }
+
+    /// <summary>
+    /// new hides the base Create. Calls through a GameObjectFactory reference skip parenting under
+    /// RootAnchor.
+    /// </summary>
+    public new GameObject Create()
+    {
+      var canvas = base.Create();
+      canvas.transform.parent = RootAnchor.transform;
+
+      return canvas;
+    }
+  }
+}

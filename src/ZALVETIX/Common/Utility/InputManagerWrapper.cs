@@ -1,0 +1,9 @@
+namespace ZALVETIX.Common.Utility
+{
+    public class InputManagerWrapper
+    {
+        public InputManagerWrapper()
+        {
+        }
+    }
+}
