@@ -1,4 +1,3 @@
-using Core.Helpers;
 using Core.Utilities;
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.Scripting;

@@ -31,7 +31,7 @@ namespace Assets
             }
             catch (Jint.Runtime.JavaScriptException e)
             {
-                DebugLineNumbers(e, e.LineNumber, e.Column);
+                DebugLineNumbers(e, e.Location.Start.Line, e.Location.Start.Column);
                 errorHandler.Error("Something went wrong.  To debug this mix launch it using the debug launch code.");
                 return true;
             }
@@ -46,9 +46,9 @@ namespace Assets
             {
                 // Wraps a host-side exception as a JavaScript error so it is logged in the same
                 // format, with the position taken from the last syntax node the engine ran.
-                var jsException = new Jint.Runtime.JavaScriptException(ErrorConstructor.CreateErrorConstructor(ScriptManager.Instance.Engine, new JsString("")), e.Message);
+                var jsException = new Jint.Runtime.JavaScriptException(ScriptManager.Instance.Engine.Intrinsics.Error, e.Message);
 
-                var lastCallLocation = ScriptManager.Instance.Engine.GetLastSyntaxNode().Location;
+                var lastCallLocation = ScriptManager.Instance.Engine.Debugger.CurrentLocation ?? default;
                 int lineNumber = 0;
                 int column = 0;
                 lineNumber = lastCallLocation.Start.Line;
@@ -98,7 +98,7 @@ namespace Assets
 
             if (e is Jint.Runtime.JavaScriptException)
             {
-                DebugFast("An exception occured: " + ((Jint.Runtime.JavaScriptException)e).Error + " " + ((Jint.Runtime.JavaScriptException) e).CallStack);
+                DebugFast("An exception occured: " + ((Jint.Runtime.JavaScriptException)e).Error + " " + ((Jint.Runtime.JavaScriptException) e).JavaScriptStackTrace);
             }
 
             if (scriptFile != null)
@@ -208,7 +208,7 @@ namespace Assets
         
         public static void ThrowJsException(string message)
         {
-            var jsException = new Jint.Runtime.JavaScriptException(ErrorConstructor.CreateErrorConstructor(ScriptManager.Instance.Engine, new JsString("")), message);
+            var jsException = new Jint.Runtime.JavaScriptException(ScriptManager.Instance.Engine.Intrinsics.Error, message);
             throw jsException;
         }
 

@@ -6,6 +6,6 @@ namespace ZALVETIX.Common.Controllers
     /// This is static readonly rather than const, so referencing assemblies read the current value
     /// without recompiling.
     /// </summary>
-    public static readonly string BaseUrl = "https://arplatform.example";
+    public static readonly string BaseUrl = System.Environment.GetEnvironmentVariable("PLATFORM_HOST") ?? "https://arplatform.example";
   }
 }

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Dynamic;
 using UnityEngine;
+using Color = UnityEngine.Color;
 
 namespace ZALVETIX.Common.GameObjects
 {

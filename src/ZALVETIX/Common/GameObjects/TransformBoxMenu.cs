@@ -18,8 +18,8 @@ namespace ZALVETIX.Common.GameObjects
 
         public Texture2D closeIcon;
         PortableMenuItem closeButton;
-        PortableMenu.PortableMenu menu;
-        public PortableMenu.PortableMenu menuPrefab;
+        PortableMenu menu;
+        public PortableMenu menuPrefab;
         public TransformBox mainBox;
         public Transform[] potentialMenuPositions;
         private Transform[] actualMenuPositions;
@@ -37,7 +37,7 @@ namespace ZALVETIX.Common.GameObjects
         /// </summary>
         void Awake()
         {
-            menu = MenuFactory.Create().GetComponent<PortableMenu.PortableMenu>();
+            menu = MenuFactory.Create().GetComponent<PortableMenu>();
 
             menu.transform.SetParent(potentialMenuPositions[0]);
             menu.transform.localPosition = Vector3.zero;

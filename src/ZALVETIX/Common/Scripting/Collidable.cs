@@ -1,5 +1,4 @@
 using System;
-using ZALVETIX.Common.Scripting.API.Behaviour.MRTK.Extensions;
 using ZALVETIX.Common.Scripting.API.Objects;
 using UnityEngine;
 

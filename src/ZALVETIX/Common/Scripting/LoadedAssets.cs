@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZALVETIX.Common.Persistence;
-using ZALVETIX.Common.Scripting.API.Behaviour.MRTK;
-using ZALVETIX.Common.Scripting.Javascript;
 using UnityEngine;
 using Zenject;
 

@@ -306,7 +306,7 @@ namespace ZALVETIX.Common.Scripting
                     {
                         if(current != null)
                         {
-                            current.Invoke();
+                            current.Call();
                         }
                     }
                 }

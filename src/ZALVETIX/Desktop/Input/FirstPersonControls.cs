@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZALVETIX.Common.Input;
 using ZALVETIX.Common.Utilities;
-using ZALVETIX.Pipeline.Utilities;
 
 namespace ZALVETIX.Desktop.Input
 {

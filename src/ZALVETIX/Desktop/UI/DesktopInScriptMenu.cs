@@ -2,7 +2,6 @@ using Assets._Project.Scripts.Common.Scripting.API.Physics;
 using ZALVETIX.Common.Collections;
 using ZALVETIX.Common.GameObjects.Factories;
 using ZALVETIX.Common.Input;
-using ZALVETIX.Common.Input.InScriptMenu;
 using ZALVETIX.Common.Input.Utility;
 using ZALVETIX.Common.UI.InScriptMenu;
 using System;

@@ -1,6 +1,5 @@
 using Assets._Project.Scripts.Common.SceneControllers;
 using ZALVETIX.Common.GameObjects;
-using ZALVETIX.Common.Scripting.Hatchling;
 using ZALVETIX.Common.UI;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,8 +139,8 @@ namespace ZALVETIX.Desktop.UI
             var doneBot = false;
             // Both panels slide toward fixed local positions at the same time, and each completion
             // callback sets its own flag.
-            var topCoroutine = TopPanel.transform.MoveFromTo(TopPanel.transform.localPosition, new Vector3(0, -0.7f, 0), 4, () => doneTop = true);
-            var botCoroutine = BottomPanel.transform.MoveFromTo(BottomPanel.transform.localPosition, new Vector3(0, 0.675f, 0), 4, () => doneBot = true);
+            var topCoroutine = GameObjectUtility.MoveFromTo(TopPanel.transform, TopPanel.transform.localPosition, new Vector3(0, -0.7f, 0), 4, () => doneTop = true, false);
+            var botCoroutine = GameObjectUtility.MoveFromTo(BottomPanel.transform, BottomPanel.transform.localPosition, new Vector3(0, 0.675f, 0), 4, () => doneBot = true, false);
             StartCoroutine(topCoroutine);
             StartCoroutine(botCoroutine);
             // The loop polls once per physics step until both slides have finished, so the

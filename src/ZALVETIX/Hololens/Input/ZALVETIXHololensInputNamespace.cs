@@ -1,6 +1,5 @@
 using ZALVETIX.Common.Input;
 using UnityEngine;
-using UnityEngine.XR.WSA.Input;
 
 namespace ZALVETIX.Hololens.Input
 {

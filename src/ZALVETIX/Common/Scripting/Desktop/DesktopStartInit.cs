@@ -23,7 +23,7 @@ namespace ZALVETIX.Common.Scripting.Desktop
         public bool requestMixId = false;
         public bool requestMiniDevsMixId = false;
         public string autoRunScriptID;
-        private string manifestUrl  = "https://platform.example/api/mixes/manifest/";
+        private string manifestUrl  = (Environment.GetEnvironmentVariable("PLATFORM_HOST") ?? "https://platform.example") + "/api/mixes/manifest/";
 
         //Attempts to load projects
         void Start()

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
-using Assets._Project.Common.Resources;
-using Assets._Project.Scripts.Common.Networking;
-using Assets._Project.Scripts.Common.Networking.Requests.SceneControllers;
-using Assets._Project.Scripts.Common.Persistence;
 using Assets._Project.Scripts.Common.SceneControllers;
 using Assets._Project.Scripts.Common.UI;
-using GLTF.Schema;
 using ZALVETIX.Common.AssetLoading;
 using ZALVETIX.Common.Persistence;
 using ZALVETIX.Common.Utility;

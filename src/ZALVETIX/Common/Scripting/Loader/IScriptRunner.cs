@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using ZALVETIX.Common.Scripting.API;
-using ZALVETIX.Common.Scripting.API.Camera;
-using ZALVETIX.Common.Scripting.Networking;
 using UnityEngine;
 using UnityEngine.Assertions;
-using Script = ZALVETIX.Common.Scripting.Loader.Script;
 
 namespace ZALVETIX.Common.Scripting.Loader
 {

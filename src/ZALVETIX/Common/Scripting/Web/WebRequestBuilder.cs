@@ -8,6 +8,7 @@ using Jint.Native;
 using Jint.Native.Json;
 using JetBrains.Annotations;
 using RestSharp;
+using RestSharp.Authenticators;
 using ZALVETIX.Common.GameObjects;
 using BestHTTP.JSON.LitJson;
 using UnityEngine;

@@ -25,7 +25,7 @@ namespace ZALVETIX.Common.Scripting.API.Assets
             // The asset is marked as loading before the request starts, so loadingCount includes
             // it at once.
             Singleton<ScriptManager>.Instance.LoadedAssets.AddLoadingAsset(assetName);
-            Core.Utilities.Singleton<AssetLoader>.Instance.LoadAssetFromUrl(assetName, url, (asset) =>
+            Core.Utilities.Singleton<ZALVETIX.Common.AssetLoading.AssetLoader>.Instance.LoadAssetFromUrl(assetName, url, (asset) =>
             {
                 // The script-given name replaces the loader's name so later lookups by assetName
                 // find it.
@@ -40,7 +40,7 @@ namespace ZALVETIX.Common.Scripting.API.Assets
         public static void load(string url, string assetName, Func<JsValue, JsValue[], JsValue> onAssetLoaded)
         {
             Singleton<ScriptManager>.Instance.LoadedAssets.AddLoadingAsset(assetName);
-            Core.Utilities.Singleton<AssetLoader>.Instance.LoadAssetFromUrl(assetName, url, (asset) =>
+            Core.Utilities.Singleton<ZALVETIX.Common.AssetLoading.AssetLoader>.Instance.LoadAssetFromUrl(assetName, url, (asset) =>
             {
                 asset.Name = assetName; // user may override any name given to them by the fed in value
                 Singleton<ScriptManager>.Instance.LoadedAssets.AddAsset(assetName, asset);

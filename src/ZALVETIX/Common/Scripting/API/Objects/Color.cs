@@ -74,7 +74,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
         // Any other combination of arguments ends up here as a script-side error instead of a
         // silently wrong colour.
         throw new JavaScriptException(
-          ErrorConstructor.CreateErrorConstructor(ScriptManager.Instance.Engine, new JsString("")),
+          ScriptManager.Instance.Engine.Intrinsics.Error,
           "Invalid parameters: class Color Constructor accepts either a <float, float, float> or <float, float, float, float>  "
         );
       }
@@ -134,7 +134,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
       };
     }
 
-    public static explicit operator UnityEngine.Color(Color colour)
+    public static implicit operator UnityEngine.Color(Color colour)
     {
       return colour.color;
     }
@@ -417,7 +417,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
       }
 
       throw new JavaScriptException(
-        ErrorConstructor.CreateErrorConstructor(ScriptManager.Instance.Engine, new JsString("")),
+        ScriptManager.Instance.Engine.Intrinsics.Error,
         "Invalid parameters: Colour::HSVToRGB accepts either a <float, float, float>, or <float, float, float, bool>.");
     }
 

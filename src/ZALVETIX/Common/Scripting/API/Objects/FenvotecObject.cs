@@ -1158,12 +1158,12 @@ namespace ZALVETIX.Common.Scripting.API.Objects
       if (innerObject != null)
       {
         ObjectInstance o1 = innerObject.AsObject();
-        JsValue addMethod = o1.GetProperty("addObject").Value;
+        JsValue addMethod = o1.Get("addObject");
         // Behaviours without an addObject function are accepted but are never attached to this
         // object.
         if (addMethod != JsValue.Null && addMethod != JsValue.Undefined && addMethod != null)
         {
-          addMethod.Invoke(JsValue.FromObject(ScriptManager.Instance.Engine, this));
+          addMethod.Call(JsValue.FromObject(ScriptManager.Instance.Engine, this));
         }
       }
       return this;

@@ -87,9 +87,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
 
             // force a JS exception to inform the user we received invalid parameters
             throw new JavaScriptException(
-                ErrorConstructor.CreateErrorConstructor(
-                    Singleton<ScriptManager>.Instance.Engine,
-                    new JsString("")),
+                Singleton<ScriptManager>.Instance.Engine.Intrinsics.Error,
                 "Invalid parameters: class Vector Constructor accepts a <float, float, float>"
             );
         }
@@ -100,7 +98,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
         /// </summary>
         /// <param name="vector">A Unity Vector3.</param>
         /// <returns>Return a Fenvotec Vector</returns>
-        public static explicit operator Vector(Vector3 vector) => new Vector() { vector = vector };
+        public static implicit operator Vector(Vector3 vector) => new Vector() { vector = vector };
 
         /// <summary>
         /// Converts a Fenvotec Vector to a Unity Vector3. This will enable passing a Fenvotec Vector to a Unity Vector3 function
@@ -108,7 +106,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
         /// </summary>
         /// <param name="vector">A Fenvotec Vector.</param>
         /// <returns>Returns a Vector3</returns>
-        public static explicit operator Vector3(Vector vector) => vector.vector;
+        public static implicit operator Vector3(Vector vector) => vector.vector;
 
         /// <summary>
         /// Convert's a Unity Vector2 to a Fenvotec Vector. We skip using the default <code>new JsConversion().From()</code> method,

@@ -2,8 +2,6 @@ using Jint;
 using Jint.Native;
 using ZALVETIX.Common.GameObjects;
 using UnityEngine;
-using GameObject = ZALVETIX.Common.Scripting.API.Objects.GameObject
-    ;
 
 namespace ZALVETIX.Common.Scripting.API.Utility
 {
@@ -55,7 +53,7 @@ namespace ZALVETIX.Common.Scripting.API.Utility
         /// <summary>
         /// Returns the existing component of type T, or adds one if the object has none.
         /// </summary>
-        internal static T GetOrCreate<T>(UnityEngine.GameObject obj) where T : Component
+        internal static T GetOrCreate<T>(this UnityEngine.GameObject obj) where T : Component
         {
             var t = obj.GetComponent<T>();
             if (t == null)

@@ -1,7 +1,6 @@
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.Scripting.API.Objects;
 using UnityEngine;
-using GameObject = ZALVETIX.Common.Scripting.API.Objects.GameObject;
 using Vector = ZALVETIX.Common.Scripting.API.Objects.Vector;
 
 namespace ZALVETIX.Common.Scripting.API.Utility

@@ -1,6 +1,5 @@
 using ZALVETIX.Common.GameObjects;
 using UnityEngine;
-using GameObject = ZALVETIX.Common.Scripting.API.Objects.GameObject;
 using Vector = ZALVETIX.Common.Scripting.API.Objects.Vector;
 
 namespace ZALVETIX.Common.Scripting.API.Utility

@@ -2,7 +2,6 @@ using Core.Utilities;
 using Jint;
 using UnityEngine;
 using Jint.Native;
-using ZALVETIX.Common.ApiController;
 using System;        
 using System.Collections;
 using System.Collections.Generic;            
@@ -14,7 +13,6 @@ using BestHTTP.SignalRCore.Messages;
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.Scripting.TypeDefinitions.Attributes;
 using ZALVETIX.Common.Scripting.Web;
-using TypeScriptDefinitionProvider = ZALVETIX.Common.Scripting.TypeDefinitions.Attributes.TypeScriptDefinitionProvider;
 
 namespace ZALVETIX.Common.Scripting.API.Web
 {

@@ -7,7 +7,6 @@ using Jint.Native.Object;
 using Jint.Native.Symbol;
 using ZALVETIX.Common;
 using ZALVETIX.Common.GameObjects;
-using ZALVETIX.Common.IDPools;
 using ZALVETIX.Common.Scripting;
 
 namespace Assets._Project.Scripts.Common.Scripting.Behaviours
@@ -64,7 +63,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Behaviours
             var behaviourObject = behaviour.AsObject();
             // Assumes the JS object has a uniqueId property holding a Guid. An unknown id does
             // nothing.
-            var uniqueId = (Guid)behaviourObject.GetProperty("uniqueId").Value.ToObject();
+            var uniqueId = (Guid)behaviourObject.Get("uniqueId").ToObject();
             if(behaviourInstances.ContainsKey(uniqueId))
             {
                 var mxBehaviour = behaviourInstances[uniqueId];
@@ -89,13 +88,13 @@ namespace Assets._Project.Scripts.Common.Scripting.Behaviours
             // without breaking the loop.
             foreach (var b in behaviourInstances.Values.Select(b => b).ToArray())
             {
-                var func = b.JsObject.AsObject().GetProperty("update").Value;
+                var func = b.JsObject.AsObject().Get("update");
                 if (func != JsValue.Null && func != JsValue.Undefined && func != null)
                 {
                     // The argument is re-wrapped for each behaviour. Behaviours without an update
                     // function are skipped.
                     JsValue jsValue = JsValue.FromObject(engine, scriptArgs);
-                    func.Invoke(JsValue.Undefined, jsValue);
+                    func.Call(JsValue.Undefined, jsValue);
                 }
             }
         }

@@ -1,6 +1,4 @@
-using ZALVETIX.Common.Logging;
 using Core.Utilities;
-using ZALVETIX.Common.MixFiles;
 using ZALVETIX.Common.Scripting;
 using UnityEngine;
 

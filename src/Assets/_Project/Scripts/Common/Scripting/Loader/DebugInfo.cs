@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Assets._Project.Scripts.Common.SceneControllers;
-using Assets._Project.Scripts.Common.SceneLoaders;
-using ZALVETIX.Common.Script;
 
 namespace Assets._Project.Scripts.Common.Scripting.Loader
 {

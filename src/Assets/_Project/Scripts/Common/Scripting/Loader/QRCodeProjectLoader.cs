@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using Assets._Project.Scripts.Feedback;
-using Assets._Project.Scripts.Feedback.Audio;
 using BarcodeScanner;
 using BarcodeScanner.Scanner;
 using JetBrains.Annotations;

@@ -1,8 +1,6 @@
-using Assets._Project.Scripts.Common.SceneLoaders;
 using Core.Utilities;
 using ZALVETIX.Common.AssetLoading;
 using ZALVETIX.Common.Persistence;
-using ZALVETIX.Common.Scripting.Script;
 using System;
 using System.IO;
 using UnityEngine;

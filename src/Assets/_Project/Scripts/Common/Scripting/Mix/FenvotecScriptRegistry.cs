@@ -36,7 +36,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Mix
             if ((function != JsValue.Null) && (function != JsValue.Undefined) && (function != null))
             {
                 var args = JsValue.FromObject(engine, scriptArgs);
-                function.Invoke(new JsValue[] { args });
+                function.Call(new JsValue[] { args });
             }
        }
 

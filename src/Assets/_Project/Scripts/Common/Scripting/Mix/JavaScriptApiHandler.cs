@@ -32,7 +32,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Mix
             engine.SetValue("Fenvotec", TypeReference.CreateTypeReference(engine, typeof(Fenvotec)));
             engine.SetValue("Player", TypeReference.CreateTypeReference(engine, typeof(Player)));
             engine.SetValue("Primitive", TypeReference.CreateTypeReference(engine, typeof(Primitive)));
-            engine.SetValue("UI", TypeReference.CreateTypeReference(engine, typeof(UI)));
+            engine.SetValue("UI", TypeReference.CreateTypeReference(engine, typeof(ZALVETIX.Common.Scripting.API.Interfaces.UI)));
             engine.SetValue("Video", TypeReference.CreateTypeReference(engine, typeof(Video)));
             engine.SetValue("Web", TypeReference.CreateTypeReference(engine, typeof(Web)));
             engine.SetValue("Event", TypeReference.CreateTypeReference(engine, typeof(Event)));

@@ -66,7 +66,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Mix
             // enumerator then throws.
             foreach (var listener in messageSubscribers[messageName])
             {
-                listener.Invoke(new JsValue[] { (JsValue)messageName, payload });
+                listener.Call(new JsValue[] { (JsValue)messageName, payload });
             }
         }
 
@@ -116,7 +116,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Mix
             collidable.Action = (hitObj) =>
             {
                 var hit = JsValue.FromObject(Singleton<ScriptManager>.Instance.Engine, hitObj);
-                collisionEvent.Invoke(new JsValue[] { hit });
+                collisionEvent.Call(new JsValue[] { hit });
             };
         }
     }

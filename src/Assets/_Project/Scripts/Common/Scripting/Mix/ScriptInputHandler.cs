@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets._Project.Scripts.Common.Scripting.API.Assets;
-using Assets._Project.Scripts.Common.Scripting.API.Interface;
 using ZALVETIX.Common.Scripting.API.Objects;
 using Assets._Project.Scripts.Common.Scripting.API.Physics;
 using Assets._Project.Scripts.Common.Scripting.ErrorHandling;
@@ -10,13 +8,8 @@ using Jint.Native;
 using JetBrains.Annotations;
 using ZALVETIX.Common;
 using ZALVETIX.Common.Input;
-using ZALVETIX.Common.Logging;
-using ZALVETIX.Common.MixFiles;
 using ZALVETIX.Common.Scripting;
 using ZALVETIX.Common.Scripting.API.Assets;
-using ZALVETIX.Common.Scripting.API.Environment;
-using ZALVETIX.Common.Scripting.API.Interface;
-using ZALVETIX.Common.Sim;
 using UnityEngine;
 
 namespace Assets._Project.Scripts.Common.Scripting.Mix

@@ -7,7 +7,6 @@ using ZALVETIX.Common.Scripting;
 using ZALVETIX.Common.Scripting.API.Assets;
 using UnityEngine;
 using ArrayExpression = Esprima.Ast.ArrayExpression;
-using ModuleDeclaration = Esprima.Ast.ModuleDeclaration;
 
 namespace Assets._Project.Scripts.Common.Scripting.Mix
 {

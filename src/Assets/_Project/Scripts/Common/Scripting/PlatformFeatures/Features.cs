@@ -1,4 +1,3 @@
-using ZALVETIX.Common.Scripting.API.Interface;
 using UnityEngine;
 
 namespace Assets._Project.Scripts.Common.Scripting.PlatformFeatures

@@ -1,3 +1,4 @@
+using Jint;
 using Jint.Native;
 
 namespace Assets._Project.Scripts.Common.Scripting.Utility
