@@ -97,7 +97,7 @@ namespace ZALVETIX.Common.Scripting
         private string Script { get; set; }
 
         //Callbacks stored during the `onLoading` script lifecycle method
-        public List<JsValue> WhileLoadingMethods { get; set; }
+        public List<JsValue> WhileLoadingMethods { get; set; } = new List<JsValue>();
 
         // Error handling for Scripts
         public ScriptErrorHandler ScriptErrorHandler { get; set; }
@@ -123,6 +123,7 @@ namespace ZALVETIX.Common.Scripting
             PortableMenuFactory = portableMenuFactory;
             PortableMenuItemFactory = portableMenuItemFactory;
             ExhibitBoxFactory = exhibitBoxFactory;
+            Assets = Core.Utilities.Singleton<ZALVETIX.Common.AssetLoading.AssetLoader>.Instance;
             // The event and input handlers are created here rather than injected, so they exist
             // only after Zenject has called this method.
             ScriptEventHandler = new ScriptEventHandler();
@@ -178,7 +179,7 @@ namespace ZALVETIX.Common.Scripting
 
             Debug.Log("Running loaded script");
             IsScriptRunning = true;
-            Engine = new Engine();
+            Engine = new Engine(o => o.DebugMode());
             // Resetting the flags makes the next Update call ScriptSetup on the new engine.
             setupScript = false;
             startedScript = false;
@@ -193,6 +194,12 @@ namespace ZALVETIX.Common.Scripting
             Script = mix.Script.Javascript;
             Debug.Log("ScriptManager: Initializing for script " + ScriptInfo.Name + " with script: " + Script);
             SaveLoadManager.Instance.InitializeForScript(ScriptInfo);
+        }
+
+        // A scene starts by running the Mix stored in PersistentSettings (by GameScene); none is stored in Boot.
+        private void Start()
+        {
+            Run(Core.Utilities.Singleton<PersistentSettings>.Instance.Mix);
         }
 
         // Run the passed Mix in the GameScene

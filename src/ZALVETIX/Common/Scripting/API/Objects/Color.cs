@@ -98,13 +98,13 @@ namespace ZALVETIX.Common.Scripting.API.Objects
 
     public static Color fromRGB(float r, float g, float b)
     {
-      // Alpha is not set here, so it keeps the default of 0. The result is fully transparent
-      // unless a is assigned afterwards.
+      // Alpha is 1, so the result is opaque.
       return new Color
       {
         r = r,
         g = g,
         b = b,
+        a = 1,
       };
     }
 

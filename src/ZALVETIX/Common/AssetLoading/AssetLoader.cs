@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Core.Utilities;
+using ZALVETIX.AssetLoader.IAssets;
+using ZALVETIX.Common.Persistence;
+using UnityEngine;
+
+namespace ZALVETIX.Common.AssetLoading
+{
+    // Loads images, sounds and videos. A URL is downloaded once into <persistentDataPath>/Cache and
+    // read from there afterwards.
+    public class AssetLoader : Singleton<AssetLoader>, IPlatformDependentAssetLoader
+    {
+        private static readonly string[] ImageTypes = { ".png", ".jpg", ".jpeg" };
+        private static readonly string[] SoundTypes = { ".wav", ".ogg", ".mp3" };
+        private static readonly string[] VideoTypes = { ".mp4", ".m4v", ".mov", ".webm", ".avi" };
+
+        // Delivers the asset named name, or null when it could not be downloaded or loaded.
+        public void LoadAssetFromUrl(string name, string url, Action<IAsset> callback)
+        {
+            var path = GetCachePath(url);
+            Action<IAsset> named = asset =>
+            {
+                if (asset != null)
+                {
+                    asset.Name = name;
+                }
+
+                callback(asset);
+            };
+
+            if (File.Exists(path))
+            {
+                LoadAssetFromFile(path, named, url);
+                return;
+            }
+
+            ZALVETIX.Common.GameObjects.Singleton<CacheManager>.Instance.Download(url, path,
+                () => LoadAssetFromFile(path, named, url));
+        }
+
+        // Picks the asset by the file's type and runs its Load; delivers null for a missing file or
+        // one of another type.
+        public void LoadAssetFromFile(string path, Action<IAsset> callback, string originalUrl = null)
+        {
+            if (!File.Exists(path))
+            {
+                Debug.LogWarning("AssetLoader: no file " + path);
+                callback(null);
+                return;
+            }
+
+            IAsset asset;
+            var type = GetFileType(path);
+            if (ImageTypes.Contains(type))
+            {
+                asset = new ImageAsset();
+            }
+            else if (SoundTypes.Contains(type))
+            {
+                asset = new SoundAsset();
+            }
+            else if (VideoTypes.Contains(type))
+            {
+                // VideoAsset is a component; its object only holds it.
+                asset = new GameObject("VideoAsset").AddComponent<VideoAsset>();
+            }
+            else
+            {
+                Debug.LogWarning("AssetLoader: unsupported file type of " + (originalUrl ?? path));
+                callback(null);
+                return;
+            }
+
+            asset.Name = Path.GetFileNameWithoutExtension(path);
+            StartCoroutine(asset.Load(path, ZALVETIX.Common.GameObjects.Singleton<CacheManager>.Instance, callback, originalUrl));
+        }
+
+        // One file per URL, named by a hash of it and keeping its extension.
+        private static string GetCachePath(string url)
+        {
+            var hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(url))).Substring(0, 32);
+            var extension = "";
+            try
+            {
+                extension = Path.GetExtension(new Uri(url).AbsolutePath).ToLowerInvariant();
+            }
+            catch (UriFormatException)
+            {
+            }
+
+            return Path.Combine(Application.persistentDataPath, "Cache", hash + extension);
+        }
+
+        // The file's extension, or, when it has none that is known, the type its first bytes show.
+        private static string GetFileType(string path)
+        {
+            var extension = Path.GetExtension(path).ToLowerInvariant();
+            if (ImageTypes.Contains(extension) || SoundTypes.Contains(extension) || VideoTypes.Contains(extension))
+            {
+                return extension;
+            }
+
+            var head = new byte[12];
+            using (var stream = File.OpenRead(path))
+            {
+                stream.ReadAtLeast(head, head.Length, false);
+            }
+
+            var text = Encoding.ASCII.GetString(head);
+            if (head[0] == 0x89 && text.Substring(1, 3) == "PNG")
+            {
+                return ".png";
+            }
+            if (head[0] == 0xFF && head[1] == 0xD8)
+            {
+                return ".jpg";
+            }
+            if (text.StartsWith("RIFF") && text.Substring(8, 4) == "WAVE")
+            {
+                return ".wav";
+            }
+            if (text.StartsWith("OggS"))
+            {
+                return ".ogg";
+            }
+            if (text.StartsWith("ID3") || (head[0] == 0xFF && (head[1] & 0xE0) == 0xE0))
+            {
+                return ".mp3";
+            }
+            if (text.Substring(4, 4) == "ftyp")
+            {
+                return ".mp4";
+            }
+
+            return extension;
+        }
+    }
+}

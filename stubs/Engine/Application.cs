@@ -1,0 +1,56 @@
+// Stand-in for the Unity engine: Application (paths from settings, platform, OpenURL) and RuntimePlatform.
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17,
+        WSAPlayerX86 = 18,
+        WSAPlayerX64 = 19,
+        WSAPlayerARM = 20,
+    }
+
+    public static class Application
+    {
+        public static string dataPath => Folder(Environment.GetEnvironmentVariable("PLAYER_DATA_PATH"),
+            () => Path.Combine(Directory.GetCurrentDirectory(), "Data"));
+
+        public static string persistentDataPath => Folder(Environment.GetEnvironmentVariable("PLAYER_PERSISTENT_PATH"),
+            () => dataPath + "/Persistent");
+
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+                {
+                    return RuntimePlatform.WindowsPlayer;
+                }
+                return RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+            }
+        }
+
+        public static void OpenURL(string url)
+        {
+            Console.Out.WriteLine("OpenURL " + url);
+        }
+
+        private static string Folder(string setting, Func<string> fallback)
+        {
+            string path = string.IsNullOrEmpty(setting) ? fallback() : Path.GetFullPath(setting);
+            Directory.CreateDirectory(path);
+            return Path.DirectorySeparatorChar == '\\' ? path.Replace('\\', '/') : path;
+        }
+    }
+}

@@ -1,0 +1,270 @@
+// Stand-in for the Unity engine: Transform (hierarchy and local/world math).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentT;
+        internal readonly List<Transform> children = new List<Transform>();
+        private Vector3 localPos = Vector3.zero;
+        private Quaternion localRot = Quaternion.identity;
+        private Vector3 localScl = Vector3.one;
+
+        internal Transform()
+        {
+        }
+
+        public Vector3 localPosition
+        {
+            get => localPos;
+            set => localPos = value;
+        }
+
+        public Quaternion localRotation
+        {
+            get => localRot;
+            set => localRot = value;
+        }
+
+        public Vector3 localScale
+        {
+            get => localScl;
+            set => localScl = value;
+        }
+
+        public Vector3 position
+        {
+            get => parentT is null ? localPos : parentT.TransformPoint(localPos);
+            set => localPos = parentT is null ? value : parentT.InverseTransformPoint(value);
+        }
+
+        public Quaternion rotation
+        {
+            get
+            {
+                Quaternion q = localRot;
+                for (Transform t = parentT; t is not null; t = t.parentT)
+                {
+                    q = t.localRot * q;
+                }
+                return q;
+            }
+            set => localRot = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
+        }
+
+        public Vector3 eulerAngles
+        {
+            get => rotation.eulerAngles;
+            set => rotation = Quaternion.Euler(value);
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get => localRot.eulerAngles;
+            set => localRot = Quaternion.Euler(value);
+        }
+
+        public Vector3 lossyScale
+        {
+            get
+            {
+                Vector3 s = localScl;
+                for (Transform t = parentT; t is not null; t = t.parentT)
+                {
+                    s = Vector3.Scale(t.localScl, s);
+                }
+                return s;
+            }
+        }
+
+        public Vector3 forward => rotation * Vector3.forward;
+
+        public Vector3 right => rotation * Vector3.right;
+
+        public Vector3 up => rotation * Vector3.up;
+
+        public Matrix4x4 localToWorldMatrix
+        {
+            get
+            {
+                Matrix4x4 local = Matrix4x4.TRS(localPos, localRot, localScl);
+                return parentT is null ? local : parentT.localToWorldMatrix * local;
+            }
+        }
+
+        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
+
+        internal Vector3 TransformPoint(Vector3 point)
+        {
+            for (Transform t = this; t is not null; t = t.parentT)
+            {
+                point = t.localRot * Vector3.Scale(t.localScl, point) + t.localPos;
+            }
+            return point;
+        }
+
+        internal Vector3 InverseTransformPoint(Vector3 point)
+        {
+            if (parentT is not null)
+            {
+                point = parentT.InverseTransformPoint(point);
+            }
+            return DivideScale(Quaternion.Inverse(localRot) * (point - localPos), localScl);
+        }
+
+        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
+
+        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
+
+        private static Vector3 DivideScale(Vector3 v, Vector3 s) =>
+            new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
+
+        public void Translate(Vector3 translation)
+        {
+            position += TransformDirection(translation);
+        }
+
+        public void Translate(float x, float y, float z)
+        {
+            Translate(new Vector3(x, y, z));
+        }
+
+        public void Rotate(Vector3 eulers)
+        {
+            localRot = localRot * Quaternion.Euler(eulers);
+        }
+
+        public void LookAt(Vector3 worldPosition)
+        {
+            Vector3 direction = worldPosition - position;
+            if (direction.sqrMagnitude > 1e-12f)
+            {
+                rotation = Quaternion.LookRotation(direction, Vector3.up);
+            }
+        }
+
+        public Transform parent
+        {
+            get => parentT;
+            set => SetParent(value, true);
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t.parentT is not null)
+                {
+                    t = t.parentT;
+                }
+                return t;
+            }
+        }
+
+        public int childCount => children.Count;
+
+        public void SetParent(Transform p)
+        {
+            SetParent(p, true);
+        }
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (IsNull(p))
+            {
+                p = null;
+            }
+            if (ReferenceEquals(p, parentT) || isDestroyed)
+            {
+                return;
+            }
+            for (Transform t = p; t is not null; t = t.parentT)
+            {
+                if (ReferenceEquals(t, this))
+                {
+                    Debug.LogError("SetParent: a transform cannot be parented to itself or to one of its children.");
+                    return;
+                }
+            }
+            bool wasActive = go.activeInHierarchy;
+            Vector3 worldPos = position;
+            Quaternion worldRot = rotation;
+            Vector3 worldScale = lossyScale;
+            parentT?.children.Remove(this);
+            parentT = p;
+            p?.children.Add(this);
+            if (worldPositionStays)
+            {
+                localScl = p is null ? worldScale : DivideScale(worldScale, p.lossyScale);
+                rotation = worldRot;
+                position = worldPos;
+            }
+            bool nowActive = go.activeInHierarchy;
+            if (wasActive != nowActive)
+            {
+                go.PropagateActive(nowActive);
+            }
+        }
+
+        public Transform GetChild(int index)
+        {
+            if (index < 0 || index >= children.Count)
+            {
+                throw new System.ArgumentOutOfRangeException(nameof(index), "Transform child out of bounds");
+            }
+            return children[index];
+        }
+
+        public Transform Find(string n)
+        {
+            Transform current = this;
+            foreach (string part in n.Split('/'))
+            {
+                if (part.Length == 0)
+                {
+                    continue;
+                }
+                Transform next = null;
+                foreach (Transform child in current.children)
+                {
+                    if (child.go.name == part)
+                    {
+                        next = child;
+                        break;
+                    }
+                }
+                if (next is null)
+                {
+                    return null;
+                }
+                current = next;
+            }
+            return current;
+        }
+
+        public bool IsChildOf(Transform p)
+        {
+            for (Transform t = this; t is not null; t = t.parentT)
+            {
+                if (ReferenceEquals(t, p))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform child in children.ToArray())
+            {
+                child.SetParent(null, true);
+            }
+        }
+
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+    }
+}
