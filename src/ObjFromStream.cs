@@ -6,9 +6,11 @@ using Dummiesman;
 
 public class ObjFromStream : MonoBehaviour
 {
+	public string url = "https://models.example/data/obj/lamp.obj";
+
 	void Start()
 	{
-		WWW www = new WWW("https://models.example/data/obj/lamp.obj");
+		WWW www = new WWW(url);
 		while (!www.isDone)
 			System.Threading.Thread.Sleep(1);
 

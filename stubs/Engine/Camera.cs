@@ -21,6 +21,8 @@ namespace UnityEngine
     {
         internal static int m_Width = 1280;
         internal static int m_Height = 720;
+        // What the screen shows (width * height, bottom row first) for ReadPixels; null reads black.
+        internal static Color32[] m_Pixels;
 
         public static int width => m_Width;
         public static int height => m_Height;

@@ -144,7 +144,9 @@ namespace UnityEngine
                 {
                     int tx = destX + x;
                     if (tx < 0 || tx >= m_Width) continue;
-                    m_Pixels[ty * m_Width + tx] = new Color32(0, 0, 0, 255);
+                    int sx = (int)source.x + x, sy = (int)source.y + y;
+                    bool shown = Screen.m_Pixels != null && sx < Screen.width && sy < Screen.height;
+                    m_Pixels[ty * m_Width + tx] = shown ? Screen.m_Pixels[sy * Screen.width + sx] : new Color32(0, 0, 0, 255);
                 }
             }
         }

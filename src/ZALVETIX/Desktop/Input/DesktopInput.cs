@@ -109,68 +109,13 @@ namespace ZALVETIX.Desktop.Input
         }
 
         // Listeners are called in the order they were added.
-        public void OnInputDown(HitInfo hit)
-        {
-            foreach (var listener in listeners)
-            {
-                listener.OnInputDown(hit);
-            }
-        }
-
-        public void OnInputHold(HitInfo hit)
-        {
-            foreach (var listener in listeners)
-            {
-                listener.OnInputHold(hit);
-            }
-        }
-
-        public void OnInputUp(HitInfo hit)
-        {
-            foreach (var listener in listeners)
-            {
-                listener.OnInputUp(hit);
-            }
-        }
-
-        public void OnInputClick(HitInfo hit)
-        {
-            foreach (var listener in listeners)
-            {
-                listener.OnInputClick(hit);
-            }
-        }
-
-        public void OnDragStarted(Vector3 eventDataCumulativeDelta)
-        {
-            foreach (var listener in listeners)
-            {
-                listener.OnDragStarted(eventDataCumulativeDelta);
-            }
-        }
-
-        public void OnDragUpdated(Vector3 eventDataCumulativeDelta)
-        {
-            foreach (var listener in listeners)
-            {
-                listener.OnDragUpdated(eventDataCumulativeDelta);
-            }
-        }
-
-        public void OnDragStopped(Vector3 eventDataCumulativeDelta)
-        {
-            foreach (var listener in listeners)
-            {
-                listener.OnDragStopped(eventDataCumulativeDelta);
-            }
-        }
-
-        public void OnDragCancelled(Vector3 eventDataCumulativeDelta)
-        {
-            foreach (var listener in listeners)
-            {
-                listener.OnDragCancelled(eventDataCumulativeDelta);
-            }
-        }
+        public void OnInputDown(HitInfo hit) => listeners.ForEach(listener => listener.OnInputDown(hit));
+        public void OnInputHold(HitInfo hit) => listeners.ForEach(listener => listener.OnInputHold(hit));
+        public void OnInputUp(HitInfo hit) => listeners.ForEach(listener => listener.OnInputUp(hit));
+        public void OnInputClick(HitInfo hit) => listeners.ForEach(listener => listener.OnInputClick(hit));
+        public void OnDragStarted(Vector3 eventDataCumulativeDelta) => listeners.ForEach(listener => listener.OnDragStarted(eventDataCumulativeDelta));
+        public void OnDragUpdated(Vector3 eventDataCumulativeDelta) => listeners.ForEach(listener => listener.OnDragUpdated(eventDataCumulativeDelta));
+        public void OnDragStopped(Vector3 eventDataCumulativeDelta) => listeners.ForEach(listener => listener.OnDragStopped(eventDataCumulativeDelta));
+        public void OnDragCancelled(Vector3 eventDataCumulativeDelta) => listeners.ForEach(listener => listener.OnDragCancelled(eventDataCumulativeDelta));
     }
 }

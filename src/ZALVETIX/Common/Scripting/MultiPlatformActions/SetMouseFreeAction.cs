@@ -14,7 +14,7 @@ namespace ZALVETIX.Common.Scripting.MultiPlatformActions
     /// </summary>
     public class SetMouseFreeAction
     {
-        /// <param name="parameters">"free" (bool) and "gestures" (the GestureManager)</param>
+        // parameters: "free" (bool) and "gestures" (the GestureManager).
         public Action GetAction(Dictionary<string, object> parameters)
         {
             var free = parameters.TryGetValue("free", out var f) && f is bool b && b;

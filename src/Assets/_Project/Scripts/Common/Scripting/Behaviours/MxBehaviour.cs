@@ -14,10 +14,8 @@ namespace Assets._Project.Scripts.Common.Scripting.Behaviours
 
         public JsValue JsObject { get; }
 
-        /// <summary>
-        /// Gives the script object this instance's uniqueId, then runs its init function, if any,
-        /// with the object as 'this'.
-        /// </summary>
+        // Gives the script object this instance's uniqueId, then runs its init function, if any,
+        // with the object as 'this'.
         public MxBehaviour(JsValue jsObject)
         {
             JsObject = jsObject;
@@ -37,9 +35,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Behaviours
             }
         }
 
-        /// <summary>
-        /// Takes the instance out of the registry's table, so it gets no more update calls.
-        /// </summary>
+        // Out of the registry's table, the instance gets no more update calls.
         public void Destroy()
         {
             BehaviourRegistry.RemoveBehaviourInstance(this);

@@ -30,6 +30,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Mix
             engine.SetValue("Input", TypeReference.CreateTypeReference(engine, typeof(Input)));
             engine.SetValue("Menu", TypeReference.CreateTypeReference(engine, typeof(Menu)));
             engine.SetValue("Fenvotec", TypeReference.CreateTypeReference(engine, typeof(Fenvotec)));
+            engine.SetValue("Physics", TypeReference.CreateTypeReference(engine, typeof(ZALVETIX.Common.Scripting.API.Physics.Physics)));
             engine.SetValue("Player", TypeReference.CreateTypeReference(engine, typeof(Player)));
             engine.SetValue("Primitive", TypeReference.CreateTypeReference(engine, typeof(Primitive)));
             engine.SetValue("UI", TypeReference.CreateTypeReference(engine, typeof(ZALVETIX.Common.Scripting.API.Interfaces.UI)));

@@ -1,8 +1,7 @@
 namespace ZALVETIX.Common.Scripting.API.Utility.Debug
 {
     /// <summary>
-    /// The script global Debug (scripts log with the global debug function); no members of its own.
-    /// In a namespace of its own so it never clashes with UnityEngine.Debug.
+    /// The script global Debug; no members of its own (its namespace keeps it apart from UnityEngine.Debug).
     /// </summary>
     public static class Debug
     {

@@ -9,28 +9,20 @@ namespace Assets._Project.Scripts.Common.Scripting.API.Physics
     /// </summary>
     public class HitInfo
     {
-        /// <summary>
-        /// The GameObject hit, or null on a miss.
-        /// </summary>
+        // The GameObject hit, or null on a miss.
         public GameObject hitObject { get; }
         public bool didHitObject { get; }
 
-        /// <summary>
-        /// Where the ray hit, in world space (zero on a miss).
-        /// </summary>
+        // Where the ray hit, in world space (zero on a miss).
         public Vector point { get; }
 
-        /// <summary>
-        /// The hit object as a script object, or null on a miss.
-        /// </summary>
+        // The hit object as a script object, or null on a miss.
         public FenvotecObject fenvotecObject => didHitObject ? hitObject.GetOrCreate<FenvotecObject>() : null;
 
         public Vector3 Origin { get; }
         public Vector3 Direction { get; }
 
-        /// <summary>
-        /// A hit whose transform is null (e.g. the default RaycastHit of a miss) hit nothing.
-        /// </summary>
+        // A hit without a transform (e.g. the default RaycastHit of a miss) hit nothing.
         public HitInfo(RaycastHit hit) : this(hit, true, Vector3.zero, Vector3.zero)
         {
         }
@@ -39,7 +31,7 @@ namespace Assets._Project.Scripts.Common.Scripting.API.Physics
         {
             hitObject = hit.transform != null ? hit.transform.gameObject : null;
             didHitObject = didHit && hitObject != null;
-            point = (Vector)hit.point;
+            point = hit.point;
             Origin = origin;
             Direction = direction;
         }
