@@ -86,7 +86,7 @@ namespace Tests
         /// <summary>Lines the platform stand-in printed (its kept debug and moderation posts among them).</summary>
         public static readonly List<string> Posted = new List<string>();
 
-        /// <summary>Adds a mix to the platform's data and gives it to the user "test-key".</summary>
+        /// <summary>Adds a mix to the platform's data (main.js, and inc.js as its include).</summary>
         public static string AddMix(string id, string script, string include = null)
         {
             StartPlatform();

@@ -93,7 +93,6 @@ namespace ZALVETIX.Common.Scripting.Web
             client.ExecuteAsync(restRequest, (resp, handle) =>
             {
                 Debug.Log($"[WebRequestBuilder] {resp.ResponseUri} RestSharp Code: {resp.ResponseStatus} : Response Content: {resp.Content} Error: {resp.ErrorMessage}");
-                done = true;
                 webResponse = new WebResponse
                 {
                     content = resp.Content,
@@ -105,6 +104,8 @@ namespace ZALVETIX.Common.Scripting.Web
                     server = resp.Server,
                     statusCode = (int) resp.StatusCode
                 };
+                // Set last, so the coroutine never sees done before webResponse.
+                done = true;
             });
 
             // Waits one frame per iteration; there is no timeout, so the loop ends only when
@@ -182,7 +183,7 @@ namespace ZALVETIX.Common.Scripting.Web
             writer.WritePropertyName("statusCode");
             writer.Write(webResponse.statusCode);
             writer.WriteObjectEnd();
-            return builder.ToString().Replace($"\"{bodyPlaceholder}\"", body);
+            return builder.ToString().Replace($"\"{bodyPlaceholder}\"", body ?? "null");
         }
 
         /// <summary>

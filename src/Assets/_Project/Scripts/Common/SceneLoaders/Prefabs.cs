@@ -112,10 +112,10 @@ namespace Assets._Project.Scripts.Common.SceneLoaders
             menu.mainBox = box;
             menu.potentialMenuPositions = new[]
             {
-                Child("+x", edits.transform, new Vector3(0.5f, 0, 0)).transform,
-                Child("-x", edits.transform, new Vector3(-0.5f, 0, 0)).transform,
-                Child("+z", edits.transform, new Vector3(0, 0, 0.5f)).transform,
-                Child("-z", edits.transform, new Vector3(0, 0, -0.5f)).transform
+                Child("+x", edits.transform, new Vector3(0.7f, 0, 0)).transform,
+                Child("-x", edits.transform, new Vector3(-0.7f, 0, 0)).transform,
+                Child("+z", edits.transform, new Vector3(0, 0, 0.7f)).transform,
+                Child("-z", edits.transform, new Vector3(0, 0, -0.7f)).transform
             };
             return box.gameObject;
         }

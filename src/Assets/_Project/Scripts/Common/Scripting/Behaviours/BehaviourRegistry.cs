@@ -94,7 +94,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Behaviours
                     // The argument is re-wrapped for each behaviour. Behaviours without an update
                     // function are skipped.
                     JsValue jsValue = JsValue.FromObject(engine, scriptArgs);
-                    func.Call(JsValue.Undefined, jsValue);
+                    func.Call(JsValue.Undefined, new[] { jsValue });
                 }
             }
         }

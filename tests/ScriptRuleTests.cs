@@ -1,0 +1,159 @@
+using System.Linq;
+using Assets._Project.Scripts.Common.Scripting.API.Physics;
+using Assets._Project.Scripts.Common.Scripting.Utility;
+using Jint.Native;
+using UnityEngine;
+using Xunit;
+using ZALVETIX.Common.Input;
+using ZALVETIX.Common.Scripting;
+
+namespace Tests
+{
+    /// <summary>The rules the script jobs rest on, seen through running mixes.</summary>
+    public class ScriptRuleTests
+    {
+        private static string Lines => TestHost.Log.Replace("\r", "");
+
+        internal static bool Said(string line) => Lines.Split('\n').Contains(line);
+
+        [Fact]
+        public void ParameterValidationAndOverloadMatchingReportBadCallsToTheScript()
+        {
+            TestHost.Run(TestHost.AddMix("rule-params", @"
+function start() {
+  for (const call of [() => Asset.create(), () => Asset.create(5), () => Asset.create('a', 6)]) {
+    try { call(); } catch (e) { debug('error: ' + e.message); }
+  }
+}"));
+            Assert.Contains("error: Function Asset.create should have between 1 and 2 arguments.", Lines);
+            Assert.Contains("error: Function Asset.create parameter 0 (assetName) should be a String", Lines);
+            Assert.Contains("error: Function Asset.create parameter 1 (instanceName) should be a String", Lines);
+            var engine = ScriptManager.Instance.Engine;
+            var matcher = new OverloadMatcher(new JsValue[] { 1, "a", JsValue.FromObject(engine, new ZALVETIX.Common.Scripting.API.Objects.Vector(1, 2, 3)) });
+            Assert.Equal(new object[] { 1.0, "a" }, matcher.Match<float, float>());
+            Assert.Null(matcher.Match<float, float, ZALVETIX.Common.Scripting.API.Objects.Color>());
+            Assert.Null(new OverloadMatcher(new JsValue[] { 1 }).Match<float, float>());
+            Assert.Null(new OverloadMatcher(new JsValue[] { JsValue.Null }).Match<float>());
+        }
+
+        [Fact]
+        public void VectorAndColorArgumentsAcceptTheirFormsAndRejectOthers()
+        {
+            TestHost.Run(TestHost.AddMix("rule-forms", @"
+function start() {
+  const box = Primitive.cube();
+  const at = [box.setPosition(1, 2, 3).position, box.setPosition(new Vector(4, 5, 6)).position, box.setPosition().position];
+  const cs = [box.setColor(1, 0.5, 0, 0.25).color, box.setColor(0, 1, 0).color, box.setColor(Color.red).color];
+  debug(`at ${at.map(v => v.x).join()} colors ${cs.map(c => c.g + '/' + c.a).join()}`);
+  try { box.setPosition(Color.red); } catch (e) { debug('vector error: ' + e.message); }
+  try { box.setColor(Vector.up); } catch (e) { debug('color error: ' + e.message); }
+}"));
+            Assert.Contains("at 1,4,0 colors 0.5/0.25,1/1,0/1", Lines);
+            Assert.Contains("vector error: Invalid parameters: class Vector Constructor", Lines);
+            Assert.Contains("color error: Invalid parameters: class Color Constructor", Lines);
+        }
+
+        [Fact]
+        public void LifecycleRunsSetupAndStartOnceUpdateEachFrameAndBehavioursUntilDestroyed()
+        {
+            TestHost.Run(TestHost.AddMix("rule-old", "function update() { debug('old update'); }"));
+            TestHost.Run(TestHost.AddMix("rule-life", @"
+let updates = 0, ticks = 0, b;
+function setup() {
+  debug('setup ran');
+  Behaviour.register('Count', () => ({ init() { debug('count init'); }, update() { ticks++; } }));
+  b = Behaviour.create('Count');
+}
+function start() { debug('start ran'); }
+function update() { updates++; if (updates == 5) { Behaviour.destroy(b); debug(`at five: ${ticks}`); } if (updates == 10) debug(`at ten: ${ticks}`); }"));
+            TestHost.Frames(12);
+            Assert.Single(Lines.Split('\n'), l => l == "setup ran");
+            Assert.Single(Lines.Split('\n'), l => l == "start ran");
+            Assert.Contains("count init", Lines);
+            Assert.Contains("at five: 3", Lines);
+            Assert.Contains("at ten: 3", Lines);
+            Assert.DoesNotContain("old update", Lines);
+        }
+
+        [Fact]
+        public void EventsReachEachSubscriptionOfTheirNameUntilUnsubscribed()
+        {
+            TestHost.Run(TestHost.AddMix("rule-events", @"
+function start() {
+  const heard = (name, payload) => debug(`heard ${name} ${payload}`);
+  Event.subscribe('a', heard);
+  Event.subscribe('a', heard);
+  Event.subscribe('b', (name, payload) => debug(`b got ${payload.x}`));
+  Event.broadcast('a', 1);
+  Event.unsubscribe('a', heard);
+  Event.broadcast('a', 2);
+  Event.unsubscribe('a', heard);
+  Event.broadcast('a', 3);
+  Event.broadcast('b', { x: 'yes' });
+  Event.broadcast('none', 4);
+}"));
+            Assert.Equal(2, Lines.Split('\n').Count(l => l == "heard a 1"));
+            Assert.Single(Lines.Split('\n'), l => l == "heard a 2");
+            Assert.DoesNotContain("heard a 3", Lines);
+            Assert.Contains("b got yes", Lines);
+        }
+
+        [Fact]
+        public void ClicksReachGlobalObjectAndBroadcastHandlersInOrderOnlyWhileInputIsOn()
+        {
+            TestHost.Run(TestHost.AddMix("rule-order", @"
+function onClickDown() { debug('1 global down'); }
+function onClick() { debug('4 global click'); }
+function start() {
+  Primitive.cube().setName('Target').setPosition(0, 0, 5).onClickDown(() => debug('2 object down')).onClick(() => debug('6 object click'));
+  Event.subscribe('_onClickDown', () => debug('3 broadcast down'));
+  Event.subscribe('_onClick', () => debug('5 broadcast click'));
+}"));
+            ScriptJobTests.Click(new Vector3(0, 0, 5));
+            var order = Lines.Split('\n').Where(l => l.Length > 2 && char.IsDigit(l[0]) && l[1] == ' ').ToList();
+            Assert.Equal(order.OrderBy(l => l).ToList(), order);
+            Assert.Equal(6, order.Count);
+            ScriptManager.Instance.ScriptInputHandler.EnableInput(false);
+            ScriptJobTests.Click(new Vector3(0, 0, 5));
+            Assert.Equal(6, Lines.Split('\n').Count(l => l.Length > 2 && char.IsDigit(l[0]) && l[1] == ' '));
+            ScriptManager.Instance.ScriptInputHandler.EnableInput(true);
+            ScriptJobTests.Click(new Vector3(0, 0, 5));
+            Assert.Equal(2, Lines.Split('\n').Count(l => l == "6 object click"));
+        }
+
+        [Fact]
+        public void GestureManagerGivesClicksToTheFirstListenerThatTakesThem()
+        {
+            TestHost.Run(TestHost.AddMix("rule-gestures", @"
+function start() { Primitive.cube().setName('Target').setPosition(0, 0, 5).onClick(() => debug('script click')); }"));
+            var passer = new Listener(false);
+            var taker = new Listener(true);
+            var gestures = ScriptManager.Instance.Gestures;
+            gestures.AddGameObjectClickListener(passer);
+            gestures.AddGameObjectClickListener(taker);
+            ScriptJobTests.Click(new Vector3(0, 0, 5));
+            Assert.Equal((1, 1), (passer.Clicks, taker.Clicks));
+            Assert.False(Said("script click"));
+            gestures.RemoveGameObjectClickListener(taker);
+            ScriptJobTests.Click(new Vector3(0, 0, 5));
+            Assert.Equal((2, 1), (passer.Clicks, taker.Clicks));
+            Assert.True(Said("script click"));
+            ScriptJobTests.Click(new Vector3(3, 3, 5));
+            Assert.Equal(1, passer.Empty);
+        }
+
+        private class Listener : IGameObjectClickListener
+        {
+            private readonly bool take;
+            public int Clicks, Empty;
+
+            public Listener(bool take) => this.take = take;
+
+            public bool OnGameObjectClicked(HitInfo hit) { Clicks++; return take; }
+            public bool OnGameObjectClickDown(HitInfo hit) => take;
+            public bool OnGameObjectClickHold(HitInfo hit) => take;
+            public bool OnGameObjectClickUp(HitInfo hit) => take;
+            public void OnEmptyClick(HitInfo hit) => Empty++;
+        }
+    }
+}
