@@ -45,6 +45,8 @@ namespace Assets._Project.Scripts.Common.SceneLoaders
             Label("Author", fields.transform, new Vector3(0, 0.01f, -0.001f));
             Label("Version", fields.transform, new Vector3(0, -0.02f, -0.001f));
             Label("Description", fields.transform, new Vector3(0, -0.045f, -0.001f));
+            // Text sized to the 0.2-unit card (the default 36 pt would be metres wide).
+            foreach (var label in fields.GetComponentsInChildren<TMPro.TextMeshPro>(true)) label.fontSize = 0.2f;
             item.TopPanel = Child("TopPanel", item.transform, new Vector3(0, 0.15f, 0));
             item.BottomPanel = Child("BottomPanel", item.transform, new Vector3(0, -0.15f, 0));
             item.RunButton = Child("RunButton", item.transform);
