@@ -123,8 +123,7 @@ namespace UnityEngine.Networking
             InProgress = 0,
             Success = 1,
             ConnectionError = 2,
-            ProtocolError = 3,
-            DataProcessingError = 4
+            ProtocolError = 3
         }
 
         private readonly string m_Url;
@@ -132,7 +131,6 @@ namespace UnityEngine.Networking
         private Task m_Task;
         private Result m_Result = Result.InProgress;
         private string m_Error;
-        private long m_ResponseCode;
 
         public UnityWebRequest(string url)
         {
@@ -143,7 +141,6 @@ namespace UnityEngine.Networking
         public bool isDone => m_Done;
         public Result result => m_Result;
         public string error => m_Error;
-        public long responseCode => m_ResponseCode;
 
         public static UnityWebRequest Get(string uri)
         {
@@ -163,7 +160,6 @@ namespace UnityEngine.Networking
 
         private void Complete(WebFetch.Response r)
         {
-            m_ResponseCode = r.code;
             m_Error = r.error;
             m_Result = r.connectionError ? Result.ConnectionError : r.error != null ? Result.ProtocolError : Result.Success;
             if (downloadHandler != null)
@@ -195,7 +191,6 @@ namespace UnityEngine
     {
         private volatile bool m_Done;
         private byte[] m_Bytes = new byte[0];
-        private string m_Error;
 
         public WWW(string url)
         {
@@ -203,14 +198,11 @@ namespace UnityEngine
             {
                 var r = t.Result;
                 m_Bytes = r.data ?? new byte[0];
-                m_Error = r.error;
                 m_Done = true;
             }, System.Threading.Tasks.TaskContinuationOptions.ExecuteSynchronously);
         }
 
         public bool isDone => m_Done;
-        public string error => m_Done ? m_Error : null;
-        public byte[] bytes => m_Done ? m_Bytes : new byte[0];
         public string text => m_Done ? System.Text.Encoding.UTF8.GetString(m_Bytes) : "";
 
         object IEnumerator.Current => null;

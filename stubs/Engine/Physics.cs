@@ -16,11 +16,8 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         internal Vector3 m_Point;
-        internal float m_Distance;
 
         public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
-        public Collider collider => m_Collider;
         public Transform transform => m_Collider == null ? null : m_Collider.transform;
     }
 
@@ -292,7 +289,6 @@ namespace UnityEngine
             }
             if (best == null) return false;
             hitInfo.m_Collider = best;
-            hitInfo.m_Distance = bestT;
             hitInfo.m_Point = origin + dir * bestT;
             return true;
         }

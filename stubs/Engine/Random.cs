@@ -22,19 +22,6 @@ namespace UnityEngine
             return minInclusive + (maxInclusive - minInclusive) * value;
         }
 
-        public static int Range(int minInclusive, int maxExclusive)
-        {
-            if (minInclusive == maxExclusive)
-            {
-                return minInclusive;
-            }
-            if (minInclusive < maxExclusive)
-            {
-                return minInclusive + (int)Math.Min((long)(Next() * ((long)maxExclusive - minInclusive)), (long)maxExclusive - minInclusive - 1);
-            }
-            return minInclusive - (int)Math.Min((long)(Next() * ((long)minInclusive - maxExclusive)), (long)minInclusive - maxExclusive - 1);
-        }
-
         public static Vector2 insideUnitCircle
         {
             get

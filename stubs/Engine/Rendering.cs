@@ -5,9 +5,7 @@ namespace UnityEngine.Rendering
 {
     public enum CullMode
     {
-        Off = 0,
-        Front = 1,
-        Back = 2
+        Off = 0
     }
 }
 

@@ -9,7 +9,6 @@ namespace UnityEngine.Video
 
     public enum VideoAudioOutputMode
     {
-        None = 0,
         AudioSource = 1,
         Direct = 2
     }
@@ -21,7 +20,6 @@ namespace UnityEngine.Video
         private bool m_IsLooping;
         private bool m_PlayOnAwake = true;
         private bool m_IsPrepared;
-        private bool m_IsPlaying;
         private VideoAudioOutputMode m_AudioOutputMode = VideoAudioOutputMode.Direct;
         private bool[] m_AudioTracks = new bool[1];
         private AudioSource[] m_TargetAudioSources = new AudioSource[1];
@@ -31,7 +29,6 @@ namespace UnityEngine.Video
         public bool isLooping { get { return m_IsLooping; } set { m_IsLooping = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
         public bool isPrepared => m_IsPrepared;
-        public bool isPlaying => m_IsPlaying;
         public VideoAudioOutputMode audioOutputMode { get { return m_AudioOutputMode; } set { m_AudioOutputMode = value; } }
         public Texture texture => null;
 
@@ -62,12 +59,10 @@ namespace UnityEngine.Video
         public void Play()
         {
             Prepare();
-            m_IsPlaying = m_IsPrepared;
         }
 
         public void Pause()
         {
-            m_IsPlaying = false;
         }
     }
 }

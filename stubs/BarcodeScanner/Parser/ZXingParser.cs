@@ -8,10 +8,6 @@ namespace BarcodeScanner.Parser
     {
         private readonly BarcodeReaderGeneric reader;
 
-        public ZXingParser() : this(new ScannerSettings())
-        {
-        }
-
         public ZXingParser(ScannerSettings settings)
         {
             reader = new BarcodeReaderGeneric

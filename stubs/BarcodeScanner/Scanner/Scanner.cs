@@ -14,19 +14,11 @@ namespace BarcodeScanner.Scanner
         private Action<string, string> callback;
         private UnityEngine.Color32[] pixels;
 
-        public Scanner() : this(new ScannerSettings())
+        public Scanner()
         {
-        }
-
-        public Scanner(ScannerSettings settings) : this(settings, new ZXingParser(settings), new UnityWebcam(settings))
-        {
-        }
-
-        public Scanner(ScannerSettings settings, IParser parser, IWebcam webcam)
-        {
-            Settings = settings ?? new ScannerSettings();
-            Parser = parser;
-            Camera = webcam;
+            Settings = new ScannerSettings();
+            Parser = new ZXingParser(Settings);
+            Camera = new UnityWebcam();
         }
 
         public ScannerStatus Status

@@ -13,14 +13,6 @@ namespace BarcodeScanner.Webcam
         private bool playing;
         private bool warned;
 
-        public UnityWebcam() : this(new ScannerSettings())
-        {
-        }
-
-        public UnityWebcam(ScannerSettings settings)
-        {
-        }
-
         public Texture Texture
         {
             get { return Frame(); }

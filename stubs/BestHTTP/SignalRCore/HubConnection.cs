@@ -128,7 +128,7 @@ namespace BestHTTP.SignalRCore
         {
             connection.On(methodName, new[] { typeof(JsonElement), typeof(JsonElement) }, (args, state) =>
             {
-                var message = new Message { type = MessageTypes.Invocation, target = methodName, arguments = args };
+                var message = new Message { type = MessageTypes.Invocation, target = methodName };
                 try
                 {
                     var a1 = (T1)Convert(typeof(T1), args[0]);

@@ -6,7 +6,7 @@ namespace BestHTTP.SignalRCore
 {
     public enum ConnectionStates { Initial, Negotiating, Connected, Reconnecting, CloseInitiated, Closed }
 
-    public enum TransportTypes { WebSocket, LongPolling }
+    public enum TransportTypes { WebSocket }
 
     public enum TransportEvents { SelectedToConnect, FailedToConnect, ClosedWithError, Closed }
 
@@ -107,13 +107,12 @@ namespace BestHTTP.SignalRCore.Encoders
 
 namespace BestHTTP.SignalRCore.Messages
 {
-    public enum MessageTypes { Handshake, Invocation, StreamItem, Completion, StreamInvocation, CancelInvocation, Ping, Close }
+    public enum MessageTypes { Invocation }
 
     public struct Message
     {
         public MessageTypes type;
         public string target;
-        public object[] arguments;
 
         public override string ToString() => $"[{type} {target}]";
     }
