@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: physics (raycasts, colliders, rigidbodies, collision and trigger messages).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -30,31 +31,13 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        internal static readonly List<Collider> All = new List<Collider>();
+        internal static IEnumerable<Collider> All => PlayerLoop.Objects.Where(go => go != null).SelectMany(go => go.GetComponents<Collider>());
 
         private bool m_Enabled = true;
         private bool m_IsTrigger;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-
-        internal override void OnComponentAdded()
-        {
-            base.OnComponentAdded();
-            if (!All.Exists(x => ReferenceEquals(x, this))) All.Add(this);
-        }
-
-        internal override void OnComponentRemoved()
-        {
-            All.RemoveAll(x => ReferenceEquals(x, this));
-            base.OnComponentRemoved();
-        }
-
-        internal override void OnCloned(Component original)
-        {
-            base.OnCloned(original);
-            if (!All.Exists(x => ReferenceEquals(x, this))) All.Add(this);
-        }
 
         internal bool IsLive => this != null && m_Enabled && gameObject != null && gameObject.activeInHierarchy;
 
@@ -178,7 +161,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        internal static readonly List<Rigidbody> All = new List<Rigidbody>();
+        internal static IEnumerable<Rigidbody> All => PlayerLoop.Objects.Where(go => go != null).SelectMany(go => go.GetComponents<Rigidbody>());
 
         private float m_Mass = 1f;
         private float m_Drag;
@@ -208,24 +191,6 @@ namespace UnityEngine
                 case ForceMode.Impulse: m_Impulse += force; break;
                 case ForceMode.VelocityChange: m_VelocityChange += force; break;
             }
-        }
-
-        internal override void OnComponentAdded()
-        {
-            base.OnComponentAdded();
-            if (!All.Exists(x => ReferenceEquals(x, this))) All.Add(this);
-        }
-
-        internal override void OnComponentRemoved()
-        {
-            All.RemoveAll(x => ReferenceEquals(x, this));
-            base.OnComponentRemoved();
-        }
-
-        internal override void OnCloned(Component original)
-        {
-            base.OnCloned(original);
-            if (!All.Exists(x => ReferenceEquals(x, this))) All.Add(this);
         }
 
         internal void Step(float dt)
@@ -295,7 +260,6 @@ namespace UnityEngine
 
         private static List<Collider> Live()
         {
-            Collider.All.RemoveAll(c => c == null);
             var list = new List<Collider>();
             foreach (var c in Collider.All)
             {
@@ -306,7 +270,6 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
-            Rigidbody.All.RemoveAll(r => r == null);
             foreach (var rb in Rigidbody.All.ToArray())
             {
                 if (rb != null && rb.gameObject.activeInHierarchy) rb.Step(dt);

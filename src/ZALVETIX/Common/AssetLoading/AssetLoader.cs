@@ -54,7 +54,7 @@ namespace ZALVETIX.Common.AssetLoading
             }
 
             IAsset asset;
-            var type = GetFileType(path);
+            var type = Path.GetExtension(path).ToLowerInvariant();
             if (ImageTypes.Contains(type))
             {
                 asset = new ImageAsset();
@@ -93,50 +93,6 @@ namespace ZALVETIX.Common.AssetLoading
             }
 
             return Path.Combine(Application.persistentDataPath, "Cache", hash + extension);
-        }
-
-        // The file's extension, or, when it has none that is known, the type its first bytes show.
-        private static string GetFileType(string path)
-        {
-            var extension = Path.GetExtension(path).ToLowerInvariant();
-            if (ImageTypes.Contains(extension) || SoundTypes.Contains(extension) || VideoTypes.Contains(extension))
-            {
-                return extension;
-            }
-
-            var head = new byte[12];
-            using (var stream = File.OpenRead(path))
-            {
-                stream.ReadAtLeast(head, head.Length, false);
-            }
-
-            var text = Encoding.ASCII.GetString(head);
-            if (head[0] == 0x89 && text.Substring(1, 3) == "PNG")
-            {
-                return ".png";
-            }
-            if (head[0] == 0xFF && head[1] == 0xD8)
-            {
-                return ".jpg";
-            }
-            if (text.StartsWith("RIFF") && text.Substring(8, 4) == "WAVE")
-            {
-                return ".wav";
-            }
-            if (text.StartsWith("OggS"))
-            {
-                return ".ogg";
-            }
-            if (text.StartsWith("ID3") || (head[0] == 0xFF && (head[1] & 0xE0) == 0xE0))
-            {
-                return ".mp3";
-            }
-            if (text.Substring(4, 4) == "ftyp")
-            {
-                return ".mp4";
-            }
-
-            return extension;
         }
     }
 }

@@ -65,10 +65,7 @@ namespace ZALVETIX.Common.Persistence
                 Directory.CreateDirectory(directory);
             }
 
-            // Written beside the target first, so a failed write never leaves half a file in the cache.
-            var partPath = path + ".part";
-            File.WriteAllBytes(partPath, bytes);
-            File.Move(partPath, path, true);
+            File.WriteAllBytes(path, bytes);
         }
     }
 }
