@@ -20,7 +20,7 @@ public class ImageSizeToParent : MonoBehaviour
 		// Resizes only when the screen size changes, not every frame.
 		if (Screen.width != screenWidth || Screen.height != screenHeight)
 		{
-			SizeToParent(image, 40f);
+			SizeToParent(image, 0.4f);
 			screenWidth = Screen.width;
 			screenHeight = Screen.height;
 		}
@@ -35,7 +35,7 @@ public class ImageSizeToParent : MonoBehaviour
 	{
 		var w = 0f;
 		var h = 0f;
-		var parent = image.GetComponentInParent<RectTransform>();
+		var parent = image.transform.parent as RectTransform;
 		var imageTransform = image.GetComponent<RectTransform>();
 
 		// check if there is something to do

@@ -90,7 +90,7 @@ namespace Tests
             TestHost.Frames(1);
             Environment.SetEnvironmentVariable("HOME", home);
             var dts = File.ReadAllText(Path.Combine(desktop.FullName, "ZALVETIX_TypeScriptDefinitions.d.ts"));
-            Assert.All(new[] { "declare class FenvotecObject {", "declare class Vector {", "static find(name: string): FenvotecObject;", "    x: number;" }, d => Assert.Contains(d, dts));
+            Assert.All(new[] { "declare class FenvotecObject {", "declare class Vector {", "static find(name: string): FenvotecObject;", "    x: number;", "onReceiveData(callback: (arg1: string, arg2: any) => void): LiveDataConnection;" }, d => Assert.Contains(d, dts));
         }
 
         [Fact]
@@ -167,9 +167,13 @@ namespace Tests
             TestHost.Frames(1);
             Assert.True(menu.activeSelf && !spinner.gameObject.activeSelf && !blur.enabled);
             var raw = Add<RawImage>("Raw");
-            raw.rectTransform.sizeDelta = new Vector2(800, 600);
+            var frame = Add<RectTransform>("Frame");
+            frame.sizeDelta = new Vector2(800, 600);
+            raw.transform.SetParent(frame, false);
             raw.texture = new Texture2D(1920, 1080);
-            Assert.True((ImageSizeToParent.SizeToParent(raw) - new Vector2(800, 450)).magnitude < 0.01f);
+            raw.gameObject.AddComponent<ImageSizeToParent>();
+            TestHost.Frames(1);
+            Assert.True((raw.rectTransform.sizeDelta - new Vector2(480, 270)).magnitude < 0.01f);
             var over = Add<IsMouseOver>("Over");
             over.OnPointerEnter(null);
             Assert.True(over.isOver);
@@ -257,7 +261,7 @@ namespace Tests
             camera.transform.position = Vector3.zero;
             camera.transform.rotation = Quaternion.identity;
             Func<float, float, bool> fov = (x, y) => camera.IsInFOV(new(x, y, 5));
-            Assert.Equal((true, true, false, false), (fov(0, 0), fov(4, 0), fov(0, 4), fov(7, 0)));
+            Assert.Equal((true, true, false, false, false), (fov(0, 0), fov(4, 0), fov(0, 4), fov(7, 0), camera.IsInFOV(new(0, 0, -5))));
             Add<ObjFromStream>("Obj").url = TestHost.Url + "/api/mixes/files/j19-lib/tri.obj";
             TestHost.RunUntil(() => TestHost.Find("Tri") != null, "the OBJ model");
             Assert.Equal(3, TestHost.Find("Tri").GetComponent<MeshFilter>().sharedMesh.vertices.Length);

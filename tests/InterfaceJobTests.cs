@@ -55,6 +55,7 @@ function start(args) {
   Menu.menu.add('a').text('Alpha').color(new Color(1, 0, 0)).textColor(new Color(0, 1, 0)).action(() => debug('menu ' + 1));
   Menu.menu.setMenuItem([{ key: 'b', text: 'Beta', icon: '__PLATFORM__/api/mixes/files/shapes/thumb.png',
     action: () => { Menu.menu.remove('a'); Menu.menu.hide(); } }]);
+  Menu.menu.add('c').text('Gamma').icon('__PLATFORM__/api/mixes/files/shapes/thumb.png');
   const label = UI.text('hello');
   UI.changeText(label, 'world');
   ui = UI.newUI().setPosition(0, 0, 2);
@@ -63,7 +64,8 @@ function start(args) {
 }
 function go() { debug('ui ' + 2); UI.minimize(ui); }
 function update(args) {}"));
-            TestHost.RunUntil(() => Button("b")?.transform.Find("Image").GetComponent<RawImage>().texture != null, "the icon");
+            TestHost.RunUntil(() => new[] { "b", "c" }.All(k => Button(k)?.transform.Find("Image").GetComponent<RawImage>().texture != null), "the icons");
+            Assert.True(Button("c").transform.Find("Image").GetComponent<RawImage>().enabled);
             Button a = Button("a");
             Assert.Equal(("Alpha", "Beta"), (Label(a), Label(Button("b"))));
             Assert.Equal(new Color(1, 0, 0), a.GetComponent<Image>().color);
@@ -77,7 +79,7 @@ function update(args) {}"));
             Assert.Contains("ui 2", TestHost.Log);
             Assert.False(go.gameObject.activeSelf);
             Button("b").onClick.Invoke();
-            Assert.Equal(new[] { "b" }, Buttons().Select(b => b.gameObject.name));
+            Assert.Equal(new[] { "b", "c" }, Buttons().Select(b => b.gameObject.name));
             Assert.False(Object.FindObjectOfType<DesktopCustomMenu>().IsVisible());
         }
 

@@ -32,10 +32,10 @@ function setup() {
   Primitive.cube().setName('Sized').setScale(1, 2, 1).setSize(4);
   const hidden = Primitive.cylinder().setName('Hidden').hide();
   const found = FenvotecObject.find('Box');
-  debug(`found ${found.position.y} red ${box.color.r} ball ${ball.position.x},${ball.position.y} in ${ball.parent.name} ` +
+  debug(`absent ${FenvotecObject.find('Absent')} found ${found.position.y} red ${box.color.r} ball ${ball.position.x},${ball.position.y} in ${ball.parent.name} ` +
     `turned ${Math.round(box.rotation.y)} visible ${hidden.visible} floor ${floor.position.y} size ${box.size.x}`);
 }"));
-            Assert.Contains("found 2 red 1 ball 1,5 in Holder turned 90 visible false floor -1 size 2", TestHost.Log);
+            Assert.Contains("absent null found 2 red 1 ball 1,5 in Holder turned 90 visible false floor -1 size 2", TestHost.Log);
             Assert.Null(TestHost.Find("Gone"));
             Assert.Equal(new Vector3(2, 2, 3), TestHost.Find("BoxCopy").transform.position);
             Assert.Equal(Color.red, TestHost.Find("BoxCopy").GetComponent<Renderer>().material.color);
@@ -158,7 +158,7 @@ function start() {
   Asset.create('beep', 'Beep');
 }
 function update() {
-  if (!again) { again = true; Asset.load(base + 'tile.png', 'tile2', () => { Asset.create('tile2', 'Tile2'); debug('cached ' + Asset.loadedCount); }); }
+  if (!again) { again = true; Asset.load(base + 'missing.png', 'missing'); Asset.load(base + 'tile.png', 'tile2', () => { Asset.create('tile2', 'Tile2'); debug('cached ' + Asset.loadedCount); }); }
 }");
             foreach (var file in new[] { "tile.png", "beep.wav" })
             {
@@ -166,7 +166,9 @@ function update() {
             }
             TestHost.Run(id);
             File.Delete(Path.Combine(TestHost.PlatformData, id, "tile.png"));
-            TestHost.RunUntil(() => TestHost.Log.Contains("cached 3"), "the second load from the cache");
+            TestHost.RunUntil(() => TestHost.Log.Contains("cached 3") && TestHost.Log.Contains("missing.png failed"), "the second load and the missing one");
+            TestHost.Frames(2);
+            Assert.DoesNotContain("Exception", TestHost.Log);
             Assert.Contains("loading 2 loaded 0", TestHost.Log);
             Assert.Contains("ready: loading 0 loaded 2", TestHost.Log);
             Assert.Equal(4, TestHost.Find("Tile").GetComponent<Renderer>().material.mainTexture.width);

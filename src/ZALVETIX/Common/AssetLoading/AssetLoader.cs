@@ -18,17 +18,14 @@ namespace ZALVETIX.Common.AssetLoading
         private static readonly string[] SoundTypes = { ".wav", ".ogg", ".mp3" };
         private static readonly string[] VideoTypes = { ".mp4", ".m4v", ".mov", ".webm", ".avi" };
 
-        // Delivers the asset named name, or null when it could not be downloaded or loaded.
+        // Delivers the asset named name; one that could not be downloaded or loaded is only logged
+        // and never delivered.
         public void LoadAssetFromUrl(string name, string url, Action<IAsset> callback)
         {
             var path = GetCachePath(url);
             Action<IAsset> named = asset =>
             {
-                if (asset != null)
-                {
-                    asset.Name = name;
-                }
-
+                asset.Name = name;
                 callback(asset);
             };
 
@@ -42,14 +39,13 @@ namespace ZALVETIX.Common.AssetLoading
                 () => LoadAssetFromFile(path, named, url));
         }
 
-        // Picks the asset by the file's type and runs its Load; delivers null for a missing file or
-        // one of another type.
+        // Picks the asset by the file's type and runs its Load; a missing file or one of another type
+        // is only logged.
         public void LoadAssetFromFile(string path, Action<IAsset> callback, string originalUrl = null)
         {
             if (!File.Exists(path))
             {
                 Debug.LogWarning("AssetLoader: no file " + path);
-                callback(null);
                 return;
             }
 
@@ -71,7 +67,6 @@ namespace ZALVETIX.Common.AssetLoading
             else
             {
                 Debug.LogWarning("AssetLoader: unsupported file type of " + (originalUrl ?? path));
-                callback(null);
                 return;
             }
 

@@ -25,7 +25,7 @@ namespace ZALVETIX.Common.AssetLoading
             Image = null;
         }
 
-        // Delivers this asset, or null when the bytes are not an image.
+        // Delivers this asset; bytes that are not an image are only logged.
         public IEnumerator Load(byte[] bytes, Action<IAsset> callback)
         {
             var texture = new Texture2D(2, 2);
@@ -37,7 +37,6 @@ namespace ZALVETIX.Common.AssetLoading
             else
             {
                 Debug.LogWarning("ImageAsset: could not decode image " + Name);
-                callback(null);
             }
 
             yield break;

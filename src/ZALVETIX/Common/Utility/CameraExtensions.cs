@@ -34,7 +34,7 @@ namespace ZALVETIX.Common.Utility
             var xAngle = Mathf.Asin(localPoint.x) * Mathf.Rad2Deg;
             var yAngle = Mathf.Asin(localPoint.y) * Mathf.Rad2Deg;
 
-            var isOnScreen = Mathf.Abs(xAngle) < halfHFOV && Mathf.Abs(yAngle) < halfVFOV;
+            var isOnScreen = localPoint.z > 0 && Mathf.Abs(xAngle) < halfHFOV && Mathf.Abs(yAngle) < halfVFOV;
 
             return isOnScreen;
         }

@@ -99,8 +99,7 @@ namespace Assets._Project.Scripts.Desktop.UI
 
             if (thumbnailUrl == null)
             {
-                // A null URL hides the icon; nothing here re-enables it when a later button reuses
-                // the slot.
+                // A null URL hides the icon; a later icon load shows it again.
                 menuButton.transform.Find("Image").GetComponent<RawImage>().enabled = false;
                 return;
             }
@@ -108,8 +107,11 @@ namespace Assets._Project.Scripts.Desktop.UI
             // The texture is set when the load completes, so a slot reassigned in between gets
             // this icon.
             ScriptManager.Instance.Assets.LoadAssetFromUrl("icon", thumbnailUrl, (asset) =>
-                menuButton.transform.Find("Image").GetComponent<RawImage>().texture = ((ImageAsset)asset).Image
-            );
+            {
+                var image = menuButton.transform.Find("Image").GetComponent<RawImage>();
+                image.texture = ((ImageAsset)asset).Image;
+                image.enabled = true;
+            });
         }
 
         public void AddColor(string key, ZALVETIXColor color)
@@ -228,8 +230,11 @@ namespace Assets._Project.Scripts.Desktop.UI
             if (thumbnailUrl != null)
             {
                 ScriptManager.Instance.Assets.LoadAssetFromUrl("icon", thumbnailUrl, (asset) =>
-                    buttonToSet.transform.Find("Image").GetComponent<RawImage>().texture = ((ImageAsset)asset).Image
-                );
+                {
+                    var image = buttonToSet.transform.Find("Image").GetComponent<RawImage>();
+                    image.texture = ((ImageAsset)asset).Image;
+                    image.enabled = true;
+                });
             }
             else 
             {

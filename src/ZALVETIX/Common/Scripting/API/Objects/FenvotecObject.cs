@@ -285,7 +285,8 @@ namespace ZALVETIX.Common.Scripting.API.Objects
     /// <returns>The first object found with that name, else null</returns>
     public static FenvotecObject find(string name)
     {
-      return Fenvotec.GetOrCreate<FenvotecObject>(GameObject.Find(name));
+      var gameObject = GameObject.Find(name);
+      return gameObject ? Fenvotec.GetOrCreate<FenvotecObject>(gameObject) : null;
     }
 
     /// <summary>

@@ -99,6 +99,8 @@ namespace ZALVETIX.Common.Scripting.API.Web
             return this;
         }
 
+        private LiveDataConnection _onReceieveData(Action<string, JsValue> callback) => this;
+
         /// <summary>
         /// Reverses the wrapping done in SendData: a dictionary whose only key is dataKey yields
         /// its inner value. The cast throws if the payload is not a dictionary.
