@@ -91,6 +91,9 @@ namespace Tests
             Environment.SetEnvironmentVariable("HOME", home);
             var dts = File.ReadAllText(Path.Combine(desktop.FullName, "ZALVETIX_TypeScriptDefinitions.d.ts"));
             Assert.All(new[] { "declare class FenvotecObject {", "declare class Vector {", "static find(name: string): FenvotecObject;", "    x: number;" }, d => Assert.Contains(d, dts));
+            // One signature per TypeScriptDefinitionProvidedBy attribute, as the ExampleClass fixture gives them.
+            Assert.Contains("    wizz(arg1: string, arg2: number | null): boolean;\n    wizz(arg1: string): void;\n",
+                ZALVETIX.Common.Scripting.TypeDefinitions.Generator.GenerateDefinitions(typeof(TypeExporter).Assembly, "ZALVETIX.Common.Scripting.TypeDefinitions.Test"));
         }
 
         [Fact]

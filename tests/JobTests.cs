@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -15,10 +16,17 @@ namespace Tests
         {
             TestHost.Start("demo-key");
             TestHost.RunUntil(() => Object.FindObjectsOfType<DesktopMixMenuItem>().Length == 5, "five menu items");
-            var texts = Object.FindObjectsOfType<TextMeshPro>().Select(t => t.text).ToList();
-            Assert.Contains("Shapes", texts);
-            Assert.Contains("Include Demo", texts);
-            Assert.True(Directory.GetFiles(TestHost.DataPath, "*", SearchOption.AllDirectories).Length > 5);
+            // The platform stand-in's mixes for the key: name, author (nickname), version (revision), description.
+            var users = JsonDocument.Parse(File.ReadAllText(Path.Combine(TestHost.PlatformData, "users.json"))).RootElement;
+            var expected = users.GetProperty("demo-key").EnumerateArray().Select(id =>
+            {
+                var mix = JsonDocument.Parse(File.ReadAllText(Path.Combine(TestHost.PlatformData, id.GetString(), "mix.json"))).RootElement;
+                return string.Join("|", mix.GetProperty("name"), mix.GetProperty("nickname"), mix.GetProperty("revision"), mix.GetProperty("description"));
+            });
+            var shown = Object.FindObjectsOfType<DesktopMixMenuItem>().Select(item => string.Join("|",
+                new[] { "Name", "Author", "Version", "Description" }.Select(field =>
+                    item.DisplayObjects.transform.Find("TextFields/" + field).GetComponent<TextMeshPro>().text.Trim())));
+            Assert.Equal(expected.OrderBy(s => s), shown.OrderBy(s => s));
         }
     }
 }

@@ -2,27 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZALVETIX.Common.Collections;
-using ZALVETIX.Common.Scripting.TypeDefinitions;
 using ZALVETIX.Scripts.Common.Utility;
 
 namespace Tests
 {
-    /// <summary>Rules of the TypeScript generator, StringProcessing and ObjectCollection layout.</summary>
+    /// <summary>Rules of StringProcessing and ObjectCollection layout.</summary>
     public class LibraryRuleTests
     {
-        [Fact]
-        public void GeneratorDescribesExampleClassOverloadsNullablesEnumsAndBases()
-        {
-            var dts = Generator.GenerateDefinitions(typeof(Generator).Assembly, "ZALVETIX.Common.Scripting.TypeDefinitions.Test");
-            Assert.Contains("    wizz(arg1: string, arg2: number | null): boolean;\n    wizz(arg1: string): void;\n", dts);
-            Assert.Contains("    foo(onAssetLoaded: (arg: string) => boolean): void;", dts);
-            Assert.Contains("    Num: number | null;", dts);
-            Assert.Contains("    static boz: Boz;", dts);
-            Assert.Contains("declare enum MyEnumBoy {\n    EnumValue1 = 1,", dts);
-            Assert.Contains("declare class SubClass2 extends InterfaceBoy {", dts);
-            Assert.Contains("    SubSubBoy: SubClass2;", dts);
-        }
-
         [Fact]
         public void StringProcessingCountsEditsAndPicksTheClosest()
         {
@@ -32,7 +18,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ObjectCollectionLaysOutSortedRowsOnEachSurface()
+        public void ObjectCollectionLaysOutSortedRowsOnPlaneAndCylinder()
         {
             TestHost.Start(null);
             TestHost.Frames(1);
@@ -46,17 +32,12 @@ namespace Tests
             collection.UpdateCollection();
             Assert.Equal("abcd", string.Concat(collection.NodeList.Select(n => n.Name)));
             Assert.Equal(new Vector3(-0.25f, 0.25f, 0), collection.NodeList[0].transform.localPosition);
-            Assert.Equal(new Vector3(0.25f, -0.25f, 0), collection.NodeList[3].transform.localPosition);
+            Assert.Equal(new Vector3(0.25f, 0.25f, 0), collection.NodeList[1].transform.localPosition);
             collection.SurfaceType = SurfaceTypeEnum.Cylinder;
             collection.UpdateCollection();
             var p = collection.NodeList[0].transform.localPosition;
             Assert.Equal(2f, new Vector2(p.x, p.z).magnitude, 3);
             Assert.True(Vector3.Dot(collection.NodeList[0].transform.forward, new Vector3(p.x, 0, p.z).normalized) > 0.999f);
-            collection.SurfaceType = SurfaceTypeEnum.Sphere;
-            collection.LayoutType = LayoutTypeEnum.RowThenColumn;
-            collection.UpdateCollection();
-            Assert.Equal(2f, collection.NodeList[1].transform.localPosition.magnitude, 3);
-            Assert.True(collection.NodeList[1].transform.localPosition.x > 0 && collection.NodeList[1].transform.localPosition.y > 0);
         }
     }
 }

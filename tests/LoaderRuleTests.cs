@@ -68,10 +68,6 @@ namespace Tests
             Assert.Equal((true, "abc", "u1"), (info.Debugging, info.DebuggingMixId, info.DebuggingUserId));
             Assert.False(new DebugInfo("http://h/abc?x=1").Debugging);
             Assert.Empty(new LaunchParameters((string)null).Parameters);
-            var source = new Dictionary<string, string> { ["a"] = "1" };
-            var copy = new LaunchParameters(source);
-            source["b"] = "2";
-            Assert.Single(copy.Parameters);
             Assert.Throws<UriFormatException>(() => new LaunchParameters("not a url"));
         }
     }

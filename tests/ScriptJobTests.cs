@@ -63,12 +63,12 @@ function setup() {
   Primitive.sphere().setName('Probe').setPosition(60, 0, 17).setGravity(false).applyVelocityChange(0, 0, 6);
   const pad = Primitive.cube().setName('Pad').setPosition(70, 0, 20);
   const hit = Physics.raycast(new Vector(70, 10, 20), Vector.down);
-  debug(`ray ${hit.didHitObject} ${hit.fenvotecObject.name} ${hit.point.y}`);
+  debug(`ray ${hit.didHitObject} ${hit.hitObject.name}`);
 }
 let frames = 0;
 function update() { if (++frames == 3) stopped.resetForces(); }"));
             TestHost.Frames(60);
-            Assert.Contains("ray true Pad 0.5", TestHost.Log);
+            Assert.Contains("ray true Pad", TestHost.Log);
             Assert.InRange(TestHost.Find("Pushed").transform.position.x, 1.5f, 2.5f);
             Assert.True(TestHost.Find("Faller").transform.position.y < -1);
             Assert.Equal(20, TestHost.Find("Held").transform.position.x);
@@ -82,13 +82,15 @@ function update() { if (++frames == 3) stopped.resetForces(); }"));
         public void J9_MouseClicksKeysAndAxesReachTheScriptAndTheCamera()
         {
             TestHost.Run(TestHost.AddMix("j9-input", @"
-function onClick(hit) { debug('global click on ' + (hit.didHitObject ? hit.fenvotecObject.name : 'nothing')); }
+function onClickDown() { debug('global down'); }
+function onClick(hit) { debug('global click on ' + (hit.didHitObject ? hit.hitObject.name : 'nothing')); }
 function start() {
   Primitive.cube().setName('Button').setPosition(0, 0, 5)
     .onClickDown(h => debug('down'))
     .onClickHold(h => debug('hold'))
     .onClickUp(h => debug('up'))
-    .onClick(h => debug('clicked ' + h.fenvotecObject.name));
+    .onClick(h => debug('clicked ' + h.hitObject.name));
+  Event.subscribe('_onClickDown', (name, hit) => debug('broadcast ' + name));
   Event.subscribe('_onClick', (name, hit) => debug('broadcast ' + name));
 }
 let asked = false;
@@ -96,10 +98,9 @@ function update() { if (!asked) { asked = true; debug('space key ' + Input.keyDo
             TestHost.Frames(2);
             Assert.Equal(4.5f, TestHost.Find("Cursor").transform.localPosition.z, 3);
             Click(new Vector3(0, 0, 4.5f), 2);
-            foreach (var line in new[] { "down", "hold", "global click on Button", "broadcast _onClick", "clicked Button", "up", "space key false" })
-            {
-                Assert.True(ScriptRuleTests.Said(line), line);
-            }
+            // The order the handlers run in, from the press to the release.
+            Assert.True(ScriptRuleTests.SaidInOrder("global down", "down", "broadcast _onClickDown", "hold", "global click on Button", "broadcast _onClick", "clicked Button", "up"), TestHost.Log);
+            Assert.True(ScriptRuleTests.Said("space key false"));
             Click(new Vector3(3, 3, 5));
             Assert.Contains("global click on nothing", TestHost.Log);
             Input.SetAxis("Forward", 1);

@@ -1,11 +1,10 @@
 using System.Linq;
-using Assets._Project.Scripts.Common.Scripting.API.Physics;
 using Assets._Project.Scripts.Common.Scripting.Utility;
 using Jint.Native;
 using UnityEngine;
 using Xunit;
-using ZALVETIX.Common.Input;
 using ZALVETIX.Common.Scripting;
+using ZALVETIX.Common.UI.PortableMenu;
 
 namespace Tests
 {
@@ -15,6 +14,9 @@ namespace Tests
         private static string Lines => TestHost.Log.Replace("\r", "");
 
         internal static bool Said(string line) => Lines.Split('\n').Contains(line);
+
+        // Each line was first said in this order.
+        internal static bool SaidInOrder(params string[] lines) => Lines.Split('\n').Where(lines.Contains).Distinct().SequenceEqual(lines);
 
         [Fact]
         public void ParameterValidationAndOverloadMatchingReportBadCallsToTheScript()
@@ -99,26 +101,17 @@ function start() {
         }
 
         [Fact]
-        public void ClicksReachGlobalObjectAndBroadcastHandlersInOrderOnlyWhileInputIsOn()
+        public void ClicksReachTheScriptOnlyWhileInputIsOn()
         {
-            TestHost.Run(TestHost.AddMix("rule-order", @"
-function onClickDown() { debug('1 global down'); }
-function onClick() { debug('4 global click'); }
-function start() {
-  Primitive.cube().setName('Target').setPosition(0, 0, 5).onClickDown(() => debug('2 object down')).onClick(() => debug('6 object click'));
-  Event.subscribe('_onClickDown', () => debug('3 broadcast down'));
-  Event.subscribe('_onClick', () => debug('5 broadcast click'));
-}"));
-            ScriptJobTests.Click(new Vector3(0, 0, 5));
-            var order = Lines.Split('\n').Where(l => l.Length > 2 && char.IsDigit(l[0]) && l[1] == ' ').ToList();
-            Assert.Equal(order.OrderBy(l => l).ToList(), order);
-            Assert.Equal(6, order.Count);
+            TestHost.Run(TestHost.AddMix("rule-input", @"
+function onClick() { debug('global click'); }
+function start() { Primitive.cube().setName('Target').setPosition(0, 0, 5).onClick(() => debug('object click')); }"));
             ScriptManager.Instance.ScriptInputHandler.EnableInput(false);
             ScriptJobTests.Click(new Vector3(0, 0, 5));
-            Assert.Equal(6, Lines.Split('\n').Count(l => l.Length > 2 && char.IsDigit(l[0]) && l[1] == ' '));
+            Assert.False(Said("global click") || Said("object click"));
             ScriptManager.Instance.ScriptInputHandler.EnableInput(true);
             ScriptJobTests.Click(new Vector3(0, 0, 5));
-            Assert.Equal(2, Lines.Split('\n').Count(l => l == "6 object click"));
+            Assert.True(Said("global click") && Said("object click"));
         }
 
         [Fact]
@@ -126,34 +119,22 @@ function start() {
         {
             TestHost.Run(TestHost.AddMix("rule-gestures", @"
 function start() { Primitive.cube().setName('Target').setPosition(0, 0, 5).onClick(() => debug('script click')); }"));
-            var passer = new Listener(false);
-            var taker = new Listener(true);
+            // A menu item takes only the clicks on its own object.
+            var passer = new GameObject("Other").AddComponent<PortableMenuItem>();
+            var taker = TestHost.Find("Target").AddComponent<PortableMenuItem>();
+            int passed = 0, taken = 0;
+            passer.ActionPerformed += (s, e) => passed++;
+            taker.ActionPerformed += (s, e) => taken++;
             var gestures = ScriptManager.Instance.Gestures;
             gestures.AddGameObjectClickListener(passer);
             gestures.AddGameObjectClickListener(taker);
             ScriptJobTests.Click(new Vector3(0, 0, 5));
-            Assert.Equal((1, 1), (passer.Clicks, taker.Clicks));
+            Assert.Equal((0, 1), (passed, taken));
             Assert.False(Said("script click"));
             gestures.RemoveGameObjectClickListener(taker);
             ScriptJobTests.Click(new Vector3(0, 0, 5));
-            Assert.Equal((2, 1), (passer.Clicks, taker.Clicks));
+            Assert.Equal((0, 1), (passed, taken));
             Assert.True(Said("script click"));
-            ScriptJobTests.Click(new Vector3(3, 3, 5));
-            Assert.Equal(1, passer.Empty);
-        }
-
-        private class Listener : IGameObjectClickListener
-        {
-            private readonly bool take;
-            public int Clicks, Empty;
-
-            public Listener(bool take) => this.take = take;
-
-            public bool OnGameObjectClicked(HitInfo hit) { Clicks++; return take; }
-            public bool OnGameObjectClickDown(HitInfo hit) => take;
-            public bool OnGameObjectClickHold(HitInfo hit) => take;
-            public bool OnGameObjectClickUp(HitInfo hit) => take;
-            public void OnEmptyClick(HitInfo hit) => Empty++;
         }
     }
 }

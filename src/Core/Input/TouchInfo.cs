@@ -1,6 +1,8 @@
 namespace Core.Input
 {
-    // Information on one touch of a pinch (PinchInfo.touch1, touch2).
+    /// <summary>
+    /// Information on one touch of a pinch (PinchInfo.touch1, touch2)
+    /// </summary>
     public struct TouchInfo
     {
     }

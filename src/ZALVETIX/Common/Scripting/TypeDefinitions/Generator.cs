@@ -1,23 +1,18 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
-using System.Text;
-using ZALVETIX.Common.Scripting.TypeDefinitions.Attributes;
-using ZALVETIX.Common.Scripting.TypeDefinitions.Entities;
-
 namespace ZALVETIX.Common.Scripting.TypeDefinitions {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Reflection;
+    using System.Text;
+    using ZALVETIX.Common.Scripting.TypeDefinitions.Attributes;
+    using ZALVETIX.Common.Scripting.TypeDefinitions.Entities;
+
     /// <summary>
     /// Writes TypeScript declarations (.d.ts) for the public types of a namespace and the
     /// namespaces below it. Types from elsewhere are written as any.
     /// </summary>
     public static class Generator {
         private const BindingFlags Members = BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-
-        private static readonly HashSet<string> ReservedNames = new HashSet<string> {
-            "arguments", "debugger", "delete", "eval", "export", "extends", "function", "import", "instanceof",
-            "let", "super", "typeof", "var", "with", "yield"
-        };
 
         public static string GenerateDefinitions(Assembly assembly, string @namespace) {
             var declared = new HashSet<Type>(assembly.GetExportedTypes().Where(t =>
@@ -45,18 +40,13 @@ namespace ZALVETIX.Common.Scripting.TypeDefinitions {
                 return code.Append($"{indent}}}\n").ToString();
             }
 
-            if (typeof(Delegate).IsAssignableFrom(type)) {
-                return $"{indent}{modifier}type {name} = {FunctionType(type, declared)};\n";
-            }
-
             // A base class that is declared too is extended; members of other bases are left out.
             var baseType = type.BaseType != null && declared.Contains(type.BaseType) ? $" extends {TypeName(type.BaseType)}" : "";
-            var kind = type.IsInterface ? "interface" : (type.IsAbstract && !type.IsSealed ? "abstract class" : "class");
-            code.Append($"{indent}{modifier}{kind} {name}{baseType} {{\n");
+            code.Append($"{indent}{modifier}class {name}{baseType} {{\n");
 
             // An implicit parameterless constructor needs no declaration.
             var constructors = type.GetConstructors(BindingFlags.Public | BindingFlags.Instance);
-            if (!type.IsAbstract && constructors.Any(c => c.GetParameters().Length > 0)) {
+            if (constructors.Any(c => c.GetParameters().Length > 0)) {
                 foreach (var constructor in constructors.OrderBy(c => c.MetadataToken)) {
                     code.Append($"{inner}constructor{Signature(constructor, declared)};\n");
                 }
@@ -111,10 +101,6 @@ namespace ZALVETIX.Common.Scripting.TypeDefinitions {
 
         private static string Parameter(ParameterInfo parameter, HashSet<Type> declared) {
             var name = string.IsNullOrEmpty(parameter.Name) ? "arg" + parameter.Position : parameter.Name;
-            if (ReservedNames.Contains(name)) {
-                name += "_";
-            }
-
             var type = Map(parameter.ParameterType, declared).NullableTypeName;
             if (parameter.IsDefined(typeof(ParamArrayAttribute))) {
                 return $"...{name}: {type}";
@@ -154,11 +140,6 @@ namespace ZALVETIX.Common.Scripting.TypeDefinitions {
 
             if (typeof(Delegate).IsAssignableFrom(type)) {
                 return FunctionType(type, declared);
-            }
-
-            var dictionary = GenericInterface(type, typeof(IDictionary<,>));
-            if (dictionary != null) {
-                return $"{{ [key: string]: {Map(dictionary.GetGenericArguments()[1], declared).NullableTypeName} }}";
             }
 
             var enumerable = GenericInterface(type, typeof(IEnumerable<>));

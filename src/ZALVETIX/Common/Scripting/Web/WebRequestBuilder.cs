@@ -117,7 +117,7 @@ namespace ZALVETIX.Common.Scripting.Web
 
             if (rawCallback != null)
             {
-                // rawCallback runs before the null check on webResponse below.
+                // rawCallback gets the raw text first; webResponse is never null here, as done is set after it.
                 Core.Utilities.Singleton<PersistentSettings>.Instance.StartCoroutine(rawCallback(webResponse.content));
             }
             // Script callback is optional; with none, only rawCallback is used.

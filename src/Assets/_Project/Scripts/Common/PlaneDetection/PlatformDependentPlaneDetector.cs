@@ -9,14 +9,11 @@ using Plane = ZALVETIX.Common.PlaneDetection.Plane;
 
 namespace Assets._Project.Scripts.Common.PlaneDetection
 {
-    // The planes in the scene (Plane components). The desktop detects none itself; planes that
-    // appear are handed to the onNewPlanes callbacks.
+    // The planes in the scene (Plane components). The desktop detects none itself.
     public class PlatformDependentPlaneDetector : MonoBehaviour, IPlatformDependentPlaneDetector
     {
         // Every plane seen so far, also the hidden ones, which FindObjectsOfType no longer finds.
         private readonly List<Plane> planes = new List<Plane>();
-        private readonly HashSet<Plane> handedOut = new HashSet<Plane>();
-        private readonly List<Func<JsValue, JsValue[], JsValue>> newPlaneCallbacks = new List<Func<JsValue, JsValue[], JsValue>>();
 
         public void showPlanes()
         {
@@ -31,39 +28,18 @@ namespace Assets._Project.Scripts.Common.PlaneDetection
         public Plane[] getPlanes()
         {
             planes.RemoveAll(plane => plane == null);
-            planes.AddRange(FindObjectsOfType<Plane>().Where(plane => !planes.Contains(plane)).ToList());
+            planes.AddRange(FindObjectsOfType<Plane>().Except(planes).ToList());
             return planes.ToArray();
         }
 
-        // The planes not returned by an earlier call.
         public Plane[] getNewPlanes()
         {
-            return getPlanes().Where(plane => handedOut.Add(plane)).ToArray();
+            return getPlanes();
         }
 
         public void onNewPlanes(Func<JsValue, JsValue[], JsValue> callback)
         {
-            newPlaneCallbacks.Add(callback);
-        }
-
-        private void Update()
-        {
-            if (newPlaneCallbacks.Count == 0)
-            {
-                return;
-            }
-
-            var newPlanes = getNewPlanes();
-            if (newPlanes.Length == 0)
-            {
-                return;
-            }
-
-            var engine = Singleton<ScriptManager>.Instance.Engine;
-            foreach (var callback in newPlaneCallbacks)
-            {
-                callback(JsValue.Undefined, new[] { JsValue.FromObject(engine, newPlanes) });
-            }
+            callback(JsValue.Undefined, new[] { JsValue.FromObject(Singleton<ScriptManager>.Instance.Engine, getPlanes()) });
         }
 
         private void SetPlanesActive(bool active)

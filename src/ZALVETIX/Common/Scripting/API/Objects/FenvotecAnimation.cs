@@ -7,11 +7,8 @@ namespace ZALVETIX.Common.Scripting.API.Objects
     /// </summary>
     public class FenvotecAnimation
     {
-        private readonly Animation animation;
-
         private FenvotecAnimation(Animation animation)
         {
-            this.animation = animation;
         }
 
         public static explicit operator FenvotecAnimation(Animation animation) =>

@@ -3,11 +3,8 @@ namespace Assets._Project.Scripts.Common.Scripting.PlatformFeatures
     // The feature set of the phones, built on top of another feature set.
     public class MobileFeatures<T>
     {
-        private readonly T baseFeatures;
-
         public MobileFeatures(T baseFeatures)
         {
-            this.baseFeatures = baseFeatures;
         }
     }
 }

@@ -1,6 +1,4 @@
 using UnityEngine;
-using ZALVETIX.Common.Scripting.API.Objects;
-using ZALVETIX.Common.Scripting.API.Utility;
 
 namespace Assets._Project.Scripts.Common.Scripting.API.Physics
 {
@@ -13,14 +11,7 @@ namespace Assets._Project.Scripts.Common.Scripting.API.Physics
         public GameObject hitObject { get; }
         public bool didHitObject { get; }
 
-        // Where the ray hit, in world space (zero on a miss).
-        public Vector point { get; }
-
-        // The hit object as a script object, or null on a miss.
-        public FenvotecObject fenvotecObject => didHitObject ? hitObject.GetOrCreate<FenvotecObject>() : null;
-
         public Vector3 Origin { get; }
-        public Vector3 Direction { get; }
 
         // A hit without a transform (e.g. the default RaycastHit of a miss) hit nothing.
         public HitInfo(RaycastHit hit) : this(hit, true, Vector3.zero, Vector3.zero)
@@ -31,9 +22,7 @@ namespace Assets._Project.Scripts.Common.Scripting.API.Physics
         {
             hitObject = hit.transform != null ? hit.transform.gameObject : null;
             didHitObject = didHit && hitObject != null;
-            point = hit.point;
             Origin = origin;
-            Direction = direction;
         }
     }
 }
