@@ -23,6 +23,7 @@ public class VRCustomMenu : MonoBehaviour, ICustomMenu
 {
     private List<ScriptMenuItem> menuItems = new List<ScriptMenuItem>();
     private Dictionary<string, Action> menuItemCallbacks = new Dictionary<string, Action>();
+    private Dictionary<PortableMenuItem, EventHandler<EventActionArgs>> slotHandlers = new Dictionary<PortableMenuItem, EventHandler<EventActionArgs>>();
 
     public GameObject VRMenu;
     public PortableMenuItem[] menuItemObjects;
@@ -67,6 +68,9 @@ public class VRCustomMenu : MonoBehaviour, ICustomMenu
         {
             int itemIndex = i + skip;
             PortableMenuItem menuItemObject = menuItemObjects[i];
+            // Drops the handler an earlier refresh gave this slot, so a click runs only the item
+            // the slot shows now.
+            menuItemObject.ActionPerformed -= slotHandlers.GetValueOrDefault(menuItemObject);
 
             // Slots past the end of the list are blanked, so shrinking the list clears stale text
             // and icons.
@@ -112,14 +116,13 @@ public class VRCustomMenu : MonoBehaviour, ICustomMenu
             // Set item callback
             if (menuItemCallbacks.ContainsKey(menuItem._key))
             {
-                // Each refresh adds another handler to the same slot without removing earlier
-                // ones, so handlers pile up across calls.
-                menuItemObject.ActionPerformed += (sender, args) =>
+                slotHandlers[menuItemObject] = (sender, args) =>
                 {
                     // Looks the key up when clicked, not when added, so a later AddCallback for
                     // the same key replaces what runs.
                     menuItemCallbacks[menuItem._key]();
                 };
+                menuItemObject.ActionPerformed += slotHandlers[menuItemObject];
             }
         }
     }
@@ -129,19 +132,14 @@ public class VRCustomMenu : MonoBehaviour, ICustomMenu
         // Items with a null key are always kept; only those with an exactly matching key are
         // dropped.
         List<ScriptMenuItem> itemsToAdd = menuItems.Where(sc => sc._key == null || sc._key != key).ToList();
-        // Rebuilds through AddMenuItem so the callback registrations are made again for the
-        // remaining items.
-        ClearMenu();
-        foreach (ScriptMenuItem item in itemsToAdd)
-        {
-            AddMenuItem(item);
-        }
+        // The callbacks stay registered by key, so the remaining items keep their actions.
+        menuItems = itemsToAdd;
+        UpdateItems();
     }
 
     public void AddMenuItem(ScriptMenuItem item)
     {
-        menuItems.Add(item);
-        // The overload also appends to menuItems, so each call through here adds the item twice.
+        // The overload appends the item's entry to menuItems.
         AddMenuItem(item._key, item._icon, item._color, item._text, item._textColor, () =>
         {
             item._action?.Invoke(JsValue.Undefined, new JsValue[0]);

@@ -76,6 +76,10 @@ namespace Tests
             TestHost.RunUntil(() => url != null, "the screen code");
             Screen.m_Pixels = null;
             Assert.Equal(("https://example.org/hello", null), (url, runUrl));
+            url = null;
+            shot.StartScanning();
+            TestHost.Frames(150);
+            Assert.Null(url);
         }
 
         [Fact]

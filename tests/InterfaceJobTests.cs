@@ -4,8 +4,12 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using ZALVETIX.Common.Collections;
 using ZALVETIX.Common.GameObjects;
+using ZALVETIX.Common.GameObjects.Factories;
+using ZALVETIX.Common.Scripting;
 using ZALVETIX.Common.UI.PortableMenu;
+using ZALVETIX.Desktop.UI;
 
 namespace Tests
 {
@@ -103,6 +107,40 @@ function update(args) {}"));
             Button("k8").onClick.Invoke();
             Assert.Contains("page 8", TestHost.Log);
             Assert.Empty(Buttons());
+        }
+
+        [Fact]
+        public void VRMenuKeepsOneSlotAndOneActionPerItemThroughRemovesAndMixMenuRowsHoldSixteen()
+        {
+            TestHost.Start("demo-key");
+            TestHost.RunUntil(() => Object.FindObjectsOfType<DesktopMixMenuItem>().Length == 5, "five menu items");
+            var mixMenu = Object.FindObjectOfType<DesktopMixMenu>();
+            var mix = Object.FindObjectOfType<DesktopMixMenuItem>().GetMix();
+            for (int i = 5; i < 17; i++) mixMenu.AddMix(mix);
+            Assert.Equal(2, mixMenu.GetComponent<ObjectCollection>().Rows);
+            TestHost.Run(TestHost.AddMix("vr-menu", "function update(args) {}"));
+            var factory = Object.FindObjectOfType<Zenject.SceneContext>().Container.Resolve<PortableMenuItemFactory>();
+            var vr = new GameObject("VRMenu").AddComponent<VRCustomMenu>();
+            vr.VRMenu = vr.gameObject;
+            vr.menuItemObjects = Enumerable.Range(0, 5).Select(i => factory.Create().GetComponent<PortableMenuItem>()).ToArray();
+            for (int i = 0; i < 5; i++) vr.menuItemObjects[i].transform.position = new Vector3(i * 0.3f - 0.6f, 0, 2);
+            ScriptManager.Instance.InScriptMenu = vr;
+            TestHost.Frames(1);
+            ScriptManager.Instance.Engine.Execute("Menu.menu.add('a').text('Alpha').action(() => debug('alpha ran')); Menu.menu.add('b').text('Beta').action(() => debug('beta ran'));");
+            string Slots() => string.Join(",", vr.menuItemObjects.Take(4).Select(s => s.GetCommand()));
+            int Ran(string key) => TestHost.Log.Replace("\r", "").Split('\n').Count(l => l == key + " ran");
+            Assert.Equal("Alpha,Beta,,", Slots());
+            Click(vr.menuItemObjects[0].transform.position);
+            Assert.Equal(1, Ran("alpha"));
+            ScriptManager.Instance.Engine.Execute("Menu.menu.remove('nobody')");
+            Assert.Equal("Alpha,Beta,,", Slots());
+            Click(vr.menuItemObjects[1].transform.position);
+            Assert.Equal(1, Ran("beta"));
+            ScriptManager.Instance.Engine.Execute("Menu.menu.remove('a')");
+            Assert.Equal("Beta,,,", Slots());
+            Click(vr.menuItemObjects[0].transform.position);
+            Click(vr.menuItemObjects[1].transform.position);
+            Assert.Equal((1, 2), (Ran("alpha"), Ran("beta")));
         }
 
         [Fact]

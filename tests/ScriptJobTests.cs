@@ -25,6 +25,7 @@ function setup() {
   const box = Primitive.cube().setName('Box').setPosition(1, 2, 3).setRotation(0, 90, 0).setScale(2, 2, 2).setColor(1, 0, 0);
   const holder = FenvotecObject.empty().setName('Holder').setPosition(0, 5, 0);
   const ball = Primitive.sphere().setName('Ball').setParent(holder).setLocalPosition(1, 0, 0);
+  holder.getChild(0); holder.getChild(0);
   FenvotecObject.copy(box).setName('BoxCopy').move(0, 0, 1);
   FenvotecObject.destroy(Primitive.capsule().setName('Gone'));
   Primitive.cube().setName('Fit').setScale(1, 2, 4).scaleToFit(3, 1.5, 6);
@@ -44,6 +45,7 @@ function setup() {
             Assert.Equal(new Vector3(2, 4, 2), TestHost.Find("Sized").transform.localScale);
             Assert.False(TestHost.Find("Hidden").GetComponent<Collider>().enabled);
             Assert.Equal(new Vector3(2, 2, 2), TestHost.Find("floor").transform.localScale);
+            Assert.Single(TestHost.Find("Ball").GetComponents<ZALVETIX.Common.Scripting.API.Objects.FenvotecObject>());
         }
 
         [Fact]

@@ -97,6 +97,13 @@ function update(a) { seen.push('update'); if (seen.length == 5) debug(['j5', see
             TestHost.RunUntil(() => WasPosted("/api/debug", "USER6", "At line 5, column 8"), "the debug post");
             TestHost.RunUntil(() => TestHost.Log.Split("/api/debug RestSharp").Length == 4, "the debug responses");
             TestHost.Frames(2);
+            Assets.Debugging.DebugFast("j6 one");
+            Assets.Debugging.DebugFast("j6 two");
+            TestHost.RunUntil(() => TestHost.Log.Contains("message = j6 two }"), "the queued debug post");
+            Assets.Debugging.DebugFast("j6 three");
+            Assert.DoesNotContain("message = j6 three }", TestHost.Log);
+            TestHost.RunUntil(() => TestHost.Log.Split("/api/debug RestSharp").Length == 7, "the chained debug responses");
+            TestHost.Frames(2);
             TestHost.AddMix("j6-syntax", "function setup(a) {\n  let x = ;\n}");
             TestHost.Start(null, "j6-syntax");
             TestHost.RunUntil(() => TestHost.Log.Contains("At line 2, column"), "the syntax error line");

@@ -245,16 +245,15 @@ namespace Assets
 
             IEnumerator HandleResponse(string response)
             {
-                // Hands on the queued message before clearing the flag. The nested call sets
-                // SendingRequest to true, but the line after it resets it to false while that
-                // request may still be in flight.
+                // Clears the flag before handing on the queued message, so the nested call sets
+                // SendingRequest again while that request is in flight.
+                SendingRequest = false;
                 if (NextDebugRequest != null)
                 {
                     ExecuteRequestChain(NextDebugRequest);
                     NextDebugRequest = null;
                 }
 
-                SendingRequest = false;
                 yield break;
             }
 

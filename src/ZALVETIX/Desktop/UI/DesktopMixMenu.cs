@@ -144,9 +144,9 @@ namespace ZALVETIX.Desktop.UI
             mixMenuItem.transform.parent = ObjectCollection.transform;
             // Rows only ever grow here, and RemoveMix never lowers them. With 16 per row and one
             // row, a count of 17 gives ceil(17/16) = 2 rows.
-            if ((float)ObjectCollection.NodeList.Count / (float)ObjectCollection.Rows > maxColumnSize)
+            if ((float)Mixes.Count / (float)ObjectCollection.Rows > maxColumnSize)
             {
-                ObjectCollection.Rows = Mathf.CeilToInt((float)ObjectCollection.NodeList.Count / (float)maxColumnSize);
+                ObjectCollection.Rows = Mathf.CeilToInt((float)Mixes.Count / (float)maxColumnSize);
             }
             ObjectCollection.UpdateCollection();
         }
@@ -168,7 +168,9 @@ namespace ZALVETIX.Desktop.UI
                 return;
             }
 
-            // Destroy takes effect at the end of the frame.
+            // Destroy takes effect at the end of the frame, so the card leaves the collection first
+            // and UpdateCollection lays out only the others.
+            toRemove.transform.parent = null;
             Destroy(toRemove);
             ObjectCollection.UpdateCollection();
         }

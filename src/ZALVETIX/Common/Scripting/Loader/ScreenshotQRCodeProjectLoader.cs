@@ -86,7 +86,7 @@ namespace ZALVETIX.Common.Scripting.Loader {
             Image.Apply();
 
             var result = ScanImage(Image);
-            // Value keeps the last decoded text, and failed decodes leave it unchanged.
+            // Failed decodes leave Value unchanged; StartScanning clears it for each run.
             if (result?.Value != null)
                 Value = result.Value;
         }
@@ -129,6 +129,7 @@ namespace ZALVETIX.Common.Scripting.Loader {
             Callback = projectUrlCallback;
         }
         public void StartScanning() {
+            Value = null;
             Running = true;
         }
 

@@ -347,7 +347,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
     /// <returns>The child at that index</returns>
     public FenvotecObject getChild(int index)
     {
-      return gameObject.transform.GetChild(index).gameObject.AddComponent<FenvotecObject>();
+      return Fenvotec.GetOrCreate<FenvotecObject>(gameObject.transform.GetChild(index).gameObject);
     }
 
     /// <summary>

@@ -61,9 +61,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Loader
                 }
                 else
                 {
-                    // This adds to the current value instead of assigning it, so the restart time
-                    // does not work out to one second from now.
-                    RestartTime += Time.realtimeSinceStartup + 1f;
+                    RestartTime = Time.realtimeSinceStartup + 1f;
                 }
             });
         }
