@@ -23,16 +23,6 @@ namespace Tests
 
         private static string Label(Button b) => b.GetComponentInChildren<Text>().text;
 
-        private static void Click(Vector3 world)
-        {
-            UnityEngine.Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-            TestHost.Frames(1);
-            UnityEngine.Input.SetMouseButton(0, true);
-            TestHost.Frames(1);
-            UnityEngine.Input.SetMouseButton(0, false);
-            TestHost.Frames(2);
-        }
-
         // Presses the mouse on a world point, moves it by (dx, dy) pixels over several frames and releases.
         private static void Drag(Vector3 world, float dx, float dy)
         {
@@ -79,7 +69,7 @@ function update(args) {}"));
             Assert.Contains(Object.FindObjectsOfType<TextMeshPro>(), t => t.text == "world");
             var go = Object.FindObjectsOfType<PortableMenuItem>().Single(i => i.GetCommand() == "Go");
             Assert.True(go.gameObject.activeInHierarchy);
-            Click(go.transform.position);
+            TestHost.Click(go.transform.position);
             Assert.Contains("ui 2", TestHost.Log);
             Assert.False(go.gameObject.activeSelf);
             Button("b").onClick.Invoke();
@@ -132,16 +122,16 @@ function update(args) {}"));
             string Slots() => string.Join(",", vr.menuItemObjects.Take(4).Select(s => s.GetCommand()));
             int Ran(string key) => TestHost.Log.Replace("\r", "").Split('\n').Count(l => l == key + " ran");
             Assert.Equal("Alpha,Beta,,", Slots());
-            Click(vr.menuItemObjects[0].transform.position);
+            TestHost.Click(vr.menuItemObjects[0].transform.position);
             Assert.Equal(1, Ran("alpha"));
             ScriptManager.Instance.Engine.Execute("Menu.menu.remove('nobody')");
             Assert.Equal("Alpha,Beta,,", Slots());
-            Click(vr.menuItemObjects[1].transform.position);
+            TestHost.Click(vr.menuItemObjects[1].transform.position);
             Assert.Equal(1, Ran("beta"));
             ScriptManager.Instance.Engine.Execute("Menu.menu.remove('a')");
             Assert.Equal("Beta,,,", Slots());
-            Click(vr.menuItemObjects[0].transform.position);
-            Click(vr.menuItemObjects[1].transform.position);
+            TestHost.Click(vr.menuItemObjects[0].transform.position);
+            TestHost.Click(vr.menuItemObjects[1].transform.position);
             Assert.Equal((1, 2), (Ran("alpha"), Ran("beta")));
         }
 
@@ -162,10 +152,7 @@ function update(args) {}"));
             Assert.Contains("GET 200 shapes true", TestHost.Log);
             Assert.Contains("POST 200", TestHost.Log);
             Assert.Contains("MISS 404", TestHost.Log);
-            lock (TestHost.Posted)
-            {
-                Assert.Contains(TestHost.Posted, l => l != null && l.Contains("/api/debug") && l.Contains("j13-posted"));
-            }
+            Assert.True(TestHost.WasPosted("/api/debug", "j13-posted"));
         }
 
         [Fact]
@@ -207,7 +194,7 @@ function update(args) {}"));
             Assert.Equal(new Vector3(0, 0, 4), box.position);
             Assert.Equal(new Vector3(1.5f, 1, 1), box.localScale);
             Assert.True(boxed.IsChildOf(box));
-            Click(box.GetComponentInChildren<PortableMenuItem>().transform.position);
+            TestHost.Click(box.GetComponentInChildren<PortableMenuItem>().transform.position);
             Assert.Contains("closed Boxed", TestHost.Log);
             Drag(box.Find("Faces/Face").position + new Vector3(0.15f, 0, 0), 100, 0);
             Assert.True(box.position.x > 0.05f, "translated " + box.position);

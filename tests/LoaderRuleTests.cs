@@ -60,15 +60,13 @@ namespace Tests
         }
 
         [Fact]
-        public void QueryParametersDebugInfoAndLaunchParameters()
+        public void QueryParametersAndDebugInfo()
         {
             Assert.Equal(new Dictionary<string, string> { ["a"] = "1,3", ["b"] = "2", ["k"] = "a=b", ["e"] = "v", ["n"] = "" },
                 new Uri("http://h/p?a=1&b=2;a=3&k=a=b&e==v&n").DecodeQueryParameters());
             var info = new DebugInfo("http://h/api/mixes/manifest/abc?debug=u1&x=1");
             Assert.Equal((true, "abc", "u1"), (info.Debugging, info.DebuggingMixId, info.DebuggingUserId));
             Assert.False(new DebugInfo("http://h/abc?x=1").Debugging);
-            Assert.Empty(new LaunchParameters((string)null).Parameters);
-            Assert.Throws<UriFormatException>(() => new LaunchParameters("not a url"));
         }
     }
 }

@@ -1,21 +1,13 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using ZALVETIX.Common.Scripting;
 
 namespace Tests
 {
     /// <summary>Jobs J7-J11: mixes that use the scripting API the way a user writes it.</summary>
     public class ScriptJobTests
     {
-        internal static void Click(Vector3 world, int holdFrames = 1)
-        {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-            Input.SetMouseButton(0, true);
-            TestHost.Frames(holdFrames);
-            Input.SetMouseButton(0, false);
-            TestHost.Frames(1);
-        }
-
         [Fact]
         public void J7_ScriptCreatesFindsCopiesAndChangesSceneObjects()
         {
@@ -99,11 +91,16 @@ let asked = false;
 function update() { if (!asked) { asked = true; debug('space key ' + Input.keyDown('Space')); } }"));
             TestHost.Frames(2);
             Assert.Equal(4.5f, TestHost.Find("Cursor").transform.localPosition.z, 3);
-            Click(new Vector3(0, 0, 4.5f), 2);
+            // While script input is off, clicks reach no handler.
+            ScriptManager.Instance.ScriptInputHandler.EnableInput(false);
+            TestHost.Click(new Vector3(0, 0, 4.5f));
+            Assert.False(ScriptRuleTests.Said("global down") || ScriptRuleTests.Said("down"));
+            ScriptManager.Instance.ScriptInputHandler.EnableInput(true);
+            TestHost.Click(new Vector3(0, 0, 4.5f), 2);
             // The order the handlers run in, from the press to the release.
             Assert.True(ScriptRuleTests.SaidInOrder("global down", "down", "broadcast _onClickDown", "hold", "global click on Button", "broadcast _onClick", "clicked Button", "up"), TestHost.Log);
             Assert.True(ScriptRuleTests.Said("space key false"));
-            Click(new Vector3(3, 3, 5));
+            TestHost.Click(new Vector3(3, 3, 5));
             Assert.Contains("global click on nothing", TestHost.Log);
             Input.SetAxis("Forward", 1);
             TestHost.Frames(30);

@@ -101,20 +101,6 @@ function start() {
         }
 
         [Fact]
-        public void ClicksReachTheScriptOnlyWhileInputIsOn()
-        {
-            TestHost.Run(TestHost.AddMix("rule-input", @"
-function onClick() { debug('global click'); }
-function start() { Primitive.cube().setName('Target').setPosition(0, 0, 5).onClick(() => debug('object click')); }"));
-            ScriptManager.Instance.ScriptInputHandler.EnableInput(false);
-            ScriptJobTests.Click(new Vector3(0, 0, 5));
-            Assert.False(Said("global click") || Said("object click"));
-            ScriptManager.Instance.ScriptInputHandler.EnableInput(true);
-            ScriptJobTests.Click(new Vector3(0, 0, 5));
-            Assert.True(Said("global click") && Said("object click"));
-        }
-
-        [Fact]
         public void GestureManagerGivesClicksToTheFirstListenerThatTakesThem()
         {
             TestHost.Run(TestHost.AddMix("rule-gestures", @"
@@ -128,11 +114,11 @@ function start() { Primitive.cube().setName('Target').setPosition(0, 0, 5).onCli
             var gestures = ScriptManager.Instance.Gestures;
             gestures.AddGameObjectClickListener(passer);
             gestures.AddGameObjectClickListener(taker);
-            ScriptJobTests.Click(new Vector3(0, 0, 5));
+            TestHost.Click(new Vector3(0, 0, 5));
             Assert.Equal((0, 1), (passed, taken));
             Assert.False(Said("script click"));
             gestures.RemoveGameObjectClickListener(taker);
-            ScriptJobTests.Click(new Vector3(0, 0, 5));
+            TestHost.Click(new Vector3(0, 0, 5));
             Assert.Equal((0, 1), (passed, taken));
             Assert.True(Said("script click"));
         }

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using System.Text.Json.Nodes;
 using Assets._Project.Scripts.Common.SceneLoaders;
 using UnityEngine;
@@ -14,14 +13,6 @@ namespace Tests
     public class StartJobTests
     {
         private static InputField KeyField() => TestHost.Find("ApiKey").GetComponent<InputField>();
-
-        private static bool WasPosted(params string[] parts)
-        {
-            lock (TestHost.Posted)
-            {
-                return TestHost.Posted.Any(l => l != null && parts.All(l.Contains));
-            }
-        }
 
         [Fact]
         public void J2_TypedKeyIsSavedAndShownOnTheNextStart()
@@ -76,11 +67,7 @@ function update(a) { seen.push('update'); if (seen.length == 5) debug(['j5', see
             TestHost.Start("j5-key");
             TestHost.RunUntil(() => Object.FindObjectsOfType<DesktopMixMenuItem>().Length == 1, "the menu item");
             TestHost.Frames(10);
-            var item = Object.FindObjectOfType<DesktopMixMenuItem>();
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(item.ThumbnailObject.transform.position));
-            Input.SetMouseButton(0, true);
-            TestHost.Frames(1);
-            Input.SetMouseButton(0, false);
+            TestHost.Click(Object.FindObjectOfType<DesktopMixMenuItem>().ThumbnailObject.transform.position);
             TestHost.RunUntil(() => TestHost.Log.Contains("j5 setup"), "the mix's updates");
             Assert.Contains("j5 setup,load,start,update,update j5-mix true true true true true", TestHost.Log);
             Assert.NotNull(TestHost.Find("DesktopCustomMenu"));
@@ -94,7 +81,7 @@ function update(a) { seen.push('update'); if (seen.length == 5) debug(['j5', see
             TestHost.Frames(10);
             Assert.Single(TestHost.Log.Split('\n'), l => l.Trim() == "tick");
             Assert.Contains("At line 5, column 8", TestHost.Find("Text").GetComponent<Text>().text);
-            TestHost.RunUntil(() => WasPosted("/api/debug", "USER6", "At line 5, column 8"), "the debug post");
+            TestHost.RunUntil(() => TestHost.WasPosted("/api/debug", "USER6", "At line 5, column 8"), "the debug post");
             TestHost.RunUntil(() => TestHost.Log.Split("/api/debug RestSharp").Length == 4, "the debug responses");
             TestHost.Frames(2);
             Assets.Debugging.DebugFast("j6 one");
@@ -108,7 +95,7 @@ function update(a) { seen.push('update'); if (seen.length == 5) debug(['j5', see
             TestHost.Start(null, "j6-syntax");
             TestHost.RunUntil(() => TestHost.Log.Contains("At line 2, column"), "the syntax error line");
             Assets.Debugging.Report("j6-syntax", "spam");
-            TestHost.RunUntil(() => WasPosted("/api/moderation", "j6-syntax", "spam"), "the report");
+            TestHost.RunUntil(() => TestHost.WasPosted("/api/moderation", "j6-syntax", "spam"), "the report");
         }
     }
 }

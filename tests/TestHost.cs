@@ -86,6 +86,14 @@ namespace Tests
         /// <summary>Lines the platform stand-in printed (its kept debug and moderation posts among them).</summary>
         public static readonly List<string> Posted = new List<string>();
 
+        public static bool WasPosted(params string[] parts)
+        {
+            lock (Posted)
+            {
+                return Posted.Any(l => l != null && parts.All(l.Contains));
+            }
+        }
+
         /// <summary>Adds a mix to the platform's data (main.js, and inc.js as its include).</summary>
         public static string AddMix(string id, string script, string include = null)
         {
@@ -160,6 +168,15 @@ namespace Tests
             {
                 PlayerLoop.RunFrame();
             }
+        }
+
+        public static void Click(Vector3 world, int holdFrames = 1)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(world));
+            Input.SetMouseButton(0, true);
+            Frames(holdFrames);
+            Input.SetMouseButton(0, false);
+            Frames(1);
         }
 
         public static GameObject Find(string name)

@@ -35,7 +35,7 @@ namespace ZALVETIX.Common.AssetLoading
                 return;
             }
 
-            ZALVETIX.Common.GameObjects.Singleton<CacheManager>.Instance.Download(url, path,
+            Singleton<CacheManager>.Instance.Download(url, path,
                 () => LoadAssetFromFile(path, named, url));
         }
 
@@ -71,7 +71,7 @@ namespace ZALVETIX.Common.AssetLoading
             }
 
             asset.Name = Path.GetFileNameWithoutExtension(path);
-            StartCoroutine(asset.Load(path, ZALVETIX.Common.GameObjects.Singleton<CacheManager>.Instance, callback, originalUrl));
+            StartCoroutine(asset.Load(path, Singleton<CacheManager>.Instance, callback, originalUrl));
         }
 
         // One file per URL, named by a hash of it and keeping its extension.

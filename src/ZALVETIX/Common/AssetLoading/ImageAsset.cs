@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.Input.Utility;
 using ZALVETIX.Common.Persistence;
 using ZALVETIX.GameObjects.Utility;
@@ -29,7 +30,7 @@ namespace ZALVETIX.Common.AssetLoading
         public IEnumerator Load(byte[] bytes, Action<IAsset> callback)
         {
             var texture = new Texture2D(2, 2);
-            if (bytes != null && texture.LoadImage(bytes))
+            if (texture.LoadImage(bytes))
             {
                 Image = texture;
                 callback(this);
@@ -42,19 +43,10 @@ namespace ZALVETIX.Common.AssetLoading
             yield break;
         }
 
+        // AssetLoader checks that the file exists before it calls this.
         public IEnumerator Load(string path, CacheManager manager, Action<IAsset> callback, string originalUrl = null)
         {
-            byte[] bytes = null;
-            try
-            {
-                bytes = File.ReadAllBytes(path);
-            }
-            catch (Exception e)
-            {
-                Debug.LogWarning("ImageAsset: could not read " + path + ": " + e.Message);
-            }
-
-            return Load(bytes, callback);
+            return Load(File.ReadAllBytes(path), callback);
         }
 
         public IEnumerator Load(string[] paths, CacheManager manager, Action<IAsset> callback)
@@ -72,11 +64,8 @@ namespace ZALVETIX.Common.AssetLoading
             material.mainTexture = Image;
             obj.GetComponent<Renderer>().material = material;
 
-            var size = ScaleConstants.DefaultObjectSize;
-            var aspect = Image != null && Image.height > 0 ? (float)Image.width / Image.height : 1f;
-            obj.transform.localScale = aspect >= 1
-                ? new Vector3(size, size / aspect, 0.01f)
-                : new Vector3(size * aspect, size, 0.01f);
+            obj.transform.localScale = new Vector3((float)Image.width / Image.height, 1, 0.01f);
+            GameObjectUtility.ScaleToFill(obj, ScaleConstants.DefaultObjectSize);
 
             return obj;
         }

@@ -34,11 +34,7 @@ namespace ZALVETIX.Common.Collections
                 }
             }
 
-            foreach (var node in NodeList)
-            {
-                node.Name = node.transform.name;
-                node.Radius = Radius;
-            }
+            NodeList.ForEach(node => node.Name = node.transform.name);
 
             // The sort is stable, so equal names keep their order.
             if (SortType == SortTypeEnum.Alphabetical)

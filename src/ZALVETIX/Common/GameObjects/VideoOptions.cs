@@ -3,25 +3,17 @@ using UnityEngine.Video;
 
 namespace ZALVETIX.Common.GameObjects
 {
-    // Plays and pauses the VideoPlayer on this object.
+    // Plays and pauses the VideoPlayer on this object (VideoAsset adds both).
     public class VideoOptions : MonoBehaviour
     {
         public void PlayVideo()
         {
-            var player = GetComponent<VideoPlayer>();
-            if (player != null)
-            {
-                player.Play();
-            }
+            GetComponent<VideoPlayer>().Play();
         }
 
         public void PauseVideo()
         {
-            var player = GetComponent<VideoPlayer>();
-            if (player != null)
-            {
-                player.Pause();
-            }
+            GetComponent<VideoPlayer>().Pause();
         }
     }
 }

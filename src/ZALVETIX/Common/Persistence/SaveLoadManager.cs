@@ -44,9 +44,6 @@ namespace ZALVETIX.Common.Persistence
                     Description = script.Description,
                     Author = script.Author,
                     Version = script.Version,
-                    ScriptUrl = script.ScriptUrl,
-                    ManifestUrl = script.ManifestUrl,
-                    Includes = script.Includes,
                     LineScriptStartsAt = script.LineScriptStartsAt,
                     LineEachFileStartsAt = script.LineEachFileStartsAt
                 };
@@ -61,11 +58,6 @@ namespace ZALVETIX.Common.Persistence
         // Returns the script last run with this id, or null when none was kept.
         public Script GetCachedScript(string id)
         {
-            if (string.IsNullOrEmpty(id))
-            {
-                return null;
-            }
-
             // The id may come from a URL that still carries its query, e.g. "abc?debug=u1".
             id = id.Split('?')[0];
             var directory = Path.Combine(Application.persistentDataPath, ScriptsFolder, id);
@@ -78,10 +70,7 @@ namespace ZALVETIX.Common.Persistence
 
             try
             {
-                var detailsPath = Path.Combine(directory, DetailsFile);
-                var details = File.Exists(detailsPath)
-                    ? JsonSerializer.Deserialize<ScriptDetails>(File.ReadAllText(detailsPath))
-                    : new ScriptDetails();
+                var details = JsonSerializer.Deserialize<ScriptDetails>(File.ReadAllText(Path.Combine(directory, DetailsFile)));
 
                 Debug.Log("SaveLoadManager: using cached script " + id);
                 return new Script
@@ -91,13 +80,9 @@ namespace ZALVETIX.Common.Persistence
                     Description = details.Description,
                     Author = details.Author,
                     Version = details.Version,
-                    ScriptUrl = details.ScriptUrl,
-                    ManifestUrl = details.ManifestUrl,
-                    Includes = details.Includes,
                     Javascript = File.ReadAllText(javascriptPath),
                     LineScriptStartsAt = details.LineScriptStartsAt,
-                    LineEachFileStartsAt = details.LineEachFileStartsAt,
-                    LastAccessed = File.GetLastWriteTime(javascriptPath)
+                    LineEachFileStartsAt = details.LineEachFileStartsAt
                 };
             }
             catch (Exception e)
@@ -113,9 +98,6 @@ namespace ZALVETIX.Common.Persistence
             public string Description { get; set; }
             public string Author { get; set; }
             public int Version { get; set; }
-            public string ScriptUrl { get; set; }
-            public string ManifestUrl { get; set; }
-            public string[] Includes { get; set; }
             public int LineScriptStartsAt { get; set; }
             public Dictionary<int, string> LineEachFileStartsAt { get; set; }
         }

@@ -21,9 +21,9 @@ namespace ZALVETIX.Common.Scripting.TypeDefinitions {
             var definitions = declared
                 .Where(t => !t.IsNested)
                 .OrderBy(t => t.FullName, StringComparer.Ordinal)
-                .Select(t => new GeneratedDefinition(Declare(t, declared, "declare ", ""), t));
+                .Select(t => Declare(t, declared, "declare ", ""));
 
-            return string.Join("\n", definitions.Select(d => d.Code));
+            return string.Join("\n", definitions);
         }
 
         private static string Declare(Type type, HashSet<Type> declared, string modifier, string indent) {
@@ -120,7 +120,7 @@ namespace ZALVETIX.Common.Scripting.TypeDefinitions {
                 return value;
             }
 
-            return new TSType { TypeName = MapName(type, declared), DiscoveredClass = declared.Contains(type) ? type : null };
+            return new TSType { TypeName = MapName(type, declared) };
         }
 
         private static string MapName(Type type, HashSet<Type> declared) {

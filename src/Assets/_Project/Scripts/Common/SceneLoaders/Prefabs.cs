@@ -2,6 +2,7 @@ using UnityEngine;
 using ZALVETIX.Common.Controllers;
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.UI.PortableMenu;
+using ZALVETIX.Desktop.Input;
 using ZALVETIX.Desktop.UI;
 using static Assets._Project.Scripts.Common.SceneLoaders.SceneLoader;
 
@@ -29,7 +30,17 @@ namespace Assets._Project.Scripts.Common.SceneLoaders
             installer.DesktopInScriptTextMenuItemPrefab = InScriptMenuItem(r, "InScriptTextMenuItem");
             Label("Text", installer.DesktopInScriptTextMenuItemPrefab.transform, new Vector3(0, 0, -0.01f));
             installer.DesktopInScriptImageMenuItemPrefab = InScriptMenuItem(r, "InScriptImageMenuItem");
-            installer.DesktopCamera = MakeCamera(r);
+            installer.DesktopCamera = DesktopCamera(r);
+        }
+
+        // The installer instantiates it as the scene's main camera.
+        private static GameObject DesktopCamera(Transform r)
+        {
+            var camera = Child("Main Camera", r);
+            camera.AddComponent<Camera>();
+            camera.AddComponent<FirstPersonControls>();
+            Child("Cursor", camera.transform, new Vector3(0, 0, 1)).AddComponent<DesktopCursor>();
+            return camera;
         }
 
         // The click handler looks for the item on the grandparent of the collider hit.

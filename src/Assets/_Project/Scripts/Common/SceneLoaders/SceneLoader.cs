@@ -12,7 +12,6 @@ using ZALVETIX.Common.Controllers;
 using ZALVETIX.Common.GameObjects.Utility;
 using ZALVETIX.Common.Scripting;
 using ZALVETIX.Common.Scripting.Desktop;
-using ZALVETIX.Desktop.Input;
 
 namespace Assets._Project.Scripts.Common.SceneLoaders
 {
@@ -79,7 +78,6 @@ namespace Assets._Project.Scripts.Common.SceneLoaders
             context.AddComponent<Zenject.SceneContext>();
             Prefabs.Fill(context.AddComponent<DependencyInstaller>());
 
-            MakeCamera(null).tag = "MainCamera";
             if (Object.FindObjectOfType<PersistentSettings>() == null)
             {
                 new GameObject("PersistentSettings").AddComponent<PersistentSettings>();
@@ -100,15 +98,6 @@ namespace Assets._Project.Scripts.Common.SceneLoaders
             var desktopLog = log.AddComponent<DesktopLog>();
             desktopLog.log = scroll.AddComponent<ScrollRect>();
             return canvas.transform;
-        }
-
-        internal static GameObject MakeCamera(Transform parent)
-        {
-            var camera = Child("Main Camera", parent);
-            camera.AddComponent<Camera>();
-            camera.AddComponent<FirstPersonControls>();
-            Child("Cursor", camera.transform, new Vector3(0, 0, 1)).AddComponent<DesktopCursor>();
-            return camera;
         }
 
         internal static GameObject Child(string name, Transform parent, Vector3 position = default)
