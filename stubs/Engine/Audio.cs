@@ -15,35 +15,22 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        private AudioClip m_Clip;
-        private bool m_IsPlaying;
-        private bool m_Loop;
-        private bool m_PlayOnAwake = true;
-        private bool m_Spatialize;
-        private float m_Volume = 1f;
-        private float m_Pitch = 1f;
-        private float m_SpatialBlend;
-        private float m_DopplerLevel = 1f;
-        private float m_MinDistance = 1f;
-        private float m_MaxDistance = 500f;
-        private int m_Priority = 128;
-
-        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-        public bool isPlaying => m_IsPlaying;
-        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-        public bool spatialize { get { return m_Spatialize; } set { m_Spatialize = value; } }
-        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp(value, 0f, 1f); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
-        public float spatialBlend { get { return m_SpatialBlend; } set { m_SpatialBlend = Mathf.Clamp(value, 0f, 1f); } }
-        public float dopplerLevel { get { return m_DopplerLevel; } set { m_DopplerLevel = value; } }
-        public float minDistance { get { return m_MinDistance; } set { m_MinDistance = value; } }
-        public float maxDistance { get { return m_MaxDistance; } set { m_MaxDistance = value; } }
-        public int priority { get { return m_Priority; } set { m_Priority = value; } }
+        public AudioClip clip { get; set; }
+        public bool isPlaying { get; private set; }
+        public bool loop { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool spatialize { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public float spatialBlend { get; set; }
+        public float dopplerLevel { get; set; } = 1f;
+        public float minDistance { get; set; } = 1f;
+        public float maxDistance { get; set; } = 500f;
+        public int priority { get; set; } = 128;
 
         public void Play()
         {
-            m_IsPlaying = m_Clip != null;
+            isPlaying = clip != null;
         }
     }
 
@@ -57,13 +44,11 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        private bool m_Stopped;
-
-        internal bool isStopped => m_Stopped;
+        internal bool isStopped { get; private set; }
 
         public void Stop()
         {
-            m_Stopped = true;
+            isStopped = true;
         }
     }
 }

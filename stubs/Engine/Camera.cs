@@ -17,40 +17,27 @@ namespace UnityEngine
 
     public static class Screen
     {
-        internal static int m_Width = 1280;
-        internal static int m_Height = 720;
         // What the screen shows (width * height, bottom row first) for ReadPixels; null reads black.
         internal static Color32[] m_Pixels;
 
-        public static int width => m_Width;
-        public static int height => m_Height;
+        public static int width => 1280;
+        public static int height => 720;
 
-        public static Resolution currentResolution => new Resolution { width = m_Width, height = m_Height };
+        public static Resolution currentResolution => new Resolution { width = width, height = height };
     }
 
     public class Camera : Behaviour
     {
-        private float m_FieldOfView = 60f;
-        private float m_NearClipPlane = 0.3f;
-        private float m_FarClipPlane = 1000f;
-        private float m_Aspect = -1f;
-        private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-        private RenderTexture m_TargetTexture;
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public RenderTexture targetTexture { get; set; }
 
-        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
-        public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
-        public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
+        public float aspect => (float)PixelWidth / Math.Max(PixelHeight, 1);
 
-        public float aspect
-        {
-            get { return m_Aspect > 0f ? m_Aspect : (float)PixelWidth / Math.Max(PixelHeight, 1); }
-            set { m_Aspect = value; }
-        }
-
-        internal int PixelWidth => m_TargetTexture != null ? m_TargetTexture.width : Screen.width;
-        internal int PixelHeight => m_TargetTexture != null ? m_TargetTexture.height : Screen.height;
+        internal int PixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
+        internal int PixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
 
         public static Camera main
         {
@@ -70,7 +57,7 @@ namespace UnityEngine
         {
         }
 
-        private float TanHalfFov => (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+        private float TanHalfFov => (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
         public Ray ScreenPointToRay(Vector3 pos)
         {
@@ -79,7 +66,7 @@ namespace UnityEngine
             var local = new Vector3(nx * TanHalfFov * aspect, ny * TanHalfFov, 1f);
             var t = transform;
             var dir = t.TransformDirection(local);
-            var origin = t.position + dir * m_NearClipPlane;
+            var origin = t.position + dir * nearClipPlane;
             return new Ray(origin, dir.normalized);
         }
 
@@ -97,9 +84,7 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        private Camera m_WorldCamera;
-
-        public Camera worldCamera { get { return m_WorldCamera; } set { m_WorldCamera = value; } }
+        public Camera worldCamera { get; set; }
     }
 
     public static class GeometryUtility

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Color (RGBA floats, HSV and gamma/linear conversions).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Color : IEquatable<Color>, IFormattable
+    public struct Color : IEquatable<Color>
     {
         public float r;
         public float g;
@@ -180,27 +179,19 @@ namespace UnityEngine
         public static Color operator *(Color a, float d) => new Color(a.r * d, a.g * d, a.b * d, a.a * d);
         public static Color operator /(Color a, float d) => new Color(a.r / d, a.g / d, a.b / d, a.a / d);
 
-        public static bool operator ==(Color lhs, Color rhs) => new Vector4(lhs.r, lhs.g, lhs.b, lhs.a) == new Vector4(rhs.r, rhs.g, rhs.b, rhs.a);
-        public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
+        public static bool operator ==(Color lhs, Color rhs)
+        {
+            Color d = lhs - rhs;
+            return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < Vector3.kEpsilon * Vector3.kEpsilon;
+        }
 
-        public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
+        public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
 
         public bool Equals(Color other) => r == other.r && g == other.g && b == other.b && a == other.a;
         public override bool Equals(object other) => other is Color c && Equals(c);
-        public override int GetHashCode() => ((Vector4)this).GetHashCode();
+        public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 
-        public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
-
-        public string ToString(string format, IFormatProvider formatProvider)
-        {
-            if (string.IsNullOrEmpty(format))
-            {
-                format = "F3";
-            }
-            formatProvider ??= CultureInfo.InvariantCulture.NumberFormat;
-            return "RGBA(" + r.ToString(format, formatProvider) + ", " + g.ToString(format, formatProvider) + ", "
-                + b.ToString(format, formatProvider) + ", " + a.ToString(format, formatProvider) + ")";
-        }
+        public override string ToString() => ToString(null);
+        public string ToString(string format) => "RGBA" + Vector3.Format(string.IsNullOrEmpty(format) ? "F3" : format, r, g, b, a);
     }
 }

@@ -1,22 +1,16 @@
-// Stand-in for the Unity engine: UnityEngine.EventSystems (event system, pointer data, raycaster base, handlers).
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: UnityEngine.EventSystems (event system, pointer data, raycast results, handlers).
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
     }
 
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
+    public interface IPointerEnterHandler
     {
         void OnPointerEnter(PointerEventData eventData);
     }
 
-    public interface IPointerExitHandler : IEventSystemHandler
+    public interface IPointerExitHandler
     {
         void OnPointerExit(PointerEventData eventData);
     }
@@ -46,19 +40,9 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        private readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-            m_EventSystem = eventSystem;
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 
@@ -70,10 +54,5 @@ namespace UnityEngine.EventSystems
         private GameObject m_GameObject;
 
         public GameObject gameObject { get { return m_GameObject; } set { m_GameObject = value; } }
-    }
-
-    public abstract class BaseRaycaster : UIBehaviour
-    {
-        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
     }
 }

@@ -1,49 +1,29 @@
 // Stand-in for the Unity engine: Bounds, Ray, Plane and Rect.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
-        private Vector3 m_Center;
-        private Vector3 m_Extents;
+        public Vector3 center { get; set; }
 
-        public Vector3 center
-        {
-            get => m_Center;
-            set => m_Center = value;
-        }
+        public Vector3 extents { get; set; }
 
         public Vector3 size
         {
-            get => m_Extents * 2f;
-            set => m_Extents = value * 0.5f;
+            get => extents * 2f;
+            set => extents = value * 0.5f;
         }
 
-        public Vector3 extents
-        {
-            get => m_Extents;
-            set => m_Extents = value;
-        }
+        public Vector3 min => center - extents;
 
-        public Vector3 min
-        {
-            get => m_Center - m_Extents;
-            set => SetMinMax(value, max);
-        }
-
-        public Vector3 max
-        {
-            get => m_Center + m_Extents;
-            set => SetMinMax(min, value);
-        }
+        public Vector3 max => center + extents;
 
         public void SetMinMax(Vector3 min, Vector3 max)
         {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
+            extents = (max - min) * 0.5f;
+            center = min + extents;
         }
 
         public void Encapsulate(Vector3 point)
@@ -56,141 +36,61 @@ namespace UnityEngine
             Encapsulate(bounds.center - bounds.extents);
             Encapsulate(bounds.center + bounds.extents);
         }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs) => lhs.center == rhs.center && lhs.extents == rhs.extents;
-        public static bool operator !=(Bounds lhs, Bounds rhs) => !(lhs == rhs);
-
-        public bool Equals(Bounds other) => m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
-        public override bool Equals(object other) => other is Bounds b && Equals(b);
-        public override int GetHashCode() => m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2);
-
-        public override string ToString() => ToString(null);
-
-        public string ToString(string format)
-        {
-            return "Center: " + m_Center.ToString(format) + ", Extents: " + m_Extents.ToString(format);
-        }
     }
 
     public struct Ray
     {
-        private Vector3 m_Origin;
-        private Vector3 m_Direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
+            this.origin = origin;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin
-        {
-            get => m_Origin;
-            set => m_Origin = value;
-        }
+        public Vector3 origin { get; }
 
-        public Vector3 direction
-        {
-            get => m_Direction;
-            set => m_Direction = value.normalized;
-        }
-
-        public override string ToString() => ToString(null);
-
-        public string ToString(string format)
-        {
-            return "Origin: " + m_Origin.ToString(format) + ", Dir: " + m_Direction.ToString(format);
-        }
+        public Vector3 direction { get; }
     }
 
     public struct Plane
     {
-        private Vector3 m_Normal;
-        private float m_Distance;
-
         public Plane(Vector3 inNormal, Vector3 inPoint)
         {
-            m_Normal = inNormal.normalized;
-            m_Distance = -Vector3.Dot(m_Normal, inPoint);
+            normal = inNormal.normalized;
+            distance = -Vector3.Dot(normal, inPoint);
         }
 
-        public Vector3 normal
-        {
-            get => m_Normal;
-            set => m_Normal = value;
-        }
+        public Vector3 normal { get; }
 
-        public float distance
-        {
-            get => m_Distance;
-            set => m_Distance = value;
-        }
-
-        public override string ToString()
-        {
-            return "(normal:" + m_Normal.ToString() + ", distance:" + m_Distance.ToString("F2", CultureInfo.InvariantCulture) + ")";
-        }
+        public float distance { get; }
     }
 
     [Serializable]
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
-        private float m_XMin;
-        private float m_YMin;
-        private float m_Width;
-        private float m_Height;
-
         public Rect(float x, float y, float width, float height)
         {
-            m_XMin = x;
-            m_YMin = y;
-            m_Width = width;
-            m_Height = height;
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
         }
 
-        public float x
-        {
-            get => m_XMin;
-            set => m_XMin = value;
-        }
+        public float x { get; set; }
 
-        public float y
-        {
-            get => m_YMin;
-            set => m_YMin = value;
-        }
+        public float y { get; set; }
 
-        public float width
-        {
-            get => m_Width;
-            set => m_Width = value;
-        }
+        public float width { get; set; }
 
-        public float height
-        {
-            get => m_Height;
-            set => m_Height = value;
-        }
+        public float height { get; set; }
 
         public Vector2 size
         {
-            get => new Vector2(m_Width, m_Height);
+            get => new Vector2(width, height);
             set
             {
-                m_Width = value.x;
-                m_Height = value.y;
+                width = value.x;
+                height = value.y;
             }
-        }
-
-        public bool Equals(Rect other) => m_XMin == other.m_XMin && m_YMin == other.m_YMin && m_Width == other.m_Width && m_Height == other.m_Height;
-        public override bool Equals(object other) => other is Rect r && Equals(r);
-        public override int GetHashCode() => m_XMin.GetHashCode() ^ (m_Width.GetHashCode() << 2) ^ (m_YMin.GetHashCode() >> 2) ^ (m_Height.GetHashCode() >> 1);
-
-        public override string ToString()
-        {
-            var inv = CultureInfo.InvariantCulture;
-            return "(x:" + m_XMin.ToString("F2", inv) + ", y:" + m_YMin.ToString("F2", inv) + ", width:"
-                + m_Width.ToString("F2", inv) + ", height:" + m_Height.ToString("F2", inv) + ")";
         }
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Matrix4x4 (column vectors, mRowColumn fields).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Matrix4x4 : IEquatable<Matrix4x4>, IFormattable
+    public struct Matrix4x4
     {
         public float m00, m10, m20, m30;
         public float m01, m11, m21, m31;
@@ -69,8 +68,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
 
         public static Matrix4x4 Rotate(Quaternion q)
         {
@@ -172,42 +169,6 @@ namespace UnityEngine
                 }
             }
             return r;
-        }
-
-        public bool Equals(Matrix4x4 other)
-        {
-            for (int i = 0; i < 16; i++)
-            {
-                if (this[i] != other[i])
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-
-        public override bool Equals(object other) => other is Matrix4x4 m && Equals(m);
-        public override int GetHashCode() => GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
-
-        public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
-
-        public string ToString(string format, IFormatProvider formatProvider)
-        {
-            if (string.IsNullOrEmpty(format))
-            {
-                format = "F5";
-            }
-            formatProvider ??= CultureInfo.InvariantCulture.NumberFormat;
-            var sb = new System.Text.StringBuilder();
-            for (int r = 0; r < 4; r++)
-            {
-                sb.Append(this[r, 0].ToString(format, formatProvider)).Append('\t')
-                    .Append(this[r, 1].ToString(format, formatProvider)).Append('\t')
-                    .Append(this[r, 2].ToString(format, formatProvider)).Append('\t')
-                    .Append(this[r, 3].ToString(format, formatProvider)).Append('\n');
-            }
-            return sb.ToString();
         }
     }
 }

@@ -64,7 +64,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         internal byte[] m_Data;
 
@@ -75,25 +75,11 @@ namespace UnityEngine.Networking
         internal virtual void Received(string url)
         {
         }
-
-        public void Dispose()
-        {
-        }
-    }
-
-    public class DownloadHandlerBuffer : DownloadHandler
-    {
     }
 
     public class DownloadHandlerAudioClip : DownloadHandler
     {
-        private readonly AudioType m_Type;
         private AudioClip m_Clip;
-
-        public DownloadHandlerAudioClip(string url, AudioType audioType)
-        {
-            m_Type = audioType;
-        }
 
         internal override void Received(string url)
         {
@@ -110,10 +96,6 @@ namespace UnityEngine.Networking
             if (h == null || !www.isDone || www.result != UnityWebRequest.Result.Success) return null;
             return h.m_Clip;
         }
-    }
-
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
     }
 
     public class UnityWebRequest : IDisposable
@@ -144,12 +126,12 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri)
         {
-            return new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerBuffer() };
+            return new UnityWebRequest(uri) { downloadHandler = new DownloadHandler() };
         }
 
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        public AsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation();
+            var op = new AsyncOperation();
             op.doneCheck = () => m_Done;
             if (m_Task == null)
             {
@@ -172,7 +154,6 @@ namespace UnityEngine.Networking
 
         public void Dispose()
         {
-            downloadHandler?.Dispose();
         }
     }
 
@@ -180,7 +161,7 @@ namespace UnityEngine.Networking
     {
         public static UnityWebRequest GetAudioClip(string uri, AudioType audioType)
         {
-            return new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerAudioClip(uri, audioType) };
+            return new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerAudioClip() };
         }
     }
 }

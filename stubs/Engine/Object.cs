@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -131,26 +132,13 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
             if (IsNull(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            if (original is GameObject go)
-            {
-                return (T)(Object)Cloning.CloneHierarchy(go, out _);
-            }
-            if (original is Component component)
-            {
-                Cloning.CloneHierarchy(component.go, out var map);
-                return (T)map[component];
-            }
-            var copy = (Object)original.MemberwiseClone();
-            copy.isDestroyed = false;
-            copy.destroyQueued = false;
-            copy.objectName = original.objectName + "(Clone)";
-            return (T)copy;
+            return Cloning.CloneHierarchy(original);
         }
     }
 
@@ -165,9 +153,9 @@ namespace UnityEngine
             typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform)
         };
 
-        internal static GameObject CloneHierarchy(GameObject original, out Dictionary<object, Object> map)
+        internal static GameObject CloneHierarchy(GameObject original)
         {
-            map = new Dictionary<object, Object>(ReferenceEqualityComparer.Instance);
+            var map = new Dictionary<object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component from, Component to)>();
             PlayerLoop.HoldAwake();
             try
@@ -258,6 +246,10 @@ namespace UnityEngine
                     return null;
                 case Object o:
                     return map.TryGetValue(o, out Object mapped) ? mapped : o;
+                case UnityEventBase events:
+                    var listeners = (UnityEventBase)Activator.CreateInstance(events.GetType());
+                    listeners.m_Listeners.AddRange(events.m_Listeners);
+                    return listeners;
                 case Array array:
                     var copy = (Array)array.Clone();
                     if (!array.GetType().GetElementType().IsValueType)

@@ -16,9 +16,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Collider m_Collider;
-        internal Vector3 m_Point;
 
-        public Vector3 point { get { return m_Point; } set { m_Point = value; } }
+        public Vector3 point { get; set; }
         public Transform transform => m_Collider == null ? null : m_Collider.transform;
     }
 
@@ -33,13 +32,10 @@ namespace UnityEngine
     {
         internal static IEnumerable<Collider> All => PlayerLoop.Objects.Where(go => go != null).SelectMany(go => go.GetComponents<Collider>());
 
-        private bool m_Enabled = true;
-        private bool m_IsTrigger;
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-
-        internal bool IsLive => this != null && m_Enabled && gameObject != null && gameObject.activeInHierarchy;
+        internal bool IsLive => this != null && enabled && gameObject != null && gameObject.activeInHierarchy;
 
         // Local-space box of the shape; false when there is no shape (e.g. a MeshCollider without mesh).
         internal virtual bool LocalBox(out Vector3 center, out Vector3 size)
@@ -66,23 +62,13 @@ namespace UnityEngine
             return ShapeMath.RayBox(w2l.MultiplyPoint3x4(origin), w2l.MultiplyVector(dir), c - s * 0.5f, c + s * 0.5f, out t);
         }
 
-        internal Rigidbody attachedRigidbody
-        {
-            get
-            {
-                var rb = GetComponentInParent<Rigidbody>();
-                return rb == null ? null : rb;
-            }
-        }
+        internal Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 
     public class BoxCollider : Collider
     {
-        private Vector3 m_Center = Vector3.zero;
-        private Vector3 m_Size = Vector3.one;
-
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
 
         internal override void OnComponentAdded()
         {
@@ -90,38 +76,36 @@ namespace UnityEngine
             var filter = GetComponent<MeshFilter>();
             if (filter != null && filter.sharedMesh != null)
             {
-                m_Center = filter.sharedMesh.bounds.center;
-                m_Size = filter.sharedMesh.bounds.size;
+                center = filter.sharedMesh.bounds.center;
+                size = filter.sharedMesh.bounds.size;
             }
         }
 
         internal override bool LocalBox(out Vector3 c, out Vector3 s)
         {
-            c = m_Center;
-            s = m_Size;
+            c = center;
+            s = size;
             return true;
         }
     }
 
     public class MeshCollider : Collider
     {
-        private Mesh m_SharedMesh;
-
-        public Mesh sharedMesh { get { return m_SharedMesh; } set { m_SharedMesh = value; } }
+        public Mesh sharedMesh { get; set; }
 
         internal override void OnComponentAdded()
         {
             base.OnComponentAdded();
             var filter = GetComponent<MeshFilter>();
-            if (m_SharedMesh == null && filter != null) m_SharedMesh = filter.sharedMesh;
+            if (sharedMesh == null && filter != null) sharedMesh = filter.sharedMesh;
         }
 
         internal override bool LocalBox(out Vector3 c, out Vector3 s)
         {
             c = s = Vector3.zero;
-            if (m_SharedMesh == null) return false;
-            c = m_SharedMesh.bounds.center;
-            s = m_SharedMesh.bounds.size;
+            if (sharedMesh == null) return false;
+            c = sharedMesh.bounds.center;
+            s = sharedMesh.bounds.size;
             return true;
         }
     }
@@ -165,10 +149,6 @@ namespace UnityEngine
 
         private float m_Mass = 1f;
         private float m_Drag;
-        private bool m_UseGravity = true;
-        private bool m_IsKinematic;
-        private Vector3 m_Velocity;
-        private Vector3 m_AngularVelocity;
         private Vector3 m_Force;
         private Vector3 m_Acceleration;
         private Vector3 m_Impulse;
@@ -177,10 +157,10 @@ namespace UnityEngine
 
         public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(value, 1e-7f); } }
         public float drag { get { return m_Drag; } set { m_Drag = Mathf.Max(value, 0f); } }
-        public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
-        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-        public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
@@ -195,24 +175,24 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            if (m_IsKinematic)
+            if (isKinematic)
             {
                 ClearForces();
                 return;
             }
-            var v = m_Velocity;
+            var v = velocity;
             v += (m_Force / m_Mass + m_Acceleration) * dt + m_Impulse / m_Mass + m_VelocityChange;
-            if (m_UseGravity) v += Physics.gravity * dt;
+            if (useGravity) v += Physics.gravity * dt;
             v = v * (1f / (1f + m_Drag * dt));
-            m_Velocity = v;
-            m_AngularVelocity = m_AngularVelocity * (1f / (1f + AngularDrag * dt));
+            velocity = v;
+            angularVelocity = angularVelocity * (1f / (1f + AngularDrag * dt));
             ClearForces();
 
             var t = transform;
             t.position = t.position + v * dt;
-            if (m_AngularVelocity.sqrMagnitude > 0f)
+            if (angularVelocity.sqrMagnitude > 0f)
             {
-                t.rotation = Quaternion.Euler(m_AngularVelocity * (dt * Mathf.Rad2Deg)) * t.rotation;
+                t.rotation = Quaternion.Euler(angularVelocity * (dt * Mathf.Rad2Deg)) * t.rotation;
             }
         }
 
@@ -254,7 +234,7 @@ namespace UnityEngine
             }
             if (best == null) return false;
             hitInfo.m_Collider = best;
-            hitInfo.m_Point = origin + dir * bestT;
+            hitInfo.point = origin + dir * bestT;
             return true;
         }
 

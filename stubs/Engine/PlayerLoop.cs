@@ -20,7 +20,7 @@ namespace UnityEngine
         private static double fixedAccumulator;
         internal static int frame;
 
-        public static float FrameTime { get; set; } = 1f / 60f;
+        private const float FrameTime = 1f / 60f;
 
         public static IReadOnlyList<GameObject> Objects => objects;
 
@@ -129,7 +129,6 @@ namespace UnityEngine
             holdDepth = 0;
             frame = 0;
             fixedAccumulator = 0;
-            FrameTime = 1f / 60f;
             CoroutineRunner.Clear();
             SceneManager.Clear();
             Time.Clear();

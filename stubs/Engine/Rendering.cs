@@ -15,9 +15,8 @@ namespace UnityEngine
     {
         private Vector3[] m_Vertices = new Vector3[0];
         private int[] m_Triangles = new int[0];
-        private Bounds m_Bounds;
 
-        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+        public Bounds bounds { get; set; }
 
         public Vector3[] vertices
         {
@@ -50,7 +49,7 @@ namespace UnityEngine
                 b.center = (min + max) * 0.5f;
                 b.size = max - min;
             }
-            m_Bounds = b;
+            bounds = b;
         }
 
         internal static Mesh Box(string name, Vector3 size)
@@ -60,7 +59,7 @@ namespace UnityEngine
             var b = new Bounds();
             b.center = Vector3.zero;
             b.size = size;
-            m.m_Bounds = b;
+            m.bounds = b;
             return m;
         }
 
@@ -70,32 +69,29 @@ namespace UnityEngine
             m.name = name;
             m.m_Vertices = (Vector3[])m_Vertices.Clone();
             m.m_Triangles = (int[])m_Triangles.Clone();
-            m.m_Bounds = m_Bounds;
+            m.bounds = bounds;
             return m;
         }
     }
 
     public class MeshFilter : Component
     {
-        private Mesh m_Mesh;
-
-        public Mesh mesh { get { return m_Mesh; } set { m_Mesh = value; } }
-        internal Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
+        public Mesh mesh { get; set; }
+        internal Mesh sharedMesh { get => mesh; set => mesh = value; }
 
         internal override void OnCloned(Component original)
         {
             base.OnCloned(original);
             var o = (MeshFilter)original;
-            if (m_Mesh != null && ReferenceEquals(m_Mesh, o.m_Mesh)) m_Mesh = m_Mesh.Copy();
+            if (mesh != null && ReferenceEquals(mesh, o.mesh)) mesh = mesh.Copy();
         }
     }
 
     public class Renderer : Component
     {
-        private bool m_Enabled = true;
         private Material m_Material;
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool enabled { get; set; } = true;
 
         public Material material
         {
@@ -179,7 +175,6 @@ namespace UnityEngine
         private static readonly int ColorId = Shader.PropertyToID("_Color");
         private static readonly int MainTexId = Shader.PropertyToID("_MainTex");
 
-        private Shader m_Shader;
         private int m_RenderQueue = -1;
         private Dictionary<int, object> m_Props = new Dictionary<int, object>();
         private Dictionary<int, Vector4> m_TexST = new Dictionary<int, Vector4>();
@@ -187,14 +182,14 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            m_Shader = shader ?? Shader.Find("Standard");
+            this.shader = shader ?? Shader.Find("Standard");
             name = "";
             m_Props[ColorId] = Color.white;
         }
 
         public Material(Material source)
         {
-            m_Shader = source.m_Shader;
+            shader = source.shader;
             name = source.name;
             m_RenderQueue = source.m_RenderQueue;
             m_Props = new Dictionary<int, object>(source.m_Props);
@@ -202,7 +197,7 @@ namespace UnityEngine
             m_Keywords = new HashSet<string>(source.m_Keywords);
         }
 
-        public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
+        public Shader shader { get; set; }
 
         public int renderQueue
         {
@@ -236,11 +231,7 @@ namespace UnityEngine
 
         private Vector4 TexST(int id)
         {
-            if (m_TexST.TryGetValue(id, out var st)) return st;
-            var v = new Vector4();
-            v.x = 1f;
-            v.y = 1f;
-            return v;
+            return m_TexST.TryGetValue(id, out var st) ? st : new Vector4(1f, 1f);
         }
 
         public void SetColor(string name, Color value) { m_Props[Shader.PropertyToID(name)] = value; }

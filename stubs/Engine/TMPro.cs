@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : Graphic
     {
         internal const float CharWidthPerPoint = 0.05f;
         internal const float LineHeightPerPoint = 0.1f;
@@ -54,18 +54,18 @@ namespace TMPro
             }
         }
 
-        public Bounds bounds => TextBounds();
-
-        private Bounds TextBounds()
+        public Bounds bounds
         {
-            var b = new Bounds();
-            if (m_Text.Length == 0) return b;
-            var lines = m_Text.Replace("\r", "").Split('\n');
-            int longest = 0;
-            foreach (var line in lines) longest = Math.Max(longest, line.Length);
-            b.center = Vector3.zero;
-            b.size = new Vector3(longest * m_FontSize * CharWidthPerPoint, lines.Length * m_FontSize * LineHeightPerPoint, 0f);
-            return b;
+            get
+            {
+                var b = new Bounds();
+                if (m_Text.Length == 0) return b;
+                var lines = m_Text.Replace("\r", "").Split('\n');
+                int longest = 0;
+                foreach (var line in lines) longest = Math.Max(longest, line.Length);
+                b.size = new Vector3(longest * m_FontSize * CharWidthPerPoint, lines.Length * m_FontSize * LineHeightPerPoint, 0f);
+                return b;
+            }
         }
 
         internal void Refresh()
@@ -75,7 +75,7 @@ namespace TMPro
                 m_Mesh = new Mesh();
                 m_Mesh.name = "TextMeshPro Mesh";
             }
-            var b = TextBounds();
+            var b = bounds;
             m_Mesh.bounds = b;
             if (m_AutoSizeTextContainer && gameObject != null && rectTransform != null)
             {

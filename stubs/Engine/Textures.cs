@@ -22,14 +22,12 @@ namespace UnityEngine
         internal int m_Width;
         internal int m_Height;
         internal int m_MipmapCount = 1;
-        private int m_AnisoLevel = 1;
-        private TextureWrapMode m_WrapMode = TextureWrapMode.Repeat;
 
         public int width => m_Width;
         public int height => m_Height;
         public int mipmapCount => m_MipmapCount;
-        public int anisoLevel { get { return m_AnisoLevel; } set { m_AnisoLevel = value; } }
-        public TextureWrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
+        public int anisoLevel { get; set; } = 1;
+        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
 
         internal static int MipCount(int w, int h)
         {
@@ -110,8 +108,7 @@ namespace UnityEngine
             var result = new Color[m_Pixels.Length];
             for (int i = 0; i < m_Pixels.Length; i++)
             {
-                var p = m_Pixels[i];
-                result[i] = new Color(p.r / 255f, p.g / 255f, p.b / 255f, p.a / 255f);
+                result[i] = m_Pixels[i];
             }
             return result;
         }

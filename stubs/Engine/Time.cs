@@ -13,7 +13,7 @@ namespace UnityEngine
 
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
 
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 
@@ -28,7 +28,6 @@ namespace UnityEngine
             time = 0;
             frameDelta = 0;
             inFixedStep = false;
-            fixedDeltaTime = 0.02f;
         }
     }
 }

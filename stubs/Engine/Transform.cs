@@ -8,50 +8,35 @@ namespace UnityEngine
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
-        private Vector3 localPos = Vector3.zero;
-        private Quaternion localRot = Quaternion.identity;
-        private Vector3 localScl = Vector3.one;
 
         internal Transform()
         {
         }
 
-        public Vector3 localPosition
-        {
-            get => localPos;
-            set => localPos = value;
-        }
+        public Vector3 localPosition { get; set; }
 
-        public Quaternion localRotation
-        {
-            get => localRot;
-            set => localRot = value;
-        }
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
 
-        public Vector3 localScale
-        {
-            get => localScl;
-            set => localScl = value;
-        }
+        public Vector3 localScale { get; set; } = Vector3.one;
 
         public Vector3 position
         {
-            get => parentT is null ? localPos : parentT.TransformPoint(localPos);
-            set => localPos = parentT is null ? value : parentT.InverseTransformPoint(value);
+            get => parentT is null ? localPosition : parentT.TransformPoint(localPosition);
+            set => localPosition = parentT is null ? value : parentT.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
         {
             get
             {
-                Quaternion q = localRot;
+                Quaternion q = localRotation;
                 for (Transform t = parentT; t is not null; t = t.parentT)
                 {
-                    q = t.localRot * q;
+                    q = t.localRotation * q;
                 }
                 return q;
             }
-            set => localRot = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
+            set => localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
 
         public Vector3 eulerAngles
@@ -62,18 +47,18 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get => localRot.eulerAngles;
-            set => localRot = Quaternion.Euler(value);
+            get => localRotation.eulerAngles;
+            set => localRotation = Quaternion.Euler(value);
         }
 
         public Vector3 lossyScale
         {
             get
             {
-                Vector3 s = localScl;
+                Vector3 s = localScale;
                 for (Transform t = parentT; t is not null; t = t.parentT)
                 {
-                    s = Vector3.Scale(t.localScl, s);
+                    s = Vector3.Scale(t.localScale, s);
                 }
                 return s;
             }
@@ -89,7 +74,7 @@ namespace UnityEngine
         {
             get
             {
-                Matrix4x4 local = Matrix4x4.TRS(localPos, localRot, localScl);
+                Matrix4x4 local = Matrix4x4.TRS(localPosition, localRotation, localScale);
                 return parentT is null ? local : parentT.localToWorldMatrix * local;
             }
         }
@@ -100,7 +85,7 @@ namespace UnityEngine
         {
             for (Transform t = this; t is not null; t = t.parentT)
             {
-                point = t.localRot * Vector3.Scale(t.localScl, point) + t.localPos;
+                point = t.localRotation * Vector3.Scale(t.localScale, point) + t.localPosition;
             }
             return point;
         }
@@ -111,7 +96,7 @@ namespace UnityEngine
             {
                 point = parentT.InverseTransformPoint(point);
             }
-            return DivideScale(Quaternion.Inverse(localRot) * (point - localPos), localScl);
+            return DivideScale(Quaternion.Inverse(localRotation) * (point - localPosition), localScale);
         }
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
@@ -133,7 +118,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers)
         {
-            localRot = localRot * Quaternion.Euler(eulers);
+            localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
         public void LookAt(Vector3 worldPosition)
@@ -198,7 +183,7 @@ namespace UnityEngine
             p?.children.Add(this);
             if (worldPositionStays)
             {
-                localScl = p is null ? worldScale : DivideScale(worldScale, p.lossyScale);
+                localScale = p is null ? worldScale : DivideScale(worldScale, p.lossyScale);
                 rotation = worldRot;
                 position = worldPos;
             }

@@ -13,15 +13,13 @@ namespace UnityEngine
             Vertical = 1
         }
 
-        private Vector2 m_SizeDelta = new Vector2(100f, 100f);
+        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-
-        public Rect rect => new Rect(-0.5f * m_SizeDelta.x, -0.5f * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y);
+        public Rect rect => new Rect(-0.5f * sizeDelta.x, -0.5f * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            m_SizeDelta = axis == Axis.Horizontal ? new Vector2(size, m_SizeDelta.y) : new Vector2(m_SizeDelta.x, size);
+            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
         }
     }
 }
@@ -30,10 +28,9 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        private Color m_Color = Color.white;
         private Material m_Material;
 
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        public virtual Color color { get; set; } = Color.white;
 
         public virtual Material material
         {
@@ -54,82 +51,51 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         private string m_Text = "";
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        private Sprite m_Sprite;
-
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Sprite sprite { get; set; }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
-        private Texture m_Texture;
-
-        public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
+        public Texture texture { get; set; }
     }
 
-    public class Selectable : UIBehaviour
-    {
-    }
-
-    public class Button : Selectable
+    public class Button : UIBehaviour
     {
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-
-        internal override void OnCloned(Component original)
-        {
-            base.OnCloned(original);
-            var copy = new ButtonClickedEvent();
-            copy.m_Listeners.AddRange(((Button)original).m_OnClick.m_Listeners);
-            m_OnClick = copy;
-        }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
-    public class InputField : Selectable
+    public class InputField : UIBehaviour
     {
         public class SubmitEvent : UnityEvent<string>
         {
         }
 
         private string m_Text = "";
-        private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-
-        internal override void OnCloned(Component original)
-        {
-            base.OnCloned(original);
-            var copy = new SubmitEvent();
-            copy.m_Listeners.AddRange(((InputField)original).m_OnEndEdit.m_Listeners);
-            m_OnEndEdit = copy;
-        }
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
     }
 
     public class ScrollRect : UIBehaviour
     {
     }
 
-    public class GraphicRaycaster : BaseRaycaster
+    public class GraphicRaycaster : UIBehaviour
     {
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
         }
     }

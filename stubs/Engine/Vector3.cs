@@ -5,7 +5,7 @@ using System.Globalization;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Vector3 : IEquatable<Vector3>, IFormattable
+    public struct Vector3 : IEquatable<Vector3>
     {
         public const float kEpsilon = 1E-05f;
         public const float kEpsilonNormalSqrt = 1E-15f;
@@ -64,11 +64,6 @@ namespace UnityEngine
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public Vector3 normalized => Normalize(this);
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
 
         public static Vector3 Normalize(Vector3 value)
         {
@@ -251,18 +246,14 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Vector3 v && Equals(v);
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 
-        public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
+        public override string ToString() => ToString(null);
+        public string ToString(string format) => Format(format, x, y, z);
 
-        public string ToString(string format, IFormatProvider formatProvider)
+        // "(a, b, ...)" in the invariant culture, two decimals unless a format is given.
+        internal static string Format(string format, params float[] parts)
         {
-            if (string.IsNullOrEmpty(format))
-            {
-                format = "F2";
-            }
-            formatProvider ??= CultureInfo.InvariantCulture.NumberFormat;
-            return "(" + x.ToString(format, formatProvider) + ", " + y.ToString(format, formatProvider) + ", "
-                + z.ToString(format, formatProvider) + ")";
+            format = string.IsNullOrEmpty(format) ? "F2" : format;
+            return "(" + string.Join(", ", Array.ConvertAll(parts, p => p.ToString(format, CultureInfo.InvariantCulture))) + ")";
         }
     }
 }
