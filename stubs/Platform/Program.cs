@@ -14,7 +14,7 @@ builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 builder.Services.AddSignalR();
 var app = builder.Build();
 
-var data = Environment.GetEnvironmentVariable("PLATFORM_DATA") ?? FindData();
+var data = Environment.GetEnvironmentVariable("PLATFORM_DATA") ?? Path.Combine(app.Environment.ContentRootPath, "data");
 var postedLog = Path.Combine(data, "posted.log");
 var types = new FileExtensionContentTypeProvider();
 var logLock = new object();
@@ -93,18 +93,6 @@ app.MapPost("/api/debug", Keep);
 app.MapPost("/api/moderation", Keep);
 app.MapHub<LiveDataHub>("/liveDataHub");
 app.Run();
-
-static string FindData()
-{
-    for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-    {
-        if (File.Exists(Path.Combine(dir.FullName, "Platform.csproj")))
-        {
-            return Path.Combine(dir.FullName, "data");
-        }
-    }
-    return Path.Combine(AppContext.BaseDirectory, "data");
-}
 
 class LiveDataHub : Hub
 {

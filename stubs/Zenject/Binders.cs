@@ -57,8 +57,6 @@ namespace Zenject
 
         public ScopeConcreteIdArgConditionCopyNonLazyBinder FromNewComponentOnNewGameObject()
         {
-            if (!typeof(UnityEngine.Component).IsAssignableFrom(Binding.Concrete))
-                throw new ZenjectException("FromNewComponentOnNewGameObject needs a Component type, got " + Binding.Concrete);
             Binding.Source = BindSource.NewComponentOnNewGameObject;
             return this;
         }

@@ -14,7 +14,6 @@ namespace Zenject
         private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         private static readonly ConditionalWeakTable<object, object> Injected = new ConditionalWeakTable<object, object>();
-        private static readonly Dictionary<Type, MemberInfo[]> InjectMembersCache = new Dictionary<Type, MemberInfo[]>();
 
         private readonly List<Binding> bindings = new List<Binding>();
         private readonly Dictionary<Type, object> singles = new Dictionary<Type, object>();
@@ -42,11 +41,9 @@ namespace Zenject
             var matches = bindings.Where(b => b.Contract == contract).ToList();
             if (matches.Count > 1)
                 throw new ZenjectException("Found multiple matches when only one was expected for type '" + contract.Name + "'");
-            if (matches.Count == 1)
-                return Provide(matches[0]);
-            if (contract.IsAbstract || contract.IsInterface || typeof(Object).IsAssignableFrom(contract) || contract.GetConstructor(Type.EmptyTypes) == null)
+            if (matches.Count == 0)
                 throw new ZenjectException("Unable to resolve '" + contract.Name + "': no binding");
-            return Create(contract, new List<object>());
+            return Provide(matches[0]);
         }
 
         public void Inject(object injectable)
@@ -69,14 +66,7 @@ namespace Zenject
             foreach (var method in members.OfType<MethodInfo>())
             {
                 var values = method.GetParameters().Select(p => ResolveArg(p.ParameterType, args, injectable.GetType())).ToArray();
-                try
-                {
-                    method.Invoke(injectable, values);
-                }
-                catch (TargetInvocationException e)
-                {
-                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                }
+                method.Invoke(injectable, BindingFlags.DoNotWrapExceptions, null, values, null);
             }
         }
 
@@ -89,24 +79,13 @@ namespace Zenject
                 InjectGameObject(gameObject.transform.GetChild(i).gameObject);
         }
 
-        public GameObject InstantiatePrefab(Object prefab)
+        public GameObject InstantiatePrefab(GameObject prefab)
         {
-            var source = prefab as GameObject ?? (prefab as Component)?.gameObject;
-            if (source == null)
-                throw new ZenjectException("InstantiatePrefab needs a GameObject prefab");
-            var wasActive = source.activeSelf;
-            if (wasActive)
-                source.SetActive(false);
-            GameObject clone;
-            try
-            {
-                clone = Object.Instantiate(source);
-            }
-            finally
-            {
-                if (wasActive)
-                    source.SetActive(true);
-            }
+            // Cloned inactive, so that the clone's Awake runs after its injection, as in Zenject.
+            var wasActive = prefab.activeSelf;
+            prefab.SetActive(false);
+            var clone = Object.Instantiate(prefab);
+            prefab.SetActive(wasActive);
             InjectGameObject(clone);
             clone.SetActive(true);
             return clone;
@@ -115,11 +94,6 @@ namespace Zenject
         internal static bool WasInjected(object instance)
         {
             return Injected.TryGetValue(instance, out _);
-        }
-
-        internal static bool HasInjectMembers(Type type)
-        {
-            return GetInjectMembers(type).Length > 0;
         }
 
         internal void ResolveNonLazy()
@@ -168,9 +142,11 @@ namespace Zenject
                     gameObject.SetActive(true);
                     return component;
                 }
-                if (typeof(Component).IsAssignableFrom(binding.Concrete))
-                    throw new ZenjectException("Cannot create component '" + binding.Concrete.Name + "' without a From method (e.g. FromNewComponentOnNewGameObject)");
-                return Create(binding.Concrete, binding.Arguments.ToList(), binding.Single);
+                var instance = Activator.CreateInstance(binding.Concrete);
+                if (binding.Single)
+                    singles[binding.Concrete] = instance;
+                Inject(instance, binding.Arguments);
+                return instance;
             }
             finally
             {
@@ -178,39 +154,15 @@ namespace Zenject
             }
         }
 
-        private object Create(Type concrete, List<object> args, bool single = false)
-        {
-            if (concrete.IsAbstract || concrete.IsInterface)
-                throw new ZenjectException("Cannot instantiate abstract type '" + concrete.Name + "'");
-            var constructors = concrete.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            var constructor = constructors.FirstOrDefault(c => c.IsDefined(typeof(InjectAttribute)))
-                ?? constructors.Where(c => c.IsPublic).OrderBy(c => c.GetParameters().Length).FirstOrDefault()
-                ?? throw new ZenjectException("No public constructor on '" + concrete.Name + "'");
-            var values = constructor.GetParameters().Select(p => ResolveArg(p.ParameterType, args, concrete)).ToArray();
-            var instance = constructor.Invoke(values);
-            if (single)
-                singles[concrete] = instance;
-            Inject(instance, args);
-            return instance;
-        }
-
         private static MemberInfo[] GetInjectMembers(Type type)
         {
-            lock (InjectMembersCache)
-            {
-                if (InjectMembersCache.TryGetValue(type, out var cached))
-                    return cached;
-                var chain = new List<Type>();
-                for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                    chain.Insert(0, t);
-                var fields = chain.SelectMany(t => t.GetFields(Members)).Where(f => f.IsDefined(typeof(InjectAttribute))).Cast<MemberInfo>();
-                var properties = chain.SelectMany(t => t.GetProperties(Members)).Where(p => p.IsDefined(typeof(InjectAttribute)) && p.CanWrite);
-                var methods = chain.SelectMany(t => t.GetMethods(Members)).Where(m => m.IsDefined(typeof(InjectAttribute)))
-                    .GroupBy(m => m.GetBaseDefinition()).Select(g => g.Last());
-                var members = fields.Concat(properties).Concat(methods).ToArray();
-                InjectMembersCache[type] = members;
-                return members;
-            }
+            var chain = new List<Type>();
+            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+                chain.Insert(0, t);
+            var fields = chain.SelectMany(t => t.GetFields(Members)).Where(f => f.IsDefined(typeof(InjectAttribute))).Cast<MemberInfo>();
+            var properties = chain.SelectMany(t => t.GetProperties(Members)).Where(p => p.IsDefined(typeof(InjectAttribute)) && p.CanWrite);
+            var methods = chain.SelectMany(t => t.GetMethods(Members)).Where(m => m.IsDefined(typeof(InjectAttribute)));
+            return fields.Concat(properties).Concat(methods).ToArray();
         }
     }
 }

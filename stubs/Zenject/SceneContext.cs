@@ -26,7 +26,7 @@ namespace Zenject
                 if (gameObject == null || IsUnder(gameObject, prefabs))
                     continue;
                 foreach (var behaviour in gameObject.GetComponents<MonoBehaviour>())
-                    if (behaviour != null && !DiContainer.WasInjected(behaviour) && DiContainer.HasInjectMembers(behaviour.GetType()))
+                    if (behaviour != null && !DiContainer.WasInjected(behaviour))
                         Container.Inject(behaviour);
             }
         }

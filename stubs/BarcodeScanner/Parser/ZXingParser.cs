@@ -10,11 +10,8 @@ namespace BarcodeScanner.Parser
 
         public ZXingParser(ScannerSettings settings)
         {
-            reader = new BarcodeReaderGeneric
-            {
-                AutoRotate = settings.ParserAutoRotate,
-                TryInverted = settings.ParserTryInverted
-            };
+            reader = new BarcodeReaderGeneric { AutoRotate = settings.ParserAutoRotate };
+            reader.Options.TryInverted = settings.ParserTryInverted;
             reader.Options.TryHarder = settings.ParserTryHarder;
         }
 
