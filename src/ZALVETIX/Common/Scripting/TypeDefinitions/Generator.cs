@@ -21,9 +21,9 @@ namespace ZALVETIX.Common.Scripting.TypeDefinitions {
             var definitions = declared
                 .Where(t => !t.IsNested)
                 .OrderBy(t => t.FullName, StringComparer.Ordinal)
-                .Select(t => Declare(t, declared, "declare ", ""));
+                .Select(t => new GeneratedDefinition(Declare(t, declared, "declare ", ""), t));
 
-            return string.Join("\n", definitions);
+            return string.Join("\n", definitions.Select(d => d.Code));
         }
 
         private static string Declare(Type type, HashSet<Type> declared, string modifier, string indent) {
@@ -120,7 +120,7 @@ namespace ZALVETIX.Common.Scripting.TypeDefinitions {
                 return value;
             }
 
-            return new TSType { TypeName = MapName(type, declared) };
+            return new TSType { TypeName = MapName(type, declared), DiscoveredClass = declared.Contains(type) ? type : null };
         }
 
         private static string MapName(Type type, HashSet<Type> declared) {
