@@ -23,8 +23,8 @@ namespace Tests
 
         private static string Label(Button b) => b.GetComponentInChildren<Text>().text;
 
-        // Presses the mouse on a world point, moves it by (dx, dy) pixels over several frames and releases.
-        private static void Drag(Vector3 world, float dx, float dy)
+        // Presses the mouse on a world point, moves it by (dx, dy) pixels over several frames, runs midway, releases.
+        private static void Drag(Vector3 world, float dx, float dy, System.Action midway = null)
         {
             Vector3 p = Camera.main.WorldToScreenPoint(world);
             UnityEngine.Input.SetMousePosition(p);
@@ -35,6 +35,7 @@ namespace Tests
                 UnityEngine.Input.SetMousePosition(p + new Vector3(dx, dy, 0) * i / 10f);
                 TestHost.Frames(1);
             }
+            midway?.Invoke();
             UnityEngine.Input.SetMouseButton(0, false);
             TestHost.Frames(2);
         }
@@ -198,6 +199,12 @@ function update(args) {}"));
             Assert.Contains("closed Boxed", TestHost.Log);
             Drag(box.Find("Faces/Face").position + new Vector3(0.15f, 0, 0), 100, 0);
             Assert.True(box.position.x > 0.05f, "translated " + box.position);
+            // A drag that the platform cancels lets go of the box at once, as a stop does.
+            Drag(box.Find("Faces/Face").position + new Vector3(0.15f, 0, 0), 50, 0, () =>
+            {
+                ScriptManager.Instance.Gestures.OnDragCancelled(Vector3.zero);
+                Assert.Null(box.parent);
+            });
             Drag(box.Find("RotateHandles/RotateY").position, 30, 0);
             Assert.True(Quaternion.Angle(Quaternion.identity, box.rotation) > 5, "rotated " + box.rotation.eulerAngles);
             Drag(box.Find("Corners/Corner").position, 200, 200);

@@ -42,6 +42,14 @@ namespace ZALVETIX.Common.GameObjects
 
         }
 
+        // The gesture manager outlives the handles, so a destroyed handle stops listening.
+        protected virtual void OnDestroy()
+        {
+            GestureManager.DragStartedEvent -= OnDragStart;
+            GestureManager.DragUpdatedEvent -= OnDragUpdate;
+            GestureManager.DragStoppedEvent -= OnDragStop;
+        }
+
         protected virtual void OnDragStart(object sender, ManipulationDeltaEventArgs args)
         {
             ManipulationDelta = args.ManipulationDelta;

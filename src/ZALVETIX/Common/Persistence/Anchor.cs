@@ -25,9 +25,8 @@ namespace ZALVETIX.Common.Persistence
 
         internal void CreateNewAnchor()
         {
-            // The suffix is the same for every call, so objects that share a name get the same
-            // anchor name.
-            SetWorldAnchor(gameObject.name + ": " + Guid.Empty.ToString());
+            // A new GUID as the suffix, so objects that share a name still get distinct anchor names.
+            SetWorldAnchor(gameObject.name + ": " + Guid.NewGuid().ToString());
         }
 
         // Start is called before the first frame update

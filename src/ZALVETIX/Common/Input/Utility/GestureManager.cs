@@ -55,12 +55,13 @@ namespace ZALVETIX.Common.Input.Utility
         }
 
         /// <summary>
-        /// Resets state but raises no event, so DragStoppedEvent subscribers are not told.
+        /// Ends the drag as a stop does, so DragStoppedEvent subscribers let go of what they hold.
         /// </summary>
         public void OnDragCancelled(Vector3 eventDataCumulativeDelta)
         {
             IsManipulating = false;
             ManipulationDelta = Vector3.zero;
+            DragStoppedEvent?.Invoke(this, new ManipulationDeltaEventArgs(eventDataCumulativeDelta));
         }
 
         public void OnDragStarted(Vector3 eventDataCumulativeDelta)

@@ -50,9 +50,14 @@ namespace Assets._Project.Scripts.Common.MobileInput
 
                 switch (touch.phase)
                 {
-                    // Cancelled touches raise no events and leave dragging and currentHitObject as
-                    // they are.
+                    // A cancelled touch cancels a drag in progress; it raises no click or up and
+                    // leaves currentHitObject as it is.
                     case TouchPhase.Canceled:
+                        if (dragging)
+                        {
+                            dragging = false;
+                            OnDragCancelled(Vector3.zero);
+                        }
                         continue;
                     case TouchPhase.Began:
                         RaycastInfo raycastInfo = Raycast(touch);
