@@ -176,6 +176,9 @@ function update(args) {
             Assert.Contains("A got room {\"n\":7,\"who\":\"a\"}", TestHost.Log);
             Assert.Contains("B got room {\"n\":7,\"who\":\"a\"}", TestHost.Log);
             Assert.DoesNotContain("B got room 5", TestHost.Log);
+            // The restart ends the scene, and both connections close with it.
+            ScriptManager.Instance.ResetDataAndReloadApp();
+            TestHost.RunUntil(() => TestHost.Log.Split("Hub Closed").Length == 3, "both connections closed");
         }
 
         [Fact]

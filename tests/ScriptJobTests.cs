@@ -26,9 +26,9 @@ function setup() {
   const hidden = Primitive.cylinder().setName('Hidden').hide();
   const found = FenvotecObject.find('Box');
   debug(`absent ${FenvotecObject.find('Absent')} found ${found.position.y} red ${box.color.r} ball ${ball.position.x},${ball.position.y} in ${ball.parent.name} ` +
-    `turned ${Math.round(box.rotation.y)} visible ${hidden.visible} floor ${floor.position.y} size ${box.size.x}`);
+    `turned ${Math.round(box.rotation.y)} visible ${hidden.visible} ${FenvotecObject.empty().visible} floor ${floor.position.y} size ${box.size.x}`);
 }"));
-            Assert.Contains("absent null found 2 red 1 ball 1,5 in Holder turned 90 visible false floor -1 size 2", TestHost.Log);
+            Assert.Contains("absent null found 2 red 1 ball 1,5 in Holder turned 90 visible false false floor -1 size 2", TestHost.Log);
             Assert.Null(TestHost.Find("Gone"));
             Assert.Equal(new Vector3(2, 2, 3), TestHost.Find("BoxCopy").transform.position);
             Assert.Equal(Color.red, TestHost.Find("BoxCopy").GetComponent<Renderer>().material.color);
@@ -86,6 +86,7 @@ function start() {
     .onClick(h => debug('clicked ' + h.hitObject.name));
   Event.subscribe('_onClickDown', (name, hit) => debug('broadcast ' + name));
   Event.subscribe('_onClick', (name, hit) => debug('broadcast ' + name));
+  Event.subscribe('_onClick', () => { throw new Error('listener failed'); });
 }
 let asked = false;
 function update() { if (!asked) { asked = true; debug('space key ' + Input.keyDown('Space')); } }"));
@@ -97,8 +98,9 @@ function update() { if (!asked) { asked = true; debug('space key ' + Input.keyDo
             Assert.False(ScriptRuleTests.Said("global down") || ScriptRuleTests.Said("down"));
             ScriptManager.Instance.ScriptInputHandler.EnableInput(true);
             TestHost.Click(new Vector3(0, 0, 4.5f), 2);
-            // The order the handlers run in, from the press to the release.
+            // The order the handlers run in, from the press to the release; the click broadcast's throwing listener stops none.
             Assert.True(ScriptRuleTests.SaidInOrder("global down", "down", "broadcast _onClickDown", "hold", "global click on Button", "broadcast _onClick", "clicked Button", "up"), TestHost.Log);
+            Assert.Contains("An exception occured: Error: listener failed", TestHost.Log);
             Assert.True(ScriptRuleTests.Said("space key false"));
             TestHost.Click(new Vector3(3, 3, 5));
             Assert.Contains("global click on nothing", TestHost.Log);
@@ -118,7 +120,7 @@ function setup() {
   const c = Vector.cross(Vector.right, Vector.up);
   const mix = Color.lerp(Color.red, Color.blue, 0.5);
   const r = Random.range(2, 3), p = Random.insideCircle(2);
-  debug(`math ${v.x},${v.y},${v.z} cross ${c.z} color ${mix.r},${mix.b} random ${r >= 2 && r <= 3} ${p.y === 0 && p.magnitude <= 2}`);
+  debug(`math ${v.x},${v.y},${v.z} cross ${c.z} color ${mix.r},${mix.b},${Color.fromRGB(0, 1, 0).a} random ${r >= 2 && r <= 3} ${p.y === 0 && p.magnitude <= 2}`);
   Event.subscribe('ping', (name, payload) => debug(`got ${name} ${payload.n}`));
   Event.broadcast('ping', { n: 7 });
   let n = 0;
@@ -128,16 +130,18 @@ function setup() {
     return { init() { debug('init ' + speed); }, addObject(o) { target = o; }, update(args) { target.rotate(0, speed * args.deltaTime, 0); } };
   });
   Primitive.cube().setName('Spinner').addBehaviour('Spin', 60);
+  Primitive.cube().setName('Tagged').addBehaviour({ tag: 'own', addObject(o) { debug(`${this.tag} tag on ${o.name}`); } });
   new MxBehaviour({ init() { debug('mx init'); } });
 }"));
             TestHost.Frames(30);
             var log = TestHost.Log;
-            Assert.Contains("math 1,4,3 cross 1 color 0.5,0.5 random true true", log);
+            Assert.Contains("math 1,4,3 cross 1 color 0.5,0.5,1 random true true", log);
             Assert.Contains("got ping 7", log);
             Assert.Contains("tick 3", log);
             Assert.DoesNotContain("tick 4", log);
             Assert.Contains("init 60", log);
             Assert.Contains("mx init", log);
+            Assert.Contains("own tag on Tagged", log);
             Assert.InRange(TestHost.Find("Spinner").transform.eulerAngles.y, 25f, 35f);
         }
 

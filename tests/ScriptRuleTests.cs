@@ -93,11 +93,19 @@ function start() {
   Event.broadcast('a', 3);
   Event.broadcast('b', { x: 'yes' });
   Event.broadcast('none', 4);
+  const once = () => { debug('once'); Event.unsubscribe('c', once); };
+  Event.subscribe('c', once);
+  Event.subscribe('c', heard);
+  Event.broadcast('c', 5);
+  Event.broadcast('c', 6);
 }"));
             Assert.Equal(2, Lines.Split('\n').Count(l => l == "heard a 1"));
             Assert.Single(Lines.Split('\n'), l => l == "heard a 2");
             Assert.DoesNotContain("heard a 3", Lines);
             Assert.Contains("b got yes", Lines);
+            // A listener that unsubscribes itself while the message is broadcast leaves the others called.
+            Assert.Single(Lines.Split('\n'), l => l == "once");
+            Assert.True(Said("heard c 5") && Said("heard c 6"), Lines);
         }
 
         [Fact]

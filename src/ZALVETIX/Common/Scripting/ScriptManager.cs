@@ -202,6 +202,12 @@ namespace ZALVETIX.Common.Scripting
             Run(Core.Utilities.Singleton<PersistentSettings>.Instance.Mix);
         }
 
+        // The scene's end ends its script, so the live data connections that it opened are closed.
+        private void OnDestroy()
+        {
+            API.Web.LiveData.CloseAll();
+        }
+
         // Run the passed Mix in the GameScene
         public void GameScene(Mix mix)
         {

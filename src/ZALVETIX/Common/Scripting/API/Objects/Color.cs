@@ -353,9 +353,8 @@ namespace ZALVETIX.Common.Scripting.API.Objects
 
     public static bool equals(Color colorA, Color colorB)
     {
-      // Compares only r, g and b with exact float equality. Two colours that differ only in alpha
-      // count as equal.
-      return (colorA.r == colorB.r && colorA.g == colorB.g && colorA.b == colorB.b);
+      // Compares r, g, b and a with exact float equality.
+      return (colorA.r == colorB.r && colorA.g == colorB.g && colorA.b == colorB.b && colorA.a == colorB.a);
     }
 
     // Instance methods

@@ -222,12 +222,12 @@ namespace ZALVETIX.Common.Scripting.API.Objects
     public bool visible
     {
       // Reports only the first MeshRenderer found under this object. The other renderers are
-      // assumed to match, since setVisible sets them all.
+      // assumed to match, since setVisible sets them all. An object with none shows nothing.
       get
       {
         // get the first child's First MeshRenderer
-        MeshRenderer meshRenderer = (MeshRenderer) gameObject.GetComponentsInChildren<MeshRenderer>()[0];
-        return meshRenderer.enabled;
+        MeshRenderer meshRenderer = gameObject.GetComponentInChildren<MeshRenderer>();
+        return meshRenderer != null && meshRenderer.enabled;
       }
 
       set
@@ -851,9 +851,9 @@ namespace ZALVETIX.Common.Scripting.API.Objects
       {
         Texture2D texture = (Texture2D)urlOrTexture;
 
-        // The object may have been destroyed while the load was pending. The Unity null check
-        // catches that case.
-        if (this.gameObject == null || texture == null)
+        // The object may have been destroyed while the load was pending. The Unity null check on
+        // this component catches that case.
+        if (this == null || texture == null)
         {
           return this;
         }
@@ -1164,7 +1164,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
         // object.
         if (addMethod != JsValue.Null && addMethod != JsValue.Undefined && addMethod != null)
         {
-          addMethod.Call(JsValue.FromObject(ScriptManager.Instance.Engine, this));
+          addMethod.Call(innerObject, new[] { JsValue.FromObject(ScriptManager.Instance.Engine, this) });
         }
       }
       return this;

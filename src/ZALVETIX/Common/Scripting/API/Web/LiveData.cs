@@ -21,13 +21,23 @@ namespace ZALVETIX.Common.Scripting.API.Web
     /// </summary>
     public static class LiveData
     {
+        // The connections the scene's script opened; ScriptManager closes them when it is destroyed.
+        private static readonly List<LiveDataConnection> connections = new List<LiveDataConnection>();
+
         public static LiveDataConnection connect()
         {
             var connection = new LiveDataConnection(Core.Utilities.Singleton<PersistentSettings>.Instance.Mix.Script.Id);
 
             connection.IntializeHub();
+            connections.Add(connection);
 
             return connection;
+        }
+
+        internal static void CloseAll()
+        {
+            connections.ForEach(connection => connection.OnDestroy());
+            connections.Clear();
         }
     }
 
@@ -246,7 +256,7 @@ namespace ZALVETIX.Common.Scripting.API.Web
             }
         }
 
-        void OnDestroy()
+        internal void OnDestroy()
         {
             if (hub != null)
                 hub.StartClose();

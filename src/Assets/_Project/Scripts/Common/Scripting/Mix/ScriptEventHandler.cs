@@ -61,10 +61,9 @@ namespace Assets._Project.Scripts.Common.Scripting.Mix
             {
                 return;
             }
-            // Listeners get the message name and then the payload. Subscribing or unsubscribing
-            // this message from inside a listener changes the list during the loop, and the
-            // enumerator then throws.
-            foreach (var listener in messageSubscribers[messageName])
+            // Listeners get the message name and then the payload. The loop runs over a copy, so a
+            // listener may subscribe or unsubscribe this message.
+            foreach (var listener in messageSubscribers[messageName].ToArray())
             {
                 listener.Call(new JsValue[] { (JsValue)messageName, payload });
             }

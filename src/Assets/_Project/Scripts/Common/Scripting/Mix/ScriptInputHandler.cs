@@ -335,10 +335,11 @@ namespace Assets._Project.Scripts.Common.Scripting.Mix
                     });
                 }
 
-                // This runs outside the catch wrapper, so an exception thrown here reaches the
-                // caller.
-                Singleton<ScriptManager>.Instance.ScriptEventHandler.Broadcast("_onClick",
-                    JsValue.FromObject(Singleton<ScriptManager>.Instance.Engine, hit));
+                Debugging.ExecuteAndCatch(ScriptErrorHandler.Instance, () =>
+                {
+                    Singleton<ScriptManager>.Instance.ScriptEventHandler.Broadcast("_onClick",
+                        JsValue.FromObject(Singleton<ScriptManager>.Instance.Engine, hit));
+                });
 
                 return true;
             }

@@ -42,12 +42,12 @@ namespace Assets._Project.Scripts.Common.Scripting.Mix
             for (int i = 0; i < parameters.Length; i++)
             {
                 // Reached when optional parameters come before a required one that was not passed.
-                // Loop ends at the first omitted optional.
+                // An omitted optional is skipped, so a later required one still throws.
                 if (jsParameters.Length <= i)
                 {
                     if (!parameters[i].required)
                     {
-                        break;
+                        continue;
                     }
 
                     Debugging.ThrowJsException(
