@@ -127,7 +127,7 @@ function setup() {
   Coroutine.start(() => { n++; debug('tick ' + n); return n < 3; });
   Behaviour.register('Spin', speed => {
     let target;
-    return { init() { debug('init ' + speed); }, addObject(o) { target = o; }, update(args) { target.rotate(0, speed * args.deltaTime, 0); } };
+    return { speed, init() { debug('init ' + speed); }, addObject(o) { target = o; }, update(args) { target.rotate(0, this.speed * args.deltaTime, 0); } };
   });
   Primitive.cube().setName('Spinner').addBehaviour('Spin', 60);
   Primitive.cube().setName('Tagged').addBehaviour({ tag: 'own', addObject(o) { debug(`${this.tag} tag on ${o.name}`); } });

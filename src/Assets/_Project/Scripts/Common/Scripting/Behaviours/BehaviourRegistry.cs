@@ -91,10 +91,10 @@ namespace Assets._Project.Scripts.Common.Scripting.Behaviours
                 var func = b.JsObject.AsObject().Get("update");
                 if (func != JsValue.Null && func != JsValue.Undefined && func != null)
                 {
-                    // The argument is re-wrapped for each behaviour. Behaviours without an update
-                    // function are skipped.
+                    // The argument is re-wrapped for each behaviour, and the behaviour is 'this'.
+                    // Behaviours without an update function are skipped.
                     JsValue jsValue = JsValue.FromObject(engine, scriptArgs);
-                    func.Call(JsValue.Undefined, new[] { jsValue });
+                    func.Call(b.JsObject, new[] { jsValue });
                 }
             }
         }
