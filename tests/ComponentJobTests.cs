@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Assets;
 using Assets._Project.Scripts.Common.MobileInput;
+using Assets._Project.Scripts.Common.SceneControllers;
 using Assets._Project.Scripts.Common.Scripting.Loader;
 using Assets._Project.Scripts.Common.UI;
 using HoloToolkit.Unity;
@@ -12,12 +13,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using ZALVETIX.Common.Collections;
+using ZALVETIX.Common.Controllers;
 using ZALVETIX.Common.GameObjects;
 using ZALVETIX.Common.GameObjects.Factories;
 using ZALVETIX.Common.Input.Utility;
 using ZALVETIX.Common.Scripting;
 using ZALVETIX.Common.Scripting.Desktop;
 using ZALVETIX.Common.Scripting.Loader;
+using ZALVETIX.Common.UI;
 using ZALVETIX.Common.UI.Effects;
 using ZALVETIX.Common.UI.PortableMenu;
 using ZALVETIX.Common.Utilities;
@@ -36,6 +39,16 @@ namespace Tests
             var go = new GameObject(name);
             go.transform.position = position;
             return go.AddComponent<T>();
+        }
+
+        // A mix page with nothing to show, so the transition that opens it can be watched.
+        private class Page : MonoBehaviour, IMixPage
+        {
+            public void RunMix() { }
+            public void SetMix(Mix mix) { }
+            public MonoBehaviour GetMonoBehaviour() => this;
+            public IEnumerator PerformDisplayTransition(Vector3 startScale) { yield break; }
+            public void SetBaseMixMenu(IPlatformDependentMixMenu menu) { }
         }
 
         private static (byte[] tga, Color32[] screen) Qr(string text)
@@ -126,6 +139,16 @@ namespace Tests
             MenuTransitions.MinimizeOthersThenDisappear(menu, menu.GetComponent<ObjectCollection>(), items[0].gameObject, () => done = true);
             TestHost.RunUntil(() => done, "the others to minimize");
             Assert.Equal(items.Select((i, k) => k == 0), items.Select(i => i.Display.activeSelf));
+            // The mix page opened from a tile away from the origin faces away from the camera, upright.
+            menu.GetComponent<SphereBasedTagalong>().enabled = false;
+            Camera.main.transform.position = items[0].transform.position + new Vector3(-3, 1, -2);
+            Object.FindObjectOfType<DependencyInstaller>().DesktopScriptPagePrefab.AddComponent<Page>();
+            MenuTransitions.TiledScriptsToSingleMixPage(menu, menu.GetComponent<ObjectCollection>(), items[0].gameObject,
+                Object.FindObjectOfType<Zenject.SceneContext>().Container.Resolve<MixPageFactory>());
+            TestHost.RunUntil(() => Object.FindObjectOfType<Page>() != null, "the mix page");
+            var page = Object.FindObjectOfType<Page>().transform;
+            var away = page.position - Camera.main.transform.position;
+            Assert.True((page.forward - new Vector3(away.x, 0, away.z).normalized).magnitude < 1e-3f);
             log.Restart();
             TestHost.RunUntil(() => menu == null && Object.FindObjectOfType<DesktopStartInit>() != null, "the boot scene again");
         }
@@ -233,6 +256,16 @@ namespace Tests
             TestHost.Frames(1);
             Assert.False(items[1].gameObject.activeSelf);
             Assert.Equal(0.05f, items[2].transform.localPosition.x, 3);
+            // GetAction raises the item's action; a destroyed item takes no more clicks.
+            menu.transform.position = new Vector3(0, 0, 2);
+            int fired = 0;
+            items[0].ActionPerformed += (s, e) => fired++;
+            items[0].GetAction()();
+            var first = items[0].gameObject;
+            Object.Destroy(items[0]);
+            TestHost.Frames(1);
+            TestHost.Click(first.transform.position);
+            Assert.Equal(1, fired);
             var inScript = container.Resolve<InScriptMenuFactory>().Create().GetComponent<DesktopInScriptMenu>();
             Enumerable.Range(0, 4).ToList().ForEach(i => inScript.AddTextMenuItem("T" + i, () => { }));
             Assert.Equal(6, inScript.transform.Find("Objects").childCount);

@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets._Project.Scripts.Common.UI.InScriptMenu;
 using Assets._Project.Scripts.Desktop.UI;
 using TMPro;
 using UnityEngine;
@@ -46,6 +47,7 @@ namespace Tests
 let ui;
 function setup(args) {}
 function start(args) {
+  Menu.menu.add('x').icon('__PLATFORM__/api/mixes/files/shapes/thumb.png'); Menu.menu.add('y'); Menu.menu.clear();
   Menu.menu.add('a').text('Alpha').color(new Color(1, 0, 0)).textColor(new Color(0, 1, 0)).action(() => debug('menu ' + 1));
   Menu.menu.setMenuItem([{ key: 'b', text: 'Beta', icon: '__PLATFORM__/api/mixes/files/shapes/thumb.png',
     action: () => { Menu.menu.remove('a'); Menu.menu.hide(); } }]);
@@ -61,6 +63,8 @@ function update(args) {}"));
             TestHost.RunUntil(() => new[] { "b", "c" }.All(k => Button(k)?.transform.Find("Image").GetComponent<RawImage>().texture != null), "the icons");
             Assert.True(Button("c").transform.Find("Image").GetComponent<RawImage>().enabled);
             Button a = Button("a");
+            // The icon load started for 'x' ends after 'a' took its slot.
+            Assert.False(a.transform.Find("Image").GetComponent<RawImage>().enabled);
             Assert.Equal(("Alpha", "Beta"), (Label(a), Label(Button("b"))));
             Assert.Equal(new Color(1, 0, 0), a.GetComponent<Image>().color);
             Assert.Equal(new Color(0, 1, 0), a.GetComponentInChildren<Text>().color);
@@ -75,6 +79,16 @@ function update(args) {}"));
             Button("b").onClick.Invoke();
             Assert.Equal(new[] { "b", "c" }, Buttons().Select(b => b.gameObject.name));
             Assert.False(Object.FindObjectOfType<DesktopCustomMenu>().IsVisible());
+            // While hidden: a change by key outlives the rebuild, a raw action runs, added items take free slots.
+            bool raw = false;
+            var menu = Object.FindObjectOfType<DesktopCustomMenu>();
+            menu.AddText("c", "Gamma 2");
+            menu.AddMenuItem(new ScriptMenuItem("r", null, null, "Raw", null, null) { rawAction = () => raw = true });
+            ScriptManager.Instance.Engine.Execute("Menu.menu.add('s').text('Sigma'); Menu.menu.show();");
+            Assert.Equal(new[] { "b", "c", "r", "s" }, Buttons().Select(b => b.gameObject.name));
+            Assert.Equal(("Gamma 2", "Sigma"), (Label(Button("c")), Label(Button("s"))));
+            Button("r").onClick.Invoke();
+            Assert.True(raw);
         }
 
         [Fact]

@@ -27,6 +27,13 @@ namespace Tests
                 new[] { "Name", "Author", "Version", "Description" }.Select(field =>
                     item.DisplayObjects.transform.Find("TextFields/" + field).GetComponent<TextMeshPro>().text.Trim())));
             Assert.Equal(expected.OrderBy(s => s), shown.OrderBy(s => s));
+            // A card that showed a blocked mix, reused for an unblocked one, shows its info again.
+            var card = Object.FindObjectOfType<DesktopMixMenuItem>();
+            card.GetMix().Script.Blocked = true;
+            card.SetMix(card.GetMix());
+            card.GetMix().Script.Blocked = false;
+            card.SetMix(card.GetMix());
+            Assert.True(card.DisplayObjects.activeSelf && !card.BlockedOverlay.activeSelf);
         }
     }
 }

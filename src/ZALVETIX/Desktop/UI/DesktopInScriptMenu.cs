@@ -33,6 +33,7 @@ namespace ZALVETIX.Desktop.UI
         private List<GameObject> MenuItems { get; set; } = new List<GameObject>();
         private List<GameObject> BlankMenuItems { get; set; } = new List<GameObject>();
         private float Columns { get; set; } = 3;
+        private GestureManager Gestures { get; set; }
 
         [Inject]
         public void InstallDependencies(
@@ -43,11 +44,17 @@ namespace ZALVETIX.Desktop.UI
         {
             ImageMenuFactory = imageMenuFactory;
             TextMenuFactory = textMenuFactory;
+            Gestures = gestures;
             gestures.AddGameObjectClickListener(this);
         }
         #endregion
 
         #region MonoBehaviour methods
+        private void OnDestroy()
+        {
+            Gestures.RemoveGameObjectClickListener(this);
+        }
+
         private void Awake()
         {
             // Needs a child named "Objects". Find returns null without it, and reading .gameObject

@@ -46,6 +46,11 @@ namespace ZALVETIX.Desktop.UI
             Gestures.AddGameObjectClickListener(this);
         }
 
+        private void OnDestroy()
+        {
+            Gestures.RemoveGameObjectClickListener(this);
+        }
+
         void Start()
         {
             Fenvotec.enableSpatialMesh(false);
@@ -65,7 +70,9 @@ namespace ZALVETIX.Desktop.UI
             // Keeps the menu following the viewer, within a sphere of radius 1 around the camera.
             this.gameObject.AddComponent<SphereBasedTagalong>().SphereRadius = 1.0f;
 
-            // Show the Mix Menu as soon as installation is done
+            // Show the Mix Menu as soon as installation is done. The object is active here, so it
+            // is hidden first, or ShowMenu would return before placing it.
+            HideMenu();
             ShowMenu();
         }
 

@@ -109,10 +109,14 @@ namespace ZALVETIX.Desktop.UI
             // If blocked, set the the blocked overlay
             if (mix.Script.Blocked)
             {
-                // Only the blocked case changes visibility here; a card reused for an unblocked
-                // mix keeps whatever overlay state it already had.
                 BlockedOverlay.SetActive(true);
                 DisplayObjects.SetActive(false);
+            }
+            else
+            {
+                // A card reused for an unblocked mix drops the overlay it showed before.
+                BlockedOverlay.SetActive(false);
+                DisplayObjects.SetActive(true);
             }
         }
 

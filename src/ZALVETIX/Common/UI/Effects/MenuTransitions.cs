@@ -32,9 +32,11 @@ namespace ZALVETIX.Common.UI.Effects
                 mixPageObject.transform.position = mixMenuItem.transform.position;
 
 
+                // Faces away from the camera, kept upright: the levelled direction is looked along
+                // from the page's own position.
                 Vector3 lookAtPos = mixPageObject.transform.position - Camera.main.transform.position;
-                lookAtPos.y = Camera.main.transform.position.y;
-                mixPageObject.transform.LookAt(lookAtPos);
+                lookAtPos.y = 0;
+                mixPageObject.transform.LookAt(mixPageObject.transform.position + lookAtPos);
 
                 IMixPage page = mixPageObject.GetComponent<IMixPage>();
                 page.SetMix(mixMenuItem.GetComponent<IMixMenuItem>().GetMix());

@@ -47,6 +47,8 @@ namespace ZALVETIX.Common.UI.PortableMenu
 
         private void OnDestroy()
         {
+            // An item made without Zenject was never given the gesture manager.
+            Gestures?.RemoveGameObjectClickListener(this);
         }
 
         // Start is called before the first frame update
@@ -66,7 +68,7 @@ namespace ZALVETIX.Common.UI.PortableMenu
                 bgMaterial?.SetTexture("_MainTex", bgTexture);
             }
             // This is only set in Start, so GetAction returns null before the first frame.
-            action = () => { OnGameObjectClicked(new HitInfo(default(RaycastHit))); };           
+            action = () => { ActionPerformed?.Invoke(this, new EventActionArgs()); };           
         }
 
         // Update is called once per frame
@@ -79,6 +81,7 @@ namespace ZALVETIX.Common.UI.PortableMenu
                 if (t == null || !t.gameObject.activeSelf)
                     return;
                 bgMaterial = transform.Find("BG").GetComponent<MeshRenderer>().material;
+                bgMaterial.SetTexture("_MainTex", bgTexture);
                 return;
             }
         }

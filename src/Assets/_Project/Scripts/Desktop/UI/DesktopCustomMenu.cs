@@ -75,9 +75,8 @@ namespace Assets._Project.Scripts.Desktop.UI
 
             foreach (var panel in CustomizablePanels)
             {
-                // Only active buttons are found here, and those are the ones to hide; inactive
-                // ones are already free.
-                var customizableButtons = panel.GetComponentsInChildren<Button>();
+                // Passing true also finds the buttons while the menu root or the panel is hidden.
+                var customizableButtons = panel.GetComponentsInChildren<Button>(true);
 
                 foreach (var b in customizableButtons)
                     b.gameObject.SetActive(false);
@@ -90,10 +89,12 @@ namespace Assets._Project.Scripts.Desktop.UI
 
         public void AddIcon(string key, string thumbnailUrl)
         {
+            // Each setter also changes the stored item, so a rebuild keeps the change.
+            foreach (var item in menuItems.Where(i => i._key == key)) item._icon = thumbnailUrl;
             // Only active buttons are searched, so a key on a hidden slot is never matched and the
-            // call does nothing.
+            // button is left as it is.
             var menuButton = CustomizablePanels.Select(panel =>
-                panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.gameObject.name == key)).FirstOrDefault(b => b != null);
+                panel.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.gameObject.activeSelf && b.gameObject.name == key)).FirstOrDefault(b => b != null);
             if (menuButton == null)
                 return;
 
@@ -104,10 +105,11 @@ namespace Assets._Project.Scripts.Desktop.UI
                 return;
             }
 
-            // The texture is set when the load completes, so a slot reassigned in between gets
-            // this icon.
+            // The texture is set when the load completes, and only if the slot still holds this key.
             ScriptManager.Instance.Assets.LoadAssetFromUrl("icon", thumbnailUrl, (asset) =>
             {
+                if (menuButton.gameObject.name != key)
+                    return;
                 var image = menuButton.transform.Find("Image").GetComponent<RawImage>();
                 image.texture = ((ImageAsset)asset).Image;
                 image.enabled = true;
@@ -116,8 +118,9 @@ namespace Assets._Project.Scripts.Desktop.UI
 
         public void AddColor(string key, ZALVETIXColor color)
         {
+            foreach (var item in menuItems.Where(i => i._key == key)) item._color = color;
             var menuButton = CustomizablePanels.Select(panel =>
-                panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.gameObject.name == key)).FirstOrDefault(b => b != null);
+                panel.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.gameObject.activeSelf && b.gameObject.name == key)).FirstOrDefault(b => b != null);
             if (menuButton == null)
                 return;
 
@@ -129,36 +132,39 @@ namespace Assets._Project.Scripts.Desktop.UI
 
         public void AddText(string key, string text)
         {
+            foreach (var item in menuItems.Where(i => i._key == key)) item._text = text;
             var menuButton = CustomizablePanels.Select(panel =>
-                panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.gameObject.name == key)).FirstOrDefault(b =>
+                panel.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.gameObject.activeSelf && b.gameObject.name == key)).FirstOrDefault(b =>
                 b != null);
             if (menuButton == null)
                 return;
 
             if (text != null)
-                menuButton.GetComponentInChildren<Text>().text = text;
+                menuButton.GetComponentInChildren<Text>(true).text = text;
             else
-                menuButton.GetComponentInChildren<Text>().text = "";
+                menuButton.GetComponentInChildren<Text>(true).text = "";
         }
 
         public void AddTextColor(string key, ZALVETIXColor textColor)
         {
+            foreach (var item in menuItems.Where(i => i._key == key)) item._textColor = textColor;
             var menuButton = CustomizablePanels.Select(panel =>
-                panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.gameObject.name == key)).FirstOrDefault(b =>
+                panel.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.gameObject.activeSelf && b.gameObject.name == key)).FirstOrDefault(b =>
                 b != null);
             if (menuButton == null)
                 return;
 
             if (textColor != null)
-                menuButton.GetComponentInChildren<Text>().color = textColor;
+                menuButton.GetComponentInChildren<Text>(true).color = textColor;
             else
-                menuButton.GetComponentInChildren<Text>().color = UnityEngine.Color.white;
+                menuButton.GetComponentInChildren<Text>(true).color = UnityEngine.Color.white;
         }
 
         public void AddCallback(string key, Func<JsValue, JsValue[], JsValue> callback)
         {
+            foreach (var item in menuItems.Where(i => i._key == key)) item._action = callback;
             var menuButton = CustomizablePanels.Select(panel =>
-                panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.gameObject.name == key)).FirstOrDefault(b =>
+                panel.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.gameObject.activeSelf && b.gameObject.name == key)).FirstOrDefault(b =>
                 b != null);
 
             if (menuButton == null)
@@ -171,8 +177,9 @@ namespace Assets._Project.Scripts.Desktop.UI
 
         public void AddCallback(string key, Action callback)
         {
+            foreach (var item in menuItems.Where(i => i._key == key)) item.rawAction = callback;
             var menuButton = CustomizablePanels.Select(panel =>
-                panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.gameObject.name == key)).FirstOrDefault(b =>
+                panel.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.gameObject.activeSelf && b.gameObject.name == key)).FirstOrDefault(b =>
                 b != null);
 
             if (menuButton == null)
@@ -198,12 +205,11 @@ namespace Assets._Project.Scripts.Desktop.UI
 
             if (menuButton == null)
                 return;
-            // Activating the panel first makes its buttons' isActiveAndEnabled reflect their own
-            // state in the next search.
             menuButton.gameObject.SetActive(true);
 
+            // activeSelf, unlike isActiveAndEnabled, does not depend on the menu root being shown.
             var buttonToSet = menuButton.GetComponentsInChildren<Button>(true)
-                .FirstOrDefault(button => !button.isActiveAndEnabled);
+                .FirstOrDefault(button => !button.gameObject.activeSelf);
 
             if (buttonToSet == null)
                 return;
@@ -231,6 +237,9 @@ namespace Assets._Project.Scripts.Desktop.UI
             {
                 ScriptManager.Instance.Assets.LoadAssetFromUrl("icon", thumbnailUrl, (asset) =>
                 {
+                    // A slot reassigned to another item before the load completes keeps that item's icon.
+                    if (buttonToSet.gameObject.name != key)
+                        return;
                     var image = buttonToSet.transform.Find("Image").GetComponent<RawImage>();
                     image.texture = ((ImageAsset)asset).Image;
                     image.enabled = true;
@@ -242,14 +251,14 @@ namespace Assets._Project.Scripts.Desktop.UI
             }
 
             if (text != null)
-                buttonToSet.GetComponentInChildren<Text>().text = text;
+                buttonToSet.GetComponentInChildren<Text>(true).text = text;
             else
-                buttonToSet.GetComponentInChildren<Text>().text = "";
+                buttonToSet.GetComponentInChildren<Text>(true).text = "";
 
             if (textColor != null) 
-                buttonToSet.GetComponentInChildren<Text>().color = textColor;
+                buttonToSet.GetComponentInChildren<Text>(true).color = textColor;
             else 
-                buttonToSet.GetComponentInChildren<Text>().color = UnityEngine.Color.white;
+                buttonToSet.GetComponentInChildren<Text>(true).color = UnityEngine.Color.white;
 
             if (color != null)
                 buttonToSet.GetComponent<Image>().color = color;
@@ -280,8 +289,9 @@ namespace Assets._Project.Scripts.Desktop.UI
                 foreach (ScriptMenuItem item in cachedItems)
                 {
                     menuItems.Add(item);
+                    // As on a page beyond eight items, a rawAction takes precedence.
                     AddMenuItem(item._key, item._icon, item._color, item._text, item._textColor,
-                        delegate { item._action?.Invoke(JsValue.Undefined, new JsValue[] { }); });
+                        item.rawAction ?? delegate { item._action?.Invoke(JsValue.Undefined, new JsValue[] { }); });
                 }
             }
 
