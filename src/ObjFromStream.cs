@@ -1,3 +1,4 @@
+using System.Collections;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -8,11 +9,11 @@ public class ObjFromStream : MonoBehaviour
 {
 	public string url = "https://models.example/data/obj/lamp.obj";
 
-	void Start()
+	IEnumerator Start()
 	{
 		WWW www = new WWW(url);
-		while (!www.isDone)
-			System.Threading.Thread.Sleep(1);
+		// Waits a frame at a time, so the application keeps running while the file downloads.
+		yield return www;
 
 		//set the downloaded textStream to MemoryStream
 		var textStream = new MemoryStream(Encoding.UTF8.GetBytes(www.text));

@@ -270,6 +270,8 @@ namespace Tests
             Func<float, float, bool> fov = (x, y) => camera.IsInFOV(new(x, y, 5));
             Assert.Equal((true, true, false, false, false), (fov(0, 0), fov(4, 0), fov(0, 4), fov(7, 0), camera.IsInFOV(new(0, 0, -5))));
             Add<ObjFromStream>("Obj").url = TestHost.Url + "/api/mixes/files/j19-lib/tri.obj";
+            TestHost.Frames(1);
+            Assert.Null(TestHost.Find("Tri")); // the frame ends while the file downloads
             TestHost.RunUntil(() => TestHost.Find("Tri") != null, "the OBJ model");
             Assert.Equal(3, TestHost.Find("Tri").GetComponent<MeshFilter>().sharedMesh.vertices.Length);
         }

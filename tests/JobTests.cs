@@ -4,6 +4,8 @@ using System.Text.Json;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using ZALVETIX.Common.Scripting.Desktop;
+using ZALVETIX.Common.Scripting.Loader;
 using ZALVETIX.Desktop.UI;
 
 namespace Tests
@@ -27,6 +29,19 @@ namespace Tests
                 new[] { "Name", "Author", "Version", "Description" }.Select(field =>
                     item.DisplayObjects.transform.Find("TextFields/" + field).GetComponent<TextMeshPro>().text.Trim())));
             Assert.Equal(expected.OrderBy(s => s), shown.OrderBy(s => s));
+            // A key file saved with a trailing newline, and a launch file holding the menu URL, give that URL.
+            string menuUrl = TestHost.Url + "/api/mixes/menu?api-key=demo-key", loaded = null;
+            File.WriteAllText(Path.Combine(TestHost.DataPath, "api-key.txt"), "demo-key\n");
+            Object.FindObjectOfType<ApiKeyProjectLoader>().LoadProject((u, r) => { loaded = u; return Enumerable.Empty<object>().GetEnumerator(); });
+            Assert.Equal((menuUrl, menuUrl), (loaded, ApiKeyProjectLoader.getAPIKeyUrl()));
+            File.WriteAllText(Path.Combine(TestHost.DataPath, "launch-file.txt"), menuUrl);
+            Assert.Equal(menuUrl, ApiKeyProjectLoader.getAPIKeyUrl());
+            // An index entry that is no URL nor file is skipped, one whose manifest is missing is left out.
+            TestHost.Start(null);
+            TestHost.Frames(2);
+            Object.FindObjectOfType<DesktopStartInit>().LoadFromIndexFile("{\"menuItems\":[{\"id\":\"shapes\",\"fileName\":\"http:shapes.js\",\"thumbnail\":\"" +
+                TestHost.Url + "/api/mixes/files/shapes/thumb.png\"},{\"id\":\"web-live\",\"fileName\":\"local:none.js\"},{\"id\":\"none\",\"fileName\":\"http:none.js\"}]}");
+            TestHost.RunUntil(() => Object.FindObjectsOfType<DesktopMixMenuItem>().Length == 1, "the one loadable index entry");
         }
     }
 }

@@ -1,5 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Assets._Project.Scripts.Common.SceneLoaders;
 using Assets._Project.Scripts.Common.Scripting.Loader;
 using UnityEngine.SceneManagement;
@@ -36,6 +42,20 @@ namespace Tests
             Assert.Equal(("let a;\nlet b;", 0), (script.Javascript, script.LineScriptStartsAt));
             Assert.Empty(script.LineEachFileStartsAt);
             Assert.Empty(launch.Parameters);
+            // Includes join in the listed order when the first one arrives last.
+            var slow = new TcpListener(IPAddress.Loopback, 0);
+            slow.Start();
+            Task.Run(() =>
+            {
+                using var client = slow.AcceptTcpClient();
+                client.GetStream().Read(new byte[4096]);
+                Thread.Sleep(500);
+                client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 9\r\nConnection: close\r\n\r\nlet slow;"));
+                slow.Stop();
+            });
+            var mixJson = Path.Combine(TestHost.PlatformData, TestHost.AddMix("rule-order", "let m;", "let i;"), "mix.json");
+            File.WriteAllText(mixJson, File.ReadAllText(mixJson).Replace("[\"inc.js\"]", $"[\"http://{slow.LocalEndpoint}/slow.js\",\"inc.js\"]"));
+            Assert.Equal("let slow;\nlet i;\nlet m;", Load(TestHost.Url + "/api/mixes/manifest/rule-order").Item1.Javascript);
         }
 
         [Fact]
@@ -49,6 +69,9 @@ namespace Tests
             var (script, launch) = Load("http://127.0.0.1:1/api/mixes/manifest/rule-cache?p=q");
             Assert.Equal("let k = 3;\nfunction setup(a) { debug('cached ran'); }", script.Javascript);
             Assert.Equal("q", launch.Parameters["p"]);
+            // A page without the mix's script block, e.g. an error page sent as success, also uses the cache.
+            File.WriteAllText(Path.Combine(TestHost.PlatformData, "rule-cache", "rule-cache"), "<html><body>Server error</body></html>");
+            Assert.Equal(script.Javascript, Load(TestHost.Url + "/api/mixes/files/rule-cache/rule-cache").Item1.Javascript);
         }
 
         [Fact]

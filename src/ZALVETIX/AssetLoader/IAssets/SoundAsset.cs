@@ -24,7 +24,11 @@ namespace ZALVETIX.AssetLoader.IAssets
         public IEnumerator Load(string path, CacheManager manager, Action<IAsset> callback, string url = null)
         {
             yield return LoadCoroutine(path);
-            callback(this);
+            // Delivered only with its clip; a failed request is only logged.
+            if (AudioClip != null)
+            {
+                callback(this);
+            }
         }
 
         public IEnumerator Load(string[] paths, CacheManager manager, Action<IAsset> callback)

@@ -102,7 +102,6 @@ namespace ZALVETIX.AssetLoader.IAssets
             {
                 Debug.Log("Preparing video.");
                 yield return waitTime;
-                break;
             }
 
             Debug.Log("Done preparing video.");

@@ -68,7 +68,8 @@ namespace ZALVETIX.Common.Scripting
             StartCoroutine(GetTextFromUrl(url, (text) =>
             {
                 manifestHtml = text;
-                if (!string.IsNullOrEmpty(manifestHtml))
+                // A page without the mix's script block (e.g. an error page) falls back to the cache.
+                if (!string.IsNullOrEmpty(manifestHtml) && manifestHtml.Contains("<script type=\"text/plain\">"))
                 {
                     DownloadFromManifestFile(manifestHtml, callback);
                 }
@@ -85,17 +86,19 @@ namespace ZALVETIX.Common.Scripting
 
         public IEnumerator GetTextFromUrl(string url, Action<string> callback)
         {
-            UnityWebRequest uwr = UnityWebRequest.Get(url);
-            yield return uwr.SendWebRequest();
+            using (UnityWebRequest uwr = UnityWebRequest.Get(url))
+            {
+                yield return uwr.SendWebRequest();
 
-            if (uwr.result == UnityWebRequest.Result.ConnectionError ||
-                uwr.result == UnityWebRequest.Result.ProtocolError)
-            {
-                callback(null);
-            }
-            else
-            {
-                callback(uwr.downloadHandler.text);
+                if (uwr.result == UnityWebRequest.Result.ConnectionError ||
+                    uwr.result == UnityWebRequest.Result.ProtocolError)
+                {
+                    callback(null);
+                }
+                else
+                {
+                    callback(uwr.downloadHandler.text);
+                }
             }
         }
 
@@ -171,24 +174,30 @@ namespace ZALVETIX.Common.Scripting
         private void getIncludedJavaScript(Script script, Action<StringBuilder> callback)
         {
             var includeBuilder = new StringBuilder();
+            // Each text is kept at its include's position, so they join in the listed order
+            // whatever order the downloads finish in.
+            var includedJavaScripts = new string[script.Includes.Length];
 
             var j = 0;
+            var position = 0;
             foreach (var includeFile in script.Includes)
             {
-                string includedJavaScript = null;
+                var index = position++;
 
                 StartCoroutine(GetTextFromUrl(includeFile, (text) =>
                 {
-                    includedJavaScript = text;
+                    includedJavaScripts[index] = text;
                     j++;
-
-                    if (!string.IsNullOrEmpty(includedJavaScript) && !string.IsNullOrWhiteSpace(includedJavaScript))
-                    {
-                        includeBuilder.AppendLine(includedJavaScript);
-                    }
 
                     if (j == script.Includes.Length)
                     {
+                        foreach (var includedJavaScript in includedJavaScripts)
+                        {
+                            if (!string.IsNullOrEmpty(includedJavaScript) && !string.IsNullOrWhiteSpace(includedJavaScript))
+                            {
+                                includeBuilder.AppendLine(includedJavaScript);
+                            }
+                        }
                         callback(includeBuilder);
                     }
                 }));

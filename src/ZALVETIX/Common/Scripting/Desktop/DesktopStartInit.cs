@@ -112,9 +112,10 @@ namespace ZALVETIX.Common.Scripting.Desktop
             MixModel[] mixObjects = scriptIndexObject?.menuItems;
 
             Debug.Log(String.Format("[DesktopStartInit] Found {0} scripts.", mixObjects?.Length));
-            // The menu is filled only when every entry has loaded, since the check compares the
-            // count with all index entries.
+            // The menu is filled once every entry that is loaded has called back (on a later frame,
+            // after the loop has counted them all).
             List<Mix> mixes = new List<Mix>();
+            int loadingCount = 0;
             if (mixObjects == null)
                 return;
 
@@ -131,10 +132,10 @@ namespace ZALVETIX.Common.Scripting.Desktop
                     scriptObject.fileName = Path.Combine(Application.dataPath, localFile);
                 }
 
-                // An entry that is neither a URL nor an existing file is skipped. It still counts
-                // in mixObjects.Length, so the menu is then never filled.
+                // An entry that is neither a URL nor an existing file is skipped, and not counted.
                 if (scriptObject.fileName.Contains("http") || File.Exists(scriptObject.fileName))
                 {
+                    loadingCount++;
                     Mix mix = new Mix
                     {
                         mixId = scriptObject.id,
@@ -147,7 +148,7 @@ namespace ZALVETIX.Common.Scripting.Desktop
                         mixes.Add(mix);
                         // The callbacks may finish in any order; the last one to finish starts the
                         // thumbnail loading.
-                        if (mixes.Count == mixObjects.Length)
+                        if (mixes.Count == loadingCount)
                         {
                             this.LoadScriptData(mixObjects.ToList(), mixes);
                         }
@@ -164,9 +165,9 @@ namespace ZALVETIX.Common.Scripting.Desktop
             if (mixes == null)
                 return;
 
-            // The list is sorted by script name, so menu order does not follow index or load
-            // order.
-            mixes = mixes.OrderBy(x => x.Script.Name).ToList();
+            // A mix whose script neither loaded nor was cached is left out. The list is sorted by
+            // script name, so menu order does not follow index or load order.
+            mixes = mixes.Where(x => x.Script != null).OrderBy(x => x.Script.Name).ToList();
 
             foreach (Mix mix in mixes)
             {

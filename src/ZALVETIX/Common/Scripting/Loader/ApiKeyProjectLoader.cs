@@ -29,8 +29,8 @@ namespace ZALVETIX.Common.Scripting.Loader {
             string apiKeyPath = Path.Combine(Application.dataPath, "api-key.txt");
             Debug.Log("apiKeyPath: " + apiKeyPath);
             if (File.Exists(apiKeyPath)) {
-                var apiKey = File.ReadAllText(apiKeyPath);
-                // The file text is appended unchanged, so any trailing newline ends up in the URL.
+                var apiKey = File.ReadAllText(apiKeyPath).Trim();
+                // Trimmed, so a trailing newline that an editor saves stays out of the URL.
                 StartCoroutine(projectUrlCallback(baseUrl + apiKey, null));
                 return;
             }
@@ -48,14 +48,14 @@ namespace ZALVETIX.Common.Scripting.Loader {
             string launchFilePath = Path.Combine(Application.dataPath, "launch-file.txt");
             if (File.Exists(launchFilePath)) {
                 var launchUrl = File.ReadAllText(launchFilePath);
-                return baseUrl + launchUrl;
+                return launchUrl;
             }
 
             Debug.Log("Application.dataPath: " + Application.dataPath);
             string apiKeyPath = Path.Combine(Application.dataPath, "api-key.txt");
             Debug.Log("apiKeyPath: " + apiKeyPath);
             if (File.Exists(apiKeyPath)) {
-                var apiKey = File.ReadAllText(apiKeyPath);
+                var apiKey = File.ReadAllText(apiKeyPath).Trim();
                 return baseUrl + apiKey;
             }
             else if (PlayerPrefs.HasKey("api-key")) {

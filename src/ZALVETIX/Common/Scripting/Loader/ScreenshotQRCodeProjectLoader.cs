@@ -30,7 +30,7 @@ namespace ZALVETIX.Common.Scripting.Loader {
 
         private void Start() {
             Debug.Log("ScreenshotQRCodeProjectLoader: Started screenshot project loader");
-            // Sized to the screen at Start, matching the rectangle ReadPixels copies.
+            // Sized to the screen at Start; ScanScreen sizes it again when the screen changes.
             Image = new Texture2D(Screen.width, Screen.height);
             Parser = new ZXingParser(new BarcodeScanner.ScannerSettings());
         }
@@ -82,6 +82,10 @@ namespace ZALVETIX.Common.Scripting.Loader {
         }
 
         private void ScanScreen() {
+            if (Image.width != Screen.width || Image.height != Screen.height) {
+                Destroy(Image);
+                Image = new Texture2D(Screen.width, Screen.height);
+            }
             Image.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0);
             Image.Apply();
 
