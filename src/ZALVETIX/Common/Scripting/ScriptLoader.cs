@@ -68,7 +68,8 @@ namespace ZALVETIX.Common.Scripting
             StartCoroutine(GetTextFromUrl(url, (text) =>
             {
                 manifestHtml = text;
-                if (!string.IsNullOrEmpty(manifestHtml))
+                // A page without the mix's script block (e.g. an error page) falls back to the cache.
+                if (!string.IsNullOrEmpty(manifestHtml) && manifestHtml.Contains("<script type=\"text/plain\">"))
                 {
                     DownloadFromManifestFile(manifestHtml, callback);
                 }
@@ -97,6 +98,7 @@ namespace ZALVETIX.Common.Scripting
             {
                 callback(uwr.downloadHandler.text);
             }
+            uwr.Dispose();
         }
 
         /*
@@ -171,24 +173,30 @@ namespace ZALVETIX.Common.Scripting
         private void getIncludedJavaScript(Script script, Action<StringBuilder> callback)
         {
             var includeBuilder = new StringBuilder();
+            // Each text is kept at its include's position, so they join in the listed order
+            // whatever order the downloads finish in.
+            var includedJavaScripts = new string[script.Includes.Length];
 
             var j = 0;
+            var position = 0;
             foreach (var includeFile in script.Includes)
             {
-                string includedJavaScript = null;
+                var index = position++;
 
                 StartCoroutine(GetTextFromUrl(includeFile, (text) =>
                 {
-                    includedJavaScript = text;
+                    includedJavaScripts[index] = text;
                     j++;
-
-                    if (!string.IsNullOrEmpty(includedJavaScript) && !string.IsNullOrWhiteSpace(includedJavaScript))
-                    {
-                        includeBuilder.AppendLine(includedJavaScript);
-                    }
 
                     if (j == script.Includes.Length)
                     {
+                        foreach (var includedJavaScript in includedJavaScripts)
+                        {
+                            if (!string.IsNullOrEmpty(includedJavaScript) && !string.IsNullOrWhiteSpace(includedJavaScript))
+                            {
+                                includeBuilder.AppendLine(includedJavaScript);
+                            }
+                        }
                         callback(includeBuilder);
                     }
                 }));
