@@ -43,7 +43,7 @@ namespace ZALVETIX.Common.GameObjects
         }
 
         // The gesture manager outlives the handles, so a destroyed handle stops listening.
-        protected virtual void OnDestroy()
+        private void OnDestroy()
         {
             GestureManager.DragStartedEvent -= OnDragStart;
             GestureManager.DragUpdatedEvent -= OnDragUpdate;
