@@ -66,22 +66,22 @@ namespace ZALVETIX.Common.Scripting.API.Objects
                 return;
             }
             
-            OverloadMatcher om = new OverloadMatcher(jsParameters);
+            OverloadMatcher overloadMatcher = new OverloadMatcher(jsParameters);
 
             // Three numbers are tried first; JavaScript numbers come in as doubles, hence the
             // double-to-float casts below.
-            var names = om.Match<float, float, float>();
-            if (names != null)
+            var parameters = overloadMatcher.Match<float, float, float>();
+            if (parameters != null)
             {
-                this.vector = new Vector3((float)(double)names[0], (float)(double)names[1], (float)(double)names[2]);
+                this.vector = new Vector3((float)(double)parameters[0], (float)(double)parameters[1], (float)(double)parameters[2]);
                 return;
             }
             
             // A single Vector argument is copied through the Vector3 conversion.
-            names = om.Match<Vector>();
-            if (names != null)
+            parameters = overloadMatcher.Match<Vector>();
+            if (parameters != null)
             {
-                this.vector = (Vector3)((Vector)names[0]);
+                this.vector = (Vector3)((Vector)parameters[0]);
                 return;
             }
 
