@@ -18,14 +18,14 @@ namespace ZALVETIX.Common.Scripting.API.Objects
       this.color = new UnityEngine.Color();
     }
 
-    public Color(float r, float b, float g)
+    public Color(float r, float g, float b)
     {
-      this.color = new UnityEngine.Color(r, b, g);
+      this.color = new UnityEngine.Color(r, g, b);
     }
 
-    public Color(float r, float b, float g, float a)
+    public Color(float r, float g, float b, float a)
     {
-      this.color = new UnityEngine.Color(r, b, g, a);
+      this.color = new UnityEngine.Color(r, g, b, a);
     }
 
     public Color(Color col)
