@@ -377,7 +377,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
       // rely on raycasts.
       foreach (Collider c in gameObject.GetComponentsInChildren<Collider>())
       {
-        c.enabled = enabled ? true : false;
+        c.enabled = enabled;
       }
 
       return this;
@@ -394,7 +394,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
     {
       foreach (MeshRenderer m in gameObject.GetComponentsInChildren<MeshRenderer>())
       {
-        m.enabled = enabled ? true : false;
+        m.enabled = enabled;
       }
 
       return this;
@@ -1240,11 +1240,11 @@ namespace ZALVETIX.Common.Scripting.API.Objects
       Vector3 scale = this.gameObject.transform.localScale;
 
       // calculate scale based on original size
-      scale.x = (((float)v3.x) * scale.x) / bounds.size.x;
+      scale.x = (v3.x * scale.x) / bounds.size.x;
       // For example, with a target of 2, a current scale of 1 and a bounds size of 4, the new
       // scale is 0.5. A bounds size of 0 gives infinity.
-      scale.y = (((float)v3.y) * scale.y) / bounds.size.y;
-      scale.z = (((float)v3.z) * scale.z) / bounds.size.z;
+      scale.y = (v3.y * scale.y) / bounds.size.y;
+      scale.z = (v3.z * scale.z) / bounds.size.z;
 
       // If any axis overflows because it has zero size, the scale is reset to one instead of being
       // applied. Each axis is scaled on its own, so proportions can change.
@@ -1269,9 +1269,9 @@ namespace ZALVETIX.Common.Scripting.API.Objects
       Vector3 scale = this.gameObject.transform.localScale;
 
       // calculate scale based on original size 
-      var xScale = (((float)v3.x) * scale.x) / bounds.size.x;
-      var yScale = (((float)v3.y) * scale.y) / bounds.size.y;
-      var zScale = (((float)v3.z) * scale.z) / bounds.size.z;
+      var xScale = (v3.x * scale.x) / bounds.size.x;
+      var yScale = (v3.y * scale.y) / bounds.size.y;
+      var zScale = (v3.z * scale.z) / bounds.size.z;
 
 
       // The smallest factor keeps the object within the target on every axis. For example, targets
@@ -1403,8 +1403,7 @@ namespace ZALVETIX.Common.Scripting.API.Objects
     {
       Animation[] unityAnimations = this.gameObject.GetComponentsInChildren<Animation>();
       // Each Unity Animation is converted through an explicit cast into a new wrapper array.
-      FenvotecAnimation[] animations = Array.ConvertAll<Animation, FenvotecAnimation>(unityAnimations, a => (FenvotecAnimation)a);
-      return animations;
+      return Array.ConvertAll<Animation, FenvotecAnimation>(unityAnimations, a => (FenvotecAnimation)a);
     }
     #endregion
 
