@@ -913,12 +913,12 @@ namespace ZALVETIX.Common.Scripting.API.Objects
     /// </returns>
     public FenvotecObject setColor(params JsValue[] jsParameters)
     {
-      Renderer r = this.gameObject.GetComponent<Renderer>();
+      Renderer renderer = this.gameObject.GetComponent<Renderer>();
       Material mat = null;
 
-      if (r != null)
+      if (renderer != null)
       {
-        mat = r.material;
+        mat = renderer.material;
       }
 
       if (mat != null)
@@ -1158,8 +1158,8 @@ namespace ZALVETIX.Common.Scripting.API.Objects
 
       if (innerObject != null)
       {
-        ObjectInstance o1 = innerObject.AsObject();
-        JsValue addMethod = o1.Get("addObject");
+        ObjectInstance behaviourObject = innerObject.AsObject();
+        JsValue addMethod = behaviourObject.Get("addObject");
         // Behaviours without an addObject function are accepted but are never attached to this
         // object.
         if (addMethod != JsValue.Null && addMethod != JsValue.Undefined && addMethod != null)
