@@ -177,9 +177,9 @@ namespace ZALVETIX.Common.Scripting.API.Web
             }
             else
             {
-                var temp = new Dictionary<string, object>();
-                temp.Add(dataKey, ToValueOrDictionary(data));
-                data = temp;
+                var wrapper = new Dictionary<string, object>();
+                wrapper.Add(dataKey, ToValueOrDictionary(data));
+                data = wrapper;
             }
 
             hub.Send(target, new object[] { mixId, groupName, data });
@@ -276,7 +276,7 @@ namespace ZALVETIX.Common.Scripting.API.Web
 
         private void Hub_OnTransportEvent(HubConnection hub, ITransport transport, TransportEvents events) => Debug.Log($"Hub Transport {transport.TransportType} Event: " + events + "\n");
 
-        private void Hub_OnRedirected(HubConnection hub, Uri uri1, Uri uri2) => Debug.Log("Hub Redirected from " + uri1 + "to " + uri2 + "\n");
+        private void Hub_OnRedirected(HubConnection hub, Uri oldUri, Uri newUri) => Debug.Log("Hub Redirected from " + oldUri + "to " + newUri + "\n");
 
         private void Hub_OnReconnecting(HubConnection hub, string message) => Debug.Log("Hub Reconnecting: " + message + "\n");
 
