@@ -200,19 +200,19 @@ namespace ZALVETIX.Common.Scripting.API.Web
         /// Nullable types are judged by their underlying type. Value types, strings and DateTime
         /// are passed through unchanged.
         /// </summary>
-        private bool IsSimpleType(System.Type type)
+        private bool IsSimpleType(Type type)
         {
             if (IsNullable(type))
             {
                 return IsSimpleType(type.GetGenericArguments()[0]);
             }
             return
-                type.IsSubclassOf(typeof(System.ValueType)) ||
-                type == typeof(System.String) ||
-                type == typeof(System.DateTime);
+                type.IsSubclassOf(typeof(ValueType)) ||
+                type == typeof(String) ||
+                type == typeof(DateTime);
         }
 
-        private bool IsNullable(System.Type type)
+        private bool IsNullable(Type type)
         {
             return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>);
         }
@@ -238,17 +238,17 @@ namespace ZALVETIX.Common.Scripting.API.Web
             {
                 return ExpandoToDictionary((ExpandoObject)obj);
             }
-            else if(obj is System.Collections.IDictionary)
+            else if(obj is IDictionary)
             {
-                var dict = (System.Collections.IDictionary)obj;
+                var dict = (IDictionary)obj;
                 // Cast<string> throws if any dictionary key is not a string.
                 return dict.Keys.Cast<string>().ToDictionary(key => key, key => ToValueOrDictionary(dict[key]));
             }
-            else if (obj is System.Collections.IEnumerable)
+            else if (obj is IEnumerable)
             {
                 // Strings are handled earlier by IsSimpleType, so they never reach this branch and
                 // are not split into characters.
-                return System.Linq.Enumerable.Cast<object>((System.Collections.IEnumerable)obj).Select(o => ToValueOrDictionary(o)).ToArray();                
+                return ((IEnumerable)obj).Cast<object>().Select(o => ToValueOrDictionary(o)).ToArray();                
             }
             else
             {
