@@ -177,7 +177,7 @@ namespace ZALVETIX.Common.Scripting
             // whatever order the downloads finish in.
             var includedJavaScripts = new string[script.Includes.Length];
 
-            var j = 0;
+            var finishedCount = 0;
             var position = 0;
             foreach (var includeFile in script.Includes)
             {
@@ -186,9 +186,9 @@ namespace ZALVETIX.Common.Scripting
                 StartCoroutine(GetTextFromUrl(includeFile, (text) =>
                 {
                     includedJavaScripts[index] = text;
-                    j++;
+                    finishedCount++;
 
-                    if (j == script.Includes.Length)
+                    if (finishedCount == script.Includes.Length)
                     {
                         foreach (var includedJavaScript in includedJavaScripts)
                         {
