@@ -75,7 +75,7 @@ namespace ZALVETIX.Common.Scripting
                 }
                 else
                 {
-                    string mixId = url.Substring(url.LastIndexOf("/", System.StringComparison.OrdinalIgnoreCase) + 1);
+                    string mixId = url.Substring(url.LastIndexOf("/", StringComparison.OrdinalIgnoreCase) + 1);
                     Script cachedScript = SaveLoadManager.Instance.GetCachedScript(mixId);
                     callback(cachedScript);
                 }

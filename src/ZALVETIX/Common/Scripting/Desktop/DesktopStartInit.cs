@@ -86,7 +86,7 @@ namespace ZALVETIX.Common.Scripting.Desktop
             
 
             //proceed to load the user scripts
-            string apiUrl = ZALVETIX.Common.Scripting.Loader.ApiKeyProjectLoader.getAPIKeyUrl();
+            string apiUrl = ApiKeyProjectLoader.getAPIKeyUrl();
             string json = string.Empty;
             Debug.Log("[DesktopStartInit] Downloading users scripts.");
 
