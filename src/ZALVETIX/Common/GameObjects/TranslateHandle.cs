@@ -41,11 +41,11 @@ namespace ZALVETIX.Common.GameObjects
 
             // The drag starts only when the hit object is this handle, one of its child colliders,
             // or part of the object inside the container.
-            bool marked = transform.GetComponentsInChildren<Collider>().Select(coll => coll.gameObject).Any(ob => ob == pressedGO);
+            bool hitsChildCollider = transform.GetComponentsInChildren<Collider>().Select(coll => coll.gameObject).Any(ob => ob == pressedGO);
 
-            bool listed = pressedGO.transform.IsChildOf(transformBox.getContainer().transform);
+            bool hitsContainedObject = pressedGO.transform.IsChildOf(transformBox.getContainer().transform);
 
-            if (pressedGO == this.gameObject || marked || listed)
+            if (pressedGO == this.gameObject || hitsChildCollider || hitsContainedObject)
             {
                 Debug.Log("[TranslateHandle] OnDragStart manipulation started: " + gameObject.name);
                 transformBox.isManipulating = true;
