@@ -59,7 +59,7 @@ namespace ZALVETIX.Common.GameObjects
 
             // Any child collider counts as this handle, so multi-part handles respond to every
             // part.
-            var hasAnyMatches = transform.gameObject.transform.GetComponentsInChildren<Collider>().Select(coll => coll.gameObject).Any(ob => ob == hitObject);
+            var hasAnyMatches = transform.GetComponentsInChildren<Collider>().Select(coll => coll.gameObject).Any(ob => ob == hitObject);
             if (hitObject == this.gameObject || hasAnyMatches)
             {
                 isManipulating = true;
