@@ -17,11 +17,9 @@ namespace ZALVETIX.Common.GameObjects
 
             // Gives the handle's offset from origin in camera space, so dragging along it grows
             // the box and dragging against it shrinks it.
-            Vector3 newDir = Camera.main.transform.InverseTransformDirection(transform.position - origin.position);
+            Vector3 handleDirection = Camera.main.transform.InverseTransformDirection(transform.position - origin.position);
 
-            handDelta = new Vector3(handDelta.x, handDelta.y, handDelta.z);
-
-            float distDelta = Vector3.Dot(newDir, handDelta) * AdjustmentConstants.ScaleHandleMultiplier;
+            float distDelta = Vector3.Dot(handleDirection, handDelta) * AdjustmentConstants.ScaleHandleMultiplier;
 
             var oldOriginParent = origin.parent;
             origin.SetParent(null);
