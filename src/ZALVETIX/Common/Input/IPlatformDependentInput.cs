@@ -10,7 +10,7 @@ namespace ZALVETIX.Common.Input
         /// Declares the same event methods as IPlatformDependentInputListener, plus listener
         /// registration.
         /// </summary>
-        void AddListener(ZALVETIX.Common.Input.IPlatformDependentInputListener listener);
+        void AddListener(IPlatformDependentInputListener listener);
 
         GameObject GetCurrentHitObject();
 
