@@ -29,7 +29,7 @@ namespace ZALVETIX.Common.Input.Utility
 
         GraphicRaycaster graphicRaycaster;
 
-        public IPlatformDependentInput _input { get; private set; }
+        public IPlatformDependentInput Input { get; private set; }
 
         /// <summary>
         /// Registers as an input listener, so drag and click callbacks arrive here.
@@ -37,8 +37,8 @@ namespace ZALVETIX.Common.Input.Utility
         [Inject]
         public void Init(IPlatformDependentInput input)
         {
-            _input = input;
-            _input.AddListener(this);
+            Input = input;
+            Input.AddListener(this);
         }
 
         private void Start()
@@ -217,7 +217,7 @@ namespace ZALVETIX.Common.Input.Utility
 
         public GameObject GetCurrentHitObject()
         {
-            return _input.GetCurrentHitObject();
+            return Input.GetCurrentHitObject();
         }
 
         /// <summary>
