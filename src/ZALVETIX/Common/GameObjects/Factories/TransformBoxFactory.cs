@@ -20,9 +20,7 @@ namespace ZALVETIX.Common.GameObjects.Factories
         /// </summary>
         public new GameObject Create()
         {
-            var canvas = base.Create();
-
-            return canvas;
+            return base.Create();
         }
     }
 }
