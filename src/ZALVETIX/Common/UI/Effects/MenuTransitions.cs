@@ -19,10 +19,7 @@ namespace ZALVETIX.Common.UI.Effects
         {
             GameObject mixPageObject = null;
 
-            float speed;
-            {
-                speed = 8;
-            }
+            float speed = 8;
 
             // The coroutine runs on objectCollection, so disabling that object stops the move and
             // the page is never created.
