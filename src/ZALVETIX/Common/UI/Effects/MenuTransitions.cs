@@ -65,20 +65,20 @@ namespace ZALVETIX.Common.UI.Effects
 
             foreach (var child in children)
             {
-                var ttrans = child.GetTransform();
+                var tileTransform = child.GetTransform();
 
                 // Only direct children of the collection and the chosen tile move. Deeper nested
                 // items stay put.
-                if (ttrans.parent == objectCollection.transform || ttrans == scriptMenuItem.transform)
+                if (tileTransform.parent == objectCollection.transform || tileTransform == scriptMenuItem.transform)
                 {
-                    Vector3 startPos = ttrans.position;
+                    Vector3 startPos = tileTransform.position;
                     // Subtracting a negative offset moves the end point 0.1 along the tile's
                     // forward. With forward (0,0,1) at (0,1,2), it gives (0,1,2.1).
                     Vector3 endPos = scriptMenuItem.transform.position - (scriptMenuItem.transform.forward * -0.1f);
 
                     // Start a transition
                     ++numToDo;
-                    objectCollection.StartCoroutine(GameObjectUtility.MoveFromTo(ttrans, startPos, endPos, speed, () =>
+                    objectCollection.StartCoroutine(GameObjectUtility.MoveFromTo(tileTransform, startPos, endPos, speed, () =>
                     {
                         ++doneCount;
                     }, true));
