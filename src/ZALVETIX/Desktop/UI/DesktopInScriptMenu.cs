@@ -65,7 +65,7 @@ namespace ZALVETIX.Desktop.UI
             ObjectCollection.CellHeight = 0.3F;
             ObjectCollection.CellWidth = 0.3f;
             // Starts at one row; UpdateLayout recomputes the row count as items are added.
-            ObjectCollection.Rows = (int)1;
+            ObjectCollection.Rows = 1;
             ObjectCollection.SortType = SortTypeEnum.Alphabetical;
         }
         #endregion
@@ -124,8 +124,8 @@ namespace ZALVETIX.Desktop.UI
             }
             // With 7 items and 3 columns there are ceil(7/3) = 3 rows, so 9 - 7 = 2 blanks are
             // added. With no items there is still one row, filled with 3 blanks.
-            var rows = Math.Max((int)Mathf.Ceil(MenuItems.Count / (float)Columns), 1);
-            var leftoverSpaces = (float)rows * Columns - MenuItems.Count;
+            var rows = Math.Max((int)Mathf.Ceil(MenuItems.Count / Columns), 1);
+            var leftoverSpaces = rows * Columns - MenuItems.Count;
             for (var i = 0; i < leftoverSpaces; i++)
             {
                 AddBlankMenuItem();

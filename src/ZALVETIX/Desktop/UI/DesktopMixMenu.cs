@@ -62,7 +62,7 @@ namespace ZALVETIX.Desktop.UI
             ObjectCollection.CellWidth = 0.225f;
             // The items lie on a cylinder of this radius and are turned to face its centre.
             ObjectCollection.Radius = 0.6f;
-            ObjectCollection.Rows = (int)1;
+            ObjectCollection.Rows = 1;
             ObjectCollection.SortType = SortTypeEnum.Alphabetical;
             ObjectCollection.OrientType = OrientTypeEnum.FaceOrigin;
             ObjectCollection.SurfaceType = SurfaceTypeEnum.Cylinder;
