@@ -89,15 +89,15 @@ namespace ZALVETIX.Desktop.UI
                 ThumbnailObject.transform.localScale = new Vector3(thumbScale.y * ratio, thumbScale.y, 0.0001f);
             }
 
-            // Get the str ucture
-            Transform STR = DisplayObjects.transform.Find("TextFields");
+            // Get the structure
+            Transform textFields = DisplayObjects.transform.Find("TextFields");
             // Get the texts
-            TextMeshPro name = STR.Find("Name")?.GetComponent<TextMeshPro>();
+            TextMeshPro name = textFields.Find("Name")?.GetComponent<TextMeshPro>();
             // The children are looked up by name under "TextFields", so renaming them in the
             // prefab leaves these null and the text assignments below throw.
-            TextMeshPro author = STR.Find("Author")?.GetComponent<TextMeshPro>();
-            TextMeshPro version = STR.Find("Version")?.GetComponent<TextMeshPro>();
-            TextMeshPro desc = STR.Find("Description")?.GetComponent<TextMeshPro>();
+            TextMeshPro author = textFields.Find("Author")?.GetComponent<TextMeshPro>();
+            TextMeshPro version = textFields.Find("Version")?.GetComponent<TextMeshPro>();
+            TextMeshPro desc = textFields.Find("Description")?.GetComponent<TextMeshPro>();
 
             // Assign the target text
             name.text = mix.Script.Name;
