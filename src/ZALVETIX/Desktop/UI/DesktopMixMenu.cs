@@ -31,7 +31,7 @@ namespace ZALVETIX.Desktop.UI
         /// <summary>
         /// Rows are added so that a row holds no more than this many items.
         /// </summary>
-        private int maxColumnSize { get; set; } = 16;
+        private int maxRowSize { get; set; } = 16;
 
         //Injections
         private MixMenuItemFactory MixMenuItemFactory { get; set; }
@@ -151,9 +151,9 @@ namespace ZALVETIX.Desktop.UI
             mixMenuItem.transform.parent = ObjectCollection.transform;
             // Rows only ever grow here, and RemoveMix never lowers them. With 16 per row and one
             // row, a count of 17 gives ceil(17/16) = 2 rows.
-            if ((float)Mixes.Count / (float)ObjectCollection.Rows > maxColumnSize)
+            if ((float)Mixes.Count / (float)ObjectCollection.Rows > maxRowSize)
             {
-                ObjectCollection.Rows = Mathf.CeilToInt((float)Mixes.Count / (float)maxColumnSize);
+                ObjectCollection.Rows = Mathf.CeilToInt((float)Mixes.Count / (float)maxRowSize);
             }
             ObjectCollection.UpdateCollection();
         }
