@@ -92,8 +92,8 @@ namespace ZALVETIX.Common.UI.PortableMenu
             this.icon = icon;
             // InstantiateMenuItem calls this before Start runs, so the BG/Icon path must already
             // exist on the created object.
-            var re = transform.Find("BG").Find("Icon").GetComponent<Renderer>();
-            re.material.SetTexture("_MainTex", icon);
+            var iconRenderer = transform.Find("BG").Find("Icon").GetComponent<Renderer>();
+            iconRenderer.material.SetTexture("_MainTex", icon);
         }
 
         public void SetText(string text)
