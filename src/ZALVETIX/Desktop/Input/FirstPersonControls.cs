@@ -25,7 +25,6 @@ namespace ZALVETIX.Desktop.Input
                 walking = !walking;
             }
 
-            bool isWalking = walking;
             // With Shift held, speeds drop from 3/2/2 units per second to 0.3/0.2/0.2.
             float currentForwardSpeed = UnityEngine.Input.GetKey(KeyCode.LeftShift) ? forwardSpeed / 10 : forwardSpeed;
             float currentSideSpeed = UnityEngine.Input.GetKey(KeyCode.LeftShift) ? sideSpeed / 10 : sideSpeed;
@@ -45,7 +44,7 @@ namespace ZALVETIX.Desktop.Input
             float inLocalSpaceVertical = verticalAxis * currentVerticalSpeed * deltaTime;
 
             // Move in world space if walking, otherwise relative to the camera
-            if (isWalking)
+            if (walking)
             {
                 // Walk mode moves along the world axes, so the camera's facing does not change the
                 // direction of travel.
