@@ -12,7 +12,7 @@ namespace ZALVETIX.Scripts.Common.Utility
         {
             // Ties keep the earlier entry because OrderBy is stable; an empty array makes First
             // throw.
-            return strings.OrderBy(str => LevenshteinDistance(text, str)).First(); ;
+            return strings.OrderBy(str => LevenshteinDistance(text, str)).First();
         }
 
         /// <summary>
