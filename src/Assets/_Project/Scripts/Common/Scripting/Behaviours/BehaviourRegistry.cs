@@ -86,7 +86,7 @@ namespace Assets._Project.Scripts.Common.Scripting.Behaviours
         {
             // Iterates over a snapshot, so update functions may create or destroy behaviours
             // without breaking the loop.
-            foreach (var b in behaviourInstances.Values.Select(b => b).ToArray())
+            foreach (var b in behaviourInstances.Values.ToArray())
             {
                 var func = b.JsObject.AsObject().Get("update");
                 if (func != JsValue.Null && func != JsValue.Undefined && func != null)
