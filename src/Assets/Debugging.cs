@@ -49,10 +49,8 @@ namespace Assets
                 var jsException = new Jint.Runtime.JavaScriptException(ScriptManager.Instance.Engine.Intrinsics.Error, e.Message);
 
                 var lastCallLocation = ScriptManager.Instance.Engine.Debugger.CurrentLocation ?? default;
-                int lineNumber = 0;
-                int column = 0;
-                lineNumber = lastCallLocation.Start.Line;
-                column = lastCallLocation.Start.Column;
+                int lineNumber = lastCallLocation.Start.Line;
+                int column = lastCallLocation.Start.Column;
                 DebugLineNumbers(jsException, lineNumber, column);
                 UnityEngine.Debug.Log(e.Message);
                 UnityEngine.Debug.Log(e.StackTrace);
@@ -208,8 +206,7 @@ namespace Assets
         
         public static void ThrowJsException(string message)
         {
-            var jsException = new Jint.Runtime.JavaScriptException(ScriptManager.Instance.Engine.Intrinsics.Error, message);
-            throw jsException;
+            throw new Jint.Runtime.JavaScriptException(ScriptManager.Instance.Engine.Intrinsics.Error, message);
         }
 
         public static void Warning(string message)
