@@ -47,7 +47,7 @@ namespace Assets._Project.Scripts.Desktop.UI
             // ClearMenu empties menuItems, so the filtered copy must be taken first; re-adding
             // rebuilds both the list and the buttons.
             ClearMenu();
-            foreach (var vals in filteredMenu) AddMenuItem(vals);
+            foreach (var item in filteredMenu) AddMenuItem(item);
         }
 
         public void AddMenuItem(ScriptMenuItem item)
@@ -193,22 +193,22 @@ namespace Assets._Project.Scripts.Desktop.UI
         {
             // Picks the first panel holding at least one inactive button, which fills panels in
             // order; with every button active the item is dropped silently.
-            var menuButton = CustomizablePanels.FirstOrDefault(panel =>
+            var freePanel = CustomizablePanels.FirstOrDefault(panel =>
             {
                 // Passing true includes inactive children, which the free-slot search depends on.
-                var fb = panel.GetComponentsInChildren<Button>(true)
+                var freeButton = panel.GetComponentsInChildren<Button>(true)
                     .FirstOrDefault(button => !button.gameObject.activeSelf);
-                if (fb != null)
+                if (freeButton != null)
                     return true;
                 return false;
             });
 
-            if (menuButton == null)
+            if (freePanel == null)
                 return;
-            menuButton.gameObject.SetActive(true);
+            freePanel.gameObject.SetActive(true);
 
             // activeSelf, unlike isActiveAndEnabled, does not depend on the menu root being shown.
-            var buttonToSet = menuButton.GetComponentsInChildren<Button>(true)
+            var buttonToSet = freePanel.GetComponentsInChildren<Button>(true)
                 .FirstOrDefault(button => !button.gameObject.activeSelf);
 
             if (buttonToSet == null)
