@@ -131,9 +131,9 @@ public class VRCustomMenu : MonoBehaviour, ICustomMenu
     {
         // Items with a null key are always kept; only those with an exactly matching key are
         // dropped.
-        List<ScriptMenuItem> itemsToAdd = menuItems.Where(sc => sc._key == null || sc._key != key).ToList();
+        List<ScriptMenuItem> remainingItems = menuItems.Where(sc => sc._key == null || sc._key != key).ToList();
         // The callbacks stay registered by key, so the remaining items keep their actions.
-        menuItems = itemsToAdd;
+        menuItems = remainingItems;
         UpdateItems();
     }
 
