@@ -90,7 +90,7 @@ public class VRCustomMenu : MonoBehaviour, ICustomMenu
                 menuItemObject.SetText(menuItem._text);
                 if (menuItem._textColor != null)
                 {
-                    menuItemObject.SetTextColor((UnityEngine.Color)menuItem._textColor);
+                    menuItemObject.SetTextColor(menuItem._textColor);
                 }
             }
 
