@@ -55,8 +55,6 @@ namespace ZALVETIX.Desktop.Input
                 // looks.
                 cameraTransform.Translate(inLocalSpaceSideways, inLocalSpaceVertical, inLocalSpaceForward);
             }
-
-            transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
         }
     }
 }

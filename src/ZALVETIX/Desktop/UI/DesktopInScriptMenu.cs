@@ -148,9 +148,8 @@ namespace ZALVETIX.Desktop.UI
         public bool OnGameObjectClicked(HitInfo hit)
         {
             // Matches only when the hit object is the item's root itself, so hits on an item's
-            // child objects do not match. The cast makes the comparison use Unity's object
-            // equality.
-            var item = MenuItems.FirstOrDefault(m => (UnityEngine.Object)hit.hitObject == m && m.GetComponent<DesktopInScriptMenuItem>() != null);
+            // child objects do not match.
+            var item = MenuItems.FirstOrDefault(m => hit.hitObject == m && m.GetComponent<DesktopInScriptMenuItem>() != null);
             if (item != null)
             {
                 item.GetComponent<DesktopInScriptMenuItem>().Callback();
