@@ -208,7 +208,7 @@ namespace ZALVETIX.Common.Scripting.API.Web
             }
             return
                 type.IsSubclassOf(typeof(ValueType)) ||
-                type == typeof(String) ||
+                type == typeof(string) ||
                 type == typeof(DateTime);
         }
 
